@@ -1,0 +1,38 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class DisplayPointer : MonoBehaviour {
+    public GameObject pointingArrows;
+    Transform _object;
+    bool lookat;
+	// Use this for initialization
+	void Start () {
+        pointingArrows.SetActive(false);
+	}
+	
+	// Update is called once per frame
+	void Update () {
+        if (_object != null && lookat)
+        {
+            transform.LookAt(_object.transform.position);
+        }
+	}
+    /// <summary>
+    /// Points at the object for 5 seconds, then hides the arrows; a new call starts another timer
+    /// that runs alongside the first.
+    /// </summary>
+    public void EnablePointer(Transform obj)
+    {
+        pointingArrows.SetActive(true);
+        _object = obj;
+        StartCoroutine("directToward");
+    }
+    IEnumerator directToward()
+    {
+        lookat = true;
+        yield return new WaitForSeconds(5f);
+        lookat = false;
+        pointingArrows.SetActive(false);
+    }
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// Minimap that follows the player on the ground plane, keeping the camera height fixed.
+/// </summary>
+public class Map : MonoBehaviour
+{
+	public Transform playerMark;
+	public Transform playerCam;
+
+	Transform player;
+
+	// Use this for initialization
+	void Start () {
+		player = FindObjectOfType<VehicleControl> ().transform;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		if (player != null) {
+			playerCam.transform.position =	new Vector3 (player.position.x, playerCam.transform.position.y, player.position.z);
+			// Keeps the marker flat on the map while preserving its heading.
+			playerMark.transform.eulerAngles = new Vector3 (90, playerMark.transform.eulerAngles.y, 0);
+		}
+	}
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+
+/// <summary>
+/// Hides itself, and any StarsRequired object, if dynamic rate-us is off or the player has already
+/// rated.
+/// </summary>
+public class RateUsButton : MonoBehaviour {
+
+	public void Start () {
+		if (!GameConstants.dynamic_rateus) {
+			if (FindObjectOfType<StarsRequired>() != null)
+			{
+				FindObjectOfType<StarsRequired>().gameObject.SetActive(false);
+			}
+			print("here");
+			this.gameObject.SetActive(false);
+		}
+
+		if(PlayerPrefs.GetInt("rated") == 1)
+		{
+			if (FindObjectOfType<StarsRequired>() != null)
+			{
+				FindObjectOfType<StarsRequired>().gameObject.SetActive(false);
+			}
+			this.gameObject.SetActive(false);
+		}
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}
