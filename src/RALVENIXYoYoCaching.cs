@@ -6,10 +6,10 @@ using UnityEngine.UI;
 
 using System.Text;
 
-public class RALVENIXYoYocaching : MonoBehaviour
+public class RALVENIXYoYoCaching : MonoBehaviour
 {
 
-	public static RALVENIXYoYocaching yoyo;
+	public static RALVENIXYoYoCaching yoyo;
 	Dictionary<int, byte[]> savedYoYos = new Dictionary<int, byte[]>();
 	RawImage yoyoImage;
 

@@ -74,7 +74,7 @@ public class SelectMission : MonoBehaviour {
 			RALVENIXGameConstants.MissionName = levelToLoad;
 			RALVENIXGameConstants.levelNumMission = levelNum;
 
-			if(thisChallenge == LevelManager.AllChallenges.STUNT_MISSION)
+			if(thisChallenge == LevelManager.AllChallenges.STUNT)
 			{
 				UIManager.ui.ShowStartMission ("Stunt Mission", levelNum);
 			}

@@ -1,0 +1,125 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// The level's manager, on the "Game Manager" object (which also carries the level's AudioSource):
+/// the player's car, the level being played, its state and its parking steps. A win or loss set
+/// by a caller that shows no screen of its own ends on the level-end scene, "GameOver".
+/// </summary>
+public class GameManager : MonoBehaviour
+{
+	public enum AllGameStates
+	{
+		INGAME,
+		GAMEWIN,
+		GAMELOSE
+	}
+
+	public static GameManager gameManager;
+
+	// Set once the level is over and the level-end scene is on its way.
+	public static bool levelEnd;
+
+	public RCC_CarControllerV3 myCar;
+	public Rigidbody myCarRigidbody;
+	public int thisLevelNumber;
+	public int nextLevelNumber;
+	public int totalCoinsEarned;
+	// Hits the car can still take; 3 is undamaged (as Caltime scores it) and 0 loses the level.
+	public int currentDamage = 3;
+	// Seconds the next notification stays on screen.
+	public int notificationTime = 5;
+	public string carNameNeeded;
+	public bool isFreeMode;
+	public bool camStart;
+
+	AllGameStates gameState = AllGameStates.INGAME;
+	int lastParkedNumber;
+
+	/// <summary>
+	/// Setting GAMEWIN or GAMELOSE ends the level on the level-end scene, unless the caller has
+	/// shown a mission reward or failed screen by the end of the frame (missions do) or has already
+	/// ended the level itself (MainParker.SingleColliderPark does).
+	/// </summary>
+	public AllGameStates currentGameState
+	{
+		get { return gameState; }
+		set
+		{
+			gameState = value;
+			if (value != AllGameStates.INGAME && !levelEnd)
+			{
+				StartCoroutine(EndUnlessShown());
+			}
+		}
+	}
+
+	void Awake()
+	{
+		gameManager = this;
+		levelEnd = false;
+		// Every level start (level select, restarts, missions) sets startLevelNo first.
+		thisLevelNumber = RALVENIXGameConstants.startLevelNo;
+		nextLevelNumber = thisLevelNumber + 1;
+		isFreeMode = RALVENIXGameConstants.GameMode == "FreeDrive";
+		if (myCar == null)
+		{
+			myCar = FindObjectOfType<RCC_CarControllerV3>();
+		}
+		if (myCarRigidbody == null && myCar != null)
+		{
+			myCarRigidbody = myCar.GetComponent<Rigidbody>();
+		}
+	}
+
+	/// <summary>
+	/// Records a completed parking step and shows its notification for notificationTime seconds.
+	/// The last spot (no spot in the level has a higher number) wins the level as
+	/// MainParker.SingleColliderPark does. isCheckpoint tells drive-through checkpoints from
+	/// parking bays; both count as steps. Nothing happens once the level has ended.
+	/// </summary>
+	public void Parked(int parkingNumber, string notificationText, bool isCheckpoint)
+	{
+		if (levelEnd)
+		{
+			return;
+		}
+		if (parkingNumber > lastParkedNumber)
+		{
+			lastParkedNumber = parkingNumber;
+		}
+		foreach (MainParker spot in FindObjectsOfType<MainParker>())
+		{
+			if (spot.myParkingNumber > lastParkedNumber)
+			{
+				UIManager.ui.goodText.text = notificationText;
+				UIManager.ui.goodText.gameObject.SetActive(true);
+				UIManager.ui.CancelInvoke("HideGoodText");
+				UIManager.ui.Invoke("HideGoodText", notificationTime);
+				return;
+			}
+		}
+		UIManager.ui.HideGoodText();
+		EndLevel(true);
+	}
+
+	IEnumerator EndUnlessShown()
+	{
+		yield return new WaitForEndOfFrame();
+		if (!levelEnd && gameState != AllGameStates.INGAME && !UIManager.ui.rewardScreen.activeSelf && !UIManager.ui.missionFailedScreen.activeSelf)
+		{
+			EndLevel(gameState == AllGameStates.GAMEWIN);
+		}
+	}
+
+	void EndLevel(bool won)
+	{
+		levelEnd = true;
+		gameState = won ? AllGameStates.GAMEWIN : AllGameStates.GAMELOSE;
+		GameData.levelWon = won;
+		UIManager.ui.bGameWon = won;
+		RALVENIXGameConstants.gameState = won ? GameStates.GAME_WIN : GameStates.GAME_LOSE;
+		SceneManager.LoadScene("GameOver");
+	}
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+using GooglePlayGames;
+
+/// <summary>
+/// Sign-in and achievements through Google Play Games (Intro activates the platform).
+/// </summary>
+public static class GameServicesHelper
+{
+	public static bool isAuthenticated()
+	{
+		return PlayGamesPlatform.Instance.IsAuthenticated();
+	}
+
+	public static void authenticate()
+	{
+		PlayGamesPlatform.Instance.Authenticate(success => Debug.Log("Game Services sign-in: " + success));
+	}
+
+	/// <summary>
+	/// Unlocks the achievement for a signed-in player; without sign-in there is nobody to give it to.
+	/// </summary>
+	public static void UnlockAchievements(string achievementId)
+	{
+		if (isAuthenticated())
+		{
+			PlayGamesPlatform.Instance.ReportProgress(achievementId, 100.0, success => Debug.Log("Achievement " + achievementId + ": " + success));
+		}
+	}
+}
