@@ -47,6 +47,8 @@ public class ActiveRigidbody : MonoBehaviour
 					RALVENIXGameConstants.numOfFencesBroken++;
 				if(gameObject.tag == "LampPost")
 					RALVENIXGameConstants.numOfLampPostsBroken++;
+				if(gameObject.tag == "Crate")
+					RALVENIXGameConstants.numOfCratesBroken++;
 				if(gameObject.tag == "Barrel")
 					RALVENIXGameConstants.numOfBarrelsBroken++;
 				isDead = true;

@@ -584,7 +584,7 @@ public class BaseGarage : MonoBehaviour
 		}
 		else
 		{
-			SelectCurrentCar.GetComponentInChildren<Text>().text = "DRIVE";
+			SelectCurrentCar.GetComponentInChildren<Text>(true).text = "DRIVE";
 			SelectCurrentCar.GetComponent<Image>().sprite = YellowUnselected;
 		}
 		carnumb = RALVENIXGameConstants.Last_Current_Index+1;
@@ -1018,7 +1018,6 @@ public class BaseGarage : MonoBehaviour
 				if ((LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index].CoinValue * 0.8f) <= P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, 0)) {
 					
 					GAHelper.LogEventST ("Unlock Car " + carNo, "Coins Used", "Bought", 1);
-					P31Prefs.setInt (RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, (ScoreManager.GetPurchasedCoins() - LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index].CoinValue));
 					GAHelper.LogEventST ("Spend Coins", "Car baught", LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index].CoinValue.ToString(), 1);
 				} else {
 					
@@ -1293,13 +1292,7 @@ public class BaseGarage : MonoBehaviour
 			}
 		}
 		
-		if(LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._IsCarUnlocked)
-		{
-			speedUpgradeButton.interactable = true;
-			brakeUpgradeButton.interactable = true;
-			handlingUpgradeButton.interactable = true;
-		}
-		else
+		if(!LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._IsCarUnlocked)
 		{
 			speedUpgradeButton.interactable = false;
 			brakeUpgradeButton.interactable = false;
@@ -1667,10 +1660,12 @@ public class BaseGarage : MonoBehaviour
 			if(RALVENIXGameConstants.GameMode == "License")
 			{
 				SceneManager.LoadScene("LevelSelectLicenseTest");
+				return;
 			}
 			else if(RALVENIXGameConstants.GameMode == "Academy")
 			{
 				SceneManager.LoadScene("LevelSelect");
+				return;
 			}
 			else{
 				for(int lana = 0; lana<11 ;lana++)
@@ -1712,7 +1707,7 @@ public class BaseGarage : MonoBehaviour
 			ColorSliderParent.SetActive(true);
 
 			RALVENIXGameConstants.IsColorPickerPurchased = true;
-			Color ColorFromSlider = new Color(1, 0, 0, 1);
+			ColorFromSlider = new Color(1, 0, 0, 1);
 			SliderColorApplication(ColorFromSlider);
 			
 			P31Prefs.setInt(RALVENIXGameConstants.KEY_COINBALANCE, ScoreManager.GetCoinBalance() - RALVENIXGameConstants.colorsliderunlock_coins);

@@ -56,6 +56,8 @@ public class Blinkers : MonoBehaviour {
 		{
 			print("Blinker On else");
 			myChild.SetActive(false);
+			CancelInvoke("StopBlinker");
+			carsScript.StopBlinker();
 			blinkerOn = true;
 			if(myType == BlinkerType.Right)
 			{
@@ -70,6 +72,7 @@ public class Blinkers : MonoBehaviour {
 	
 	public void StopBlinker()
 	{
+		CancelInvoke("StopBlinker");
 		VehicleControl car = GameManager.gameManager.myCar.GetComponent<VehicleControl>();
 		// Assumes child 0 is myChild, which StartBlinker checks to see whether the blinker is lit.
 		transform.GetChild(0).gameObject.SetActive(false);

@@ -216,7 +216,7 @@ public class CarDynamicData : MonoBehaviour {
 		
 		
 		
-		for(int i=1;i<carDynamic_Data.Count-1;i++)
+		for(int i=1;i<carDynamic_Data.Count;i++)
 		{
 			CarName.Add((string)carDynamic_Data[i.ToString()]["CarName"]); 
 			CarNumbInGarage.Add((int)carDynamic_Data[i.ToString()]["CarNumbInGarage"].AsInt); 

@@ -48,7 +48,7 @@ public class CheckTriggers : MonoBehaviour {
             {
                 Material[] mat = childRenderers[i].GetComponent<Renderer>().materials;
                 mat[0].SetColor("_TintColor", new Vector4(0.5f, 0.5f, 0.5f, 0.2f));
-                GetComponent<Renderer>().materials = mat;
+                childRenderers[i].materials = mat;
             }
         }
         else
@@ -59,7 +59,7 @@ public class CheckTriggers : MonoBehaviour {
             {
                 Material[] mat = childRenderers[i].GetComponent<Renderer>().materials;
                 mat[0].SetColor("_TintColor", new Vector4(0.5f, 0.5f, 0.5f, 0.6f));
-                GetComponent<Renderer>().materials = mat;
+                childRenderers[i].materials = mat;
             }
         }
     }

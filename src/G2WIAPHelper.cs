@@ -23,7 +23,7 @@ public class G2WIAPHelper : MonoBehaviour
 		if(instance != null)
 		{
 			Destroy(this.gameObject);
-			
+			return;
 		}
 		instance = this;
 

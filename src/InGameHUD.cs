@@ -115,6 +115,7 @@ public class InGameHUD : MonoBehaviour
 
     public void StartCam()
     {
+        Camera.main.GetComponent<CarCameras>().StartCam();
     }
 
     public void ConsumeFuel()
@@ -153,10 +154,6 @@ public class InGameHUD : MonoBehaviour
     public void SelectControl(int num)
     {
         PlayerPrefs.SetInt("drive", num);
-        if (UIManager.ui != null)
-        {
-            UIManager.ui.UpdateDrive();
-        }
 
         #region Flip Controls
         if (num == 2)
@@ -168,6 +165,10 @@ public class InGameHUD : MonoBehaviour
             RALVENIXGameConstants.ControlsFlipped = false;
         }
         #endregion
+        if (UIManager.ui != null)
+        {
+            UIManager.ui.UpdateDrive();
+        }
     }
 
     public void ContinuePressedSelectControlScreen()

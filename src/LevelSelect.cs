@@ -326,6 +326,7 @@ public class LevelSelect : MonoBehaviour
 
 	public void LevelCarUnlockedPanelPopup()
 	{
+		tempLevelNo = RALVENIXGameConstants.DirectLevel_FromCarUnlock;
 		SceneManager.LoadScene ("Loading", LoadSceneMode.Additive);
 		RALVENIXGameConstants.gameState = GameStates.GAME_PLAY;
 		StartCoroutine ("StartSceneCo", tempLevelNo);

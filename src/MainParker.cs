@@ -71,6 +71,23 @@ public class MainParker : MonoBehaviour
             myCheckPoint.GetComponent<Animator>().enabled = false;
         }
     }
+    // Each of the spot's colliders that the car's "Player" collider touches is one contact point;
+    // every new contact checks the park rules again.
+    private void OnTriggerEnter(Collider col)
+    {
+        if (col.tag == "Player")
+        {
+            checks++;
+            StartCoroutine(fullParked());
+        }
+    }
+    private void OnTriggerExit(Collider col)
+    {
+        if (col.tag == "Player")
+        {
+            checks--;
+        }
+    }
     Transform target;
     /// <summary>
     /// Polls every 0.1 s by restarting itself while the park conditions hold; noVelo guards the

@@ -275,7 +275,8 @@ public class NotEnoughHealthPop : MonoBehaviour
 
     #region watch Ad
     /// <summary>
-    /// Only logs the source and requests the video; the health reward is not granted here.
+    /// Logs the source and requests the video; RALVENIXAdHelper grants the reward through
+    /// RepairUsingAds.
     /// </summary>
     public void WatchAd()
     {
@@ -301,6 +302,15 @@ public class NotEnoughHealthPop : MonoBehaviour
 
 
         RALVENIXAdHelper.ShowRewardedVideo();
+    }
+
+    /// <summary>
+    /// RALVENIXAdHelper calls this when the "Health_Stats" video has been watched.
+    /// </summary>
+    public void RepairUsingAds()
+    {
+        vehicleDamagePersistant.RepairCar(RALVENIXGameConstants.RewardHealth);
+        ClosePOP();
     }
     #endregion
 }

@@ -388,6 +388,7 @@ public class Pause : MonoBehaviour
 			GAHelper.LogEventST("Free Drive End","source", "pause", 1);
 			SceneManager.LoadScene("Loading", LoadSceneMode.Additive);
 			LevelDataManager.instance.RestartFreeDrive();
+			Resume();
 		}
 	}
 	
@@ -501,7 +502,7 @@ public class Pause : MonoBehaviour
 				reallyWantToRestartPanel.SetActive(false);
 				if(GameManager.gameManager.isFreeMode)
 				{
-					pausePanel.SetActive(false);
+					pausePanel.SetActive(true);
 				}
 				else
 				{

@@ -425,6 +425,8 @@ public class QuickUpgradeGlobal : MonoBehaviour
 
     public void TryAnyway()
     {
+        RALVENIXGameConstants.isShowingUpgradeAndRecommendation = false;
+        StartCoroutine(StartSceneCo(RALVENIXGameConstants.MissionName));
     }
     /// <summary>
     /// Loads the base scene first and then adds the level on top of it. The short wait lets the

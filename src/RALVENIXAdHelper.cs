@@ -783,6 +783,14 @@ public class RALVENIXAdHelper : MonoBehaviour
         {
             Pause.pause.Resume();
         }
+        // The store's video button (Store.WatchVideoBtn) earns RewardVideo_Coins; clearing the flag
+        // lets the back key close the store again.
+        if (RALVENIXGameConstants.isRewardFromStore)
+        {
+            RALVENIXGameConstants.isRewardFromStore = false;
+            Prime31.P31Prefs.setInt(RALVENIXGameConstants.KEY_COINBALANCE, ScoreManager.GetCoinBalance() + RALVENIXGameConstants.RewardVideo_Coins);
+            return;
+        }
         // Refuel returns before the no-ads and double-coin branches, so a fuel reward never grants
         // those too while the fuel popup is open.
         if (FindObjectOfType<NotEnoughFuelPop>() != null)
@@ -833,6 +841,10 @@ public class RALVENIXAdHelper : MonoBehaviour
 
 
 
+        }
+        else if (FindObjectOfType<NotEnoughHealthPop>() != null)
+        {
+            FindObjectOfType<NotEnoughHealthPop>().RepairUsingAds();
         }
         // This is not an else branch, so it also runs after the no-ads reward if isDoubleCoin is
         // still set.

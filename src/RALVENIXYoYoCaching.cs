@@ -11,7 +11,7 @@ public class RALVENIXYoYoCaching : MonoBehaviour
 
 	public static RALVENIXYoYoCaching yoyo;
 	Dictionary<int, byte[]> savedYoYos = new Dictionary<int, byte[]>();
-	RawImage yoyoImage;
+	[SerializeField] RawImage yoyoImage;
 
 	public static bool yoyoLoaded;
 	public static string yoyoClickURL;

@@ -25,9 +25,10 @@ public class VehicleDamagePersistant : MonoBehaviour
 		return 0;
 	}
 
-	public void RepairCar()
+	// A full repair, or the given units back (a rewarded video's RewardHealth).
+	public void RepairCar(float units = 10f)
 	{
-		PlayerPrefs.SetFloat(GetComponent<Cars>().carName + "currentDamage", 10f);
+		PlayerPrefs.SetFloat(GetComponent<Cars>().carName + "currentDamage", Mathf.Clamp(GetCurrentDamage() + units, 0f, 10f));
 		PlayerPrefs.Save();
 	}
 }

@@ -29,6 +29,13 @@ namespace Prime31
 				registrationFailedEvent(error);
 		}
 
+		// Only a test's own call completes a registration.
+		public static void RaiseRegistrationSucceeded(string registrationId)
+		{
+			if (registrationSucceededEvent != null)
+				registrationSucceededEvent(registrationId);
+		}
+
 		// Only a test's own call delivers a notification.
 		public static void RaiseNotificationReceived(Dictionary<string, object> payload)
 		{

@@ -16,12 +16,18 @@ namespace UnityEngine
 		/// <summary>Clears every object, scene, pref, timer and setting, as a fresh start of the player.</summary>
 		public static void Reset()
 		{
+			Restart();
+			PlayerPrefs.ResetState();
+		}
+
+		/// <summary>The player quits and starts again: as Reset, but the saved PlayerPrefs stay, as on a device.</summary>
+		public static void Restart()
+		{
 			Engine.Reset();
 			SceneManager.ResetState();
 			Time.ResetState();
 			Input.EndFrame();
 			Resources.ResetState();
-			PlayerPrefs.ResetState();
 			Application.ResetState();
 		}
 
@@ -50,6 +56,11 @@ namespace UnityEngine
 
 		/// <summary>The key counts as pressed during the next frame.</summary>
 		public static void PressKey(KeyCode key) { Input.Press(key); }
+
+		/// <summary>The last URL that Application.OpenURL opened, and whether Application.Quit was called.</summary>
+		public static string LastOpenedURL { get { return Application.lastOpenedURL; } }
+
+		public static bool QuitRequested { get { return Application.quitRequested; } }
 
 		public static void SetReachability(NetworkReachability reachability) { Application.internetReachability = reachability; }
 	}

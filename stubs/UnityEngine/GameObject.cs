@@ -172,6 +172,8 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(type.ToString());
 			go.AddComponent<MeshRenderer>();
+			// As in Unity, a sphere comes with its collider (the only primitive src creates).
+			if (type == PrimitiveType.Sphere) go.AddComponent<SphereCollider>();
 			return go;
 		}
 	}

@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
+using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -9,6 +11,14 @@ using Xunit;
 /// <summary>Plays the device for the tests: a fresh install, or a relaunch that keeps the saved prefs.</summary>
 static class Player
 {
+	/// <summary>Everything the game prints from here on (logs, alerts, opened URLs).</summary>
+	public static System.IO.StringWriter CaptureLog()
+	{
+		var log = new System.IO.StringWriter();
+		Console.SetOut(log);
+		return log;
+	}
+
 	public static void FreshInstall()
 	{
 		EngineHost.Reset();
@@ -19,37 +29,36 @@ static class Player
 	/// <summary>The app is closed and opened again: objects and statics are gone, PlayerPrefs stay.</summary>
 	public static void Relaunch()
 	{
-		var saved = SavedPrefs();
-		EngineHost.Reset();
-		RestorePrefs(saved);
+		EngineHost.Restart();
 		ResetStatics();
 	}
 
-	static (FieldInfo, object)[] SavedPrefs()
-	{
-		var fields = typeof(PlayerPrefs).GetFields(BindingFlags.Static | BindingFlags.NonPublic);
-		return Array.ConvertAll(fields, f => (f, Clone(f.GetValue(null))));
-	}
+	static Dictionary<FieldInfo, object> initial;
 
-	static object Clone(object o) => o is System.Collections.IDictionary d ? Activator.CreateInstance(o.GetType(), d) : o;
-
-	static void RestorePrefs((FieldInfo, object)[] saved)
-	{
-		foreach (var (f, v) in saved)
-			if (!f.IsInitOnly) f.SetValue(null, v);
-			else if (v is System.Collections.IDictionary src && f.GetValue(null) is System.Collections.IDictionary dst)
-				foreach (System.Collections.DictionaryEntry e in src) dst[e.Key] = e.Value;
-	}
-
-	// Statics of the game's own classes start over, as in a new process.
+	// Statics of the game's own classes and of the outside stand-ins start over, as in a new process:
+	// each field gets back the value its type initializer gave it (a copy, for arrays and collections).
 	static void ResetStatics()
 	{
-		foreach (Type t in typeof(Intro).Assembly.GetTypes().Concat(typeof(AnalyticsTracker).Assembly.GetTypes()))
+		if (initial == null)
 		{
-			if (t.ContainsGenericParameters || (t.Namespace ?? "").StartsWith("UnityEngine")) continue;
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-			t.TypeInitializer?.Invoke(null, null);
+			initial = new Dictionary<FieldInfo, object>();
+			foreach (Type t in typeof(Intro).Assembly.GetTypes().Concat(typeof(AnalyticsTracker).Assembly.GetTypes()))
+			{
+				if (t.ContainsGenericParameters || (t.Namespace ?? "").StartsWith("UnityEngine")) continue;
+				RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral) initial[f] = Copy(f.GetValue(null));
+			}
 		}
+		foreach (var (f, value) in initial)
+			if (f.IsInitOnly) f.GetValue(null)?.GetType().GetMethod("Clear", Type.EmptyTypes)?.Invoke(f.GetValue(null), null);
+			else f.SetValue(null, Copy(value));
+	}
+
+	static object Copy(object value)
+	{
+		if (value is Array a) return a.Clone();
+		if (value is System.Collections.ICollection && value.GetType().IsGenericType) return Activator.CreateInstance(value.GetType(), value);
+		return value;
 	}
 }

@@ -64,6 +64,7 @@ namespace UnityEngine.SceneManagement
 		static readonly List<SceneData> loaded = new List<SceneData>();
 		static readonly List<Pending> pending = new List<Pending>();
 		static SceneData active, dontDestroy;
+		static bool started;
 
 		/// <summary>The build list: index 0 is the first scene; names are added as they are first loaded.</summary>
 		internal static readonly List<string> buildScenes = new List<string>();
@@ -80,6 +81,7 @@ namespace UnityEngine.SceneManagement
 		internal static void ResetState()
 		{
 			loaded.Clear(); pending.Clear(); buildScenes.Clear(); builders.Clear();
+			started = false;
 			sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null;
 			active = NewScene("Untitled");
 			loaded.Add(active);
@@ -246,7 +248,9 @@ namespace UnityEngine.SceneManagement
 				activeSceneChanged?.Invoke(old, new Scene(scene));
 			}
 			sceneLoaded?.Invoke(new Scene(scene), mode);
-			if (mode == LoadSceneMode.Single) Engine.MessageAll("OnLevelWasLoaded", scene.buildIndex);
+			// As in Unity, the first scene of the player gets no OnLevelWasLoaded.
+			if (mode == LoadSceneMode.Single && started) Engine.MessageAll("OnLevelWasLoaded", scene.buildIndex);
+			started = true;
 		}
 	}
 }
