@@ -147,6 +147,28 @@ public class GarageTests
 	}
 
 	[Fact]
+	public void BackKeyClosesTheLockedPopupThenLeavesForWhereTheGarageWasOpened()
+	{
+		Player.FreshInstall();
+		RALVENIXGameConstants.GameMode = "Chapter2";
+		RALVENIXGameConstants.GarageFromLevelSelect = true;
+		BaseGarage g = Open();
+		EngineHost.Build(() => new GameObject("RALVENIXBackButtonHelper").AddComponent<RALVENIXBackButtonHelper>());
+		g._Next();
+		g.CoinPurchaseButton();
+		Assert.True(g.CarLockedPopUp.activeSelf);
+		EngineHost.PressKey(KeyCode.Escape);
+		EngineHost.Frame(2);
+		Assert.False(g.CarLockedPopUp.activeSelf);
+		Assert.Equal("Garage", SceneManager.GetActiveScene().name);
+		EngineHost.PressKey(KeyCode.Escape);
+		EngineHost.Frame(2);
+		Assert.Equal("LevelSelect_Chapter_2", SceneManager.GetActiveScene().name);
+		Assert.False(RALVENIXGameConstants.GarageFromLevelSelect);
+		OnlyFuelTextFaults();
+	}
+
+	[Fact]
 	public void UpgradesCostCoinsUpToTheTopLevel()
 	{
 		Player.FreshInstall();
