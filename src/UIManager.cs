@@ -153,6 +153,13 @@ public class UIManager : MonoBehaviour
 		startMissionPanel.SetActive(false);
 	}
 
+	// The prompt's start button: the portal has set MissionName; the mission's LevelManager then
+	// closes the prompt and runs the mission on top of the world.
+	public void StartMission()
+	{
+		SceneManager.LoadScene(RALVENIXGameConstants.MissionName, LoadSceneMode.Additive);
+	}
+
 	public void ShowRestartButton(bool show)
 	{
 		restartButton.SetActive(show);

@@ -56,7 +56,7 @@ public class MissionParkingTests
 
 	// A mission scene loaded on top of the world as LevelSelect and Pause load one: its LevelManager is on the
 	// finish, its checkpoints (a collider, the ring renderer a child) under it.
-	static LevelManager Mission(LevelManager.AllChallenges challenge, int checkpoints = 0, Action<LevelManager> setup = null)
+	static LevelManager Mission(LevelManager.AllChallenges challenge, int checkpoints = 0, Action<LevelManager> setup = null, bool load = true)
 	{
 		LevelManager lm = null;
 		EngineHost.Scenes["Mission_1"] = () =>
@@ -78,7 +78,7 @@ public class MissionParkingTests
 			}).ToArray();
 			setup?.Invoke(lm);
 		};
-		SceneManager.LoadScene("Mission_1", LoadSceneMode.Additive);
+		if (load) SceneManager.LoadScene("Mission_1", LoadSceneMode.Additive);
 		EngineHost.Frame();
 		return lm;
 	}
@@ -119,7 +119,12 @@ public class MissionParkingTests
 		p1.SendMessage("OnTriggerExit", body);
 		Assert.False(ui.startMissionPanel.activeSelf);
 
-		Mission(TIME_TRIAL);
+		Enter(p1);
+		Mission(TIME_TRIAL, load: false);
+		ui.StartMission();
+		EngineHost.Frame();
+		Assert.True(MissionLoaded);
+		Assert.False(ui.startMissionPanel.activeSelf);
 		EngineHost.Wait(1);
 		SceneManager.UnloadSceneAsync("Mission_1");
 		EngineHost.Wait(6);
