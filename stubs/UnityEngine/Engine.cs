@@ -120,6 +120,12 @@ namespace UnityEngine
 			destroyQueue.Add(new KeyValuePair<Object, float>(obj, delay <= 0 ? -1f : Time.time + delay));
 		}
 
+		// Destroyed (with no delay) before its first frame, as a duplicate singleton in Awake: Unity never starts it.
+		static bool Doomed(Component c)
+		{
+			return destroyQueue.Any(d => d.Value < 0 && (d.Key == c || d.Key is GameObject g && c.transform.IsChildOf(g.transform)));
+		}
+
 		static void ProcessDestroyQueue()
 		{
 			foreach (var item in destroyQueue.ToArray())
@@ -436,7 +442,7 @@ namespace UnityEngine
 			SceneManager.ProcessPending();
 			Time.Advance();
 			foreach (Component c in liveComponents.ToArray())
-				if (c is MonoBehaviour b && !b.started && b.isActiveAndEnabled && !b.destroyed && b.enabledLive)
+				if (c is MonoBehaviour b && !b.started && b.isActiveAndEnabled && !b.destroyed && b.enabledLive && !Doomed(b))
 				{
 					b.started = true;
 					SendTo(b, "Start", null, false);
