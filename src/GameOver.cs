@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Level-end screen of the "GameOver" scene: the back key closes its feedback panel, a combo
-/// purchase hides its combo button, and a double-coins video shows the doubled total.
+/// purchase (Store) hides its combo button, and a double-coins video shows the doubled total.
 /// </summary>
 public class GameOver : MonoBehaviour
 {
@@ -17,12 +17,6 @@ public class GameOver : MonoBehaviour
 	void Awake()
 	{
 		_inst = this;
-	}
-
-	void Start()
-	{
-		// Same rule as the garage: an owned combo is not offered again.
-		ComboButton.SetActive(!RALVENIXGameConstants.ComboPurchased);
 	}
 
 	/// <summary>

@@ -16,14 +16,8 @@ public static class GameServicesHelper
 		PlayGamesPlatform.Instance.Authenticate(success => Debug.Log("Game Services sign-in: " + success));
 	}
 
-	/// <summary>
-	/// Unlocks the achievement for a signed-in player; without sign-in there is nobody to give it to.
-	/// </summary>
 	public static void UnlockAchievements(string achievementId)
 	{
-		if (isAuthenticated())
-		{
-			PlayGamesPlatform.Instance.ReportProgress(achievementId, 100.0, success => Debug.Log("Achievement " + achievementId + ": " + success));
-		}
+		PlayGamesPlatform.Instance.ReportProgress(achievementId, 100.0, success => Debug.Log("Achievement " + achievementId + ": " + success));
 	}
 }

@@ -26,15 +26,6 @@ public class InterimScreen : MonoBehaviour
 		instance = this;
 	}
 
-	void Start()
-	{
-		// Store disables the buttons whenever it sets NoAdsPurchased, so a later visit does too.
-		if (RALVENIXGameConstants.NoAdsPurchased)
-		{
-			DisablePurchaseButtons();
-		}
-	}
-
 	/// <summary>
 	/// RALVENIXAdHelper has already written the doubled coins; the used video offer goes.
 	/// </summary>

@@ -176,11 +176,6 @@ public class Pause : MonoBehaviour
 			RALVENIXGameConstants.isRightHandDrivingSelected = false;
 		}
 
-		// The driving UI is refreshed only after isRightHandDrivingSelected is updated, while
-		// ControlsFlipped is set afterwards, so the refresh sees the old flip value.
-		if (UIManager.ui != null)
-			UIManager.ui.UpdateDrive();
-
 		if (num == 2)
 		{
 			RALVENIXGameConstants.ControlsFlipped = true;
@@ -189,6 +184,9 @@ public class Pause : MonoBehaviour
 		{
 			RALVENIXGameConstants.ControlsFlipped = false;
 		}	
+
+		if (UIManager.ui != null)
+			UIManager.ui.UpdateDrive();
 	}
 	
 	

@@ -62,7 +62,7 @@ public class IronSource
 
 	public void showRewardedVideo(string placementName)
 	{
-		AdCallbackRunner.NextFrame(() => IronSourceEvents.RewardedVideoWatched(new IronSourcePlacement(placementName)));
+		AdCallbackRunner.NextFrame(() => IronSourceEvents.RewardedVideoWatched(new IronSourcePlacement()));
 	}
 }
 
@@ -96,17 +96,6 @@ public class IronSourceError
 
 public class IronSourcePlacement
 {
-	readonly string placementName;
-
-	public IronSourcePlacement(string placementName)
-	{
-		this.placementName = placementName;
-	}
-
-	public string getPlacementName()
-	{
-		return placementName;
-	}
 }
 
 public static class IronSourceEvents

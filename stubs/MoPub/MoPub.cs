@@ -9,7 +9,7 @@ public class MoPubBase
 
 	public static class Consent
 	{
-		public enum Status { Unknown, Denied, Consented }
+		public enum Status { Unknown }
 	}
 }
 

@@ -1,4 +1,5 @@
 // Stand-in for Prime31's Etcetera plugin (EtceteraAndroid, EtceteraAndroidManager): alerts print their text; no permission is granted.
+#pragma warning disable CS0067 // events the stand-in never raises
 using System;
 
 namespace Prime31
@@ -34,12 +35,5 @@ namespace Prime31
 	public static class EtceteraAndroidManager
 	{
 		public static event Action<string> alertButtonClickedEvent;
-
-		// Only a test's own call presses an alert button.
-		public static void RaiseAlertButtonClicked(string buttonText)
-		{
-			if (alertButtonClickedEvent != null)
-				alertButtonClickedEvent(buttonText);
-		}
 	}
 }

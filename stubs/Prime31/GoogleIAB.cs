@@ -71,7 +71,7 @@ namespace Prime31
 
 	public class GooglePurchase
 	{
-		public enum GooglePurchaseState { Purchased, Canceled, Refunded }
+		public enum GooglePurchaseState { Purchased, Refunded }
 
 		public string productId;
 		public GooglePurchaseState purchaseState;

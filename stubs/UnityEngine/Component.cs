@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.Component, Behaviour and MonoBehaviour (Unity engine): messages, coroutines and Invoke by name.
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -23,10 +22,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
-
-		public Component GetComponent(string type) { return go.GetComponent(type); }
-
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
@@ -35,17 +30,11 @@ namespace UnityEngine
 
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
 
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
-
-		public void BroadcastMessage(string methodName, object value = null) { go.BroadcastMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component
@@ -70,19 +59,13 @@ namespace UnityEngine
 	{
 		public static void print(object message) { Debug.Log(message); }
 
-		public bool useGUILayout { get; set; }
-
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
 
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
 
-		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-
 		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
 
 		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-
-		public bool IsInvoking() { return Engine.IsInvoking(this, null); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 
@@ -100,11 +83,5 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
-
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.root == routine); }
-
-		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c.handle == routine); }
-
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 	}
 }

@@ -171,7 +171,7 @@ namespace UnityEngine
 
 		// ---------- Instantiate ----------
 
-		internal static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion rotation)
+		internal static Object Clone(Object original, Vector3? position, Quaternion rotation)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -190,7 +190,6 @@ namespace UnityEngine
 				foreach (Object o in map.Values.ToArray())
 					if (o is Component c && !(c is Transform)) Remap(c, map);
 				clone.name = source.name + "(Clone)";
-				if (parent != null) clone.transform.SetParent(parent, worldSpace);
 				if (position.HasValue)
 				{
 					clone.transform.position = position.Value;
@@ -322,12 +321,12 @@ namespace UnityEngine
 
 		internal static void CancelInvoke(MonoBehaviour owner, string method)
 		{
-			invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
+			invokes.RemoveAll(i => i.owner == owner && i.method == method);
 		}
 
 		internal static bool IsInvoking(MonoBehaviour owner, string method)
 		{
-			return invokes.Any(i => i.owner == owner && (method == null || i.method == method));
+			return invokes.Any(i => i.owner == owner && i.method == method);
 		}
 
 		static void RunInvokes()
@@ -347,7 +346,6 @@ namespace UnityEngine
 		internal class CoroutineState
 		{
 			public MonoBehaviour owner;
-			public IEnumerator root;
 			public string methodName;
 			public Stack<IEnumerator> stack = new Stack<IEnumerator>();
 			public object waitFor;
@@ -365,7 +363,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			CoroutineState s = new CoroutineState { owner = owner, root = routine, methodName = methodName };
+			CoroutineState s = new CoroutineState { owner = owner, methodName = methodName };
 			s.handle = new Coroutine(s);
 			s.stack.Push(routine);
 			coroutines.Add(s);

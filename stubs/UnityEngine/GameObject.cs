@@ -49,16 +49,12 @@ namespace UnityEngine
 			get { return !isAsset && !destroyed && activeField && (transformField.parent == null || transformField.parent.gameObject.activeInHierarchy); }
 		}
 
-		public bool isStatic { get; set; }
-
 		public void SetActive(bool value)
 		{
 			if (activeField == value) return;
 			activeField = value;
 			Engine.RefreshActive(this);
 		}
-
-		public bool CompareTag(string t) { return tag == t; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -84,8 +80,6 @@ namespace UnityEngine
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
-
-		public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
 
 		public T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
 
@@ -119,26 +113,16 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName) { SendMessage(methodName, null); }
 
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		public void SendMessage(string methodName, object value)
 		{
 			if (!activeInHierarchy) return;
 			bool received = false;
 			foreach (MonoBehaviour b in GetComponents<MonoBehaviour>())
 				received |= Engine.SendTo(b, methodName, value, true);
-			if (!received && options == SendMessageOptions.RequireReceiver)
+			if (!received)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (MonoBehaviour b in GetComponentsInChildren<MonoBehaviour>())
-				Engine.SendTo(b, methodName, value, true);
 		}
 
 		public static GameObject Find(string name)
@@ -159,8 +143,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
 		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)
@@ -172,8 +154,8 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(type.ToString());
 			go.AddComponent<MeshRenderer>();
-			// As in Unity, a sphere comes with its collider (the only primitive src creates).
-			if (type == PrimitiveType.Sphere) go.AddComponent<SphereCollider>();
+			// As in Unity, the sphere (the only primitive src creates) comes with its collider.
+			go.AddComponent<SphereCollider>();
 			return go;
 		}
 	}

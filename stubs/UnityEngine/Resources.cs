@@ -9,13 +9,9 @@ namespace UnityEngine
 	{
 		readonly string content;
 
-		public TextAsset() : this("") { }
-
 		public TextAsset(string text) { content = text; }
 
 		public string text { get { return content; } }
-
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(content); } }
 
 		public override string ToString() { return content; }
 	}
@@ -57,13 +53,6 @@ namespace UnityEngine
 			placeholder = type == typeof(Texture2D) || type == typeof(Texture) || type == typeof(Object) ? new Texture2D(64, 64) : (Object)Activator.CreateInstance(type, true);
 			placeholder.name = Path.GetFileName(path);
 			return assets[path] = placeholder;
-		}
-
-		public static AsyncOperation UnloadUnusedAssets()
-		{
-			AsyncOperation op = new AsyncOperation();
-			op.Complete();
-			return op;
 		}
 	}
 }

@@ -14,11 +14,7 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static float fixedDeltaTime { get; set; } = step;
-		public static float fixedTime { get { return time; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
 		public static int frameCount { get; private set; }
-		internal static float levelLoadTime;
 
 		public static float timeScale
 		{
@@ -38,7 +34,7 @@ namespace UnityEngine
 		internal static void ResetState()
 		{
 			scale = 1f;
-			time = deltaTime = unscaledTime = unscaledDeltaTime = levelLoadTime = 0f;
+			time = deltaTime = unscaledTime = unscaledDeltaTime = 0f;
 			fixedDeltaTime = step;
 			frameCount = 0;
 		}
@@ -50,10 +46,6 @@ namespace UnityEngine
 
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 
-		public static bool GetKey(KeyCode key) { return down.Contains(key); }
-
-		public static bool GetKeyUp(KeyCode key) { return false; }
-
 		internal static void Press(KeyCode key) { down.Add(key); }
 
 		internal static void EndFrame() { down.Clear(); }
@@ -61,6 +53,6 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0, Escape = 27, Space = 32, A = 97, C = 99, D = 100, S = 115, T = 116, W = 119
+		Escape = 27, C = 99, T = 116
 	}
 }

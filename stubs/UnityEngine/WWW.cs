@@ -38,7 +38,6 @@ namespace UnityEngine
 			});
 		}
 
-		public bool isDone => done;
 		public override bool keepWaiting => !done;
 		public string error => done ? err : null;
 		public byte[] bytes => done ? body : new byte[0];

@@ -53,15 +53,6 @@ namespace UnityEngine
 		public override bool keepWaiting { get { return !predicate(); } }
 	}
 
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-
-		public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-
-		public override bool keepWaiting { get { return predicate(); } }
-	}
-
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
 	public sealed class WaitForFixedUpdate : YieldInstruction { }
@@ -73,10 +64,6 @@ namespace UnityEngine
 		public bool isDone { get { return done; } }
 
 		public float progress { get { return done ? 1f : 0f; } }
-
-		public bool allowSceneActivation { get; set; } = true;
-
-		public int priority { get; set; }
 
 		public event Action<AsyncOperation> completed;
 

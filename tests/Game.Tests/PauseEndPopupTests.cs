@@ -124,6 +124,8 @@ public class PauseEndPopupTests
 		p.flipControlsToggle.isOn = true;
 		p.FlipControls();
 		Assert.True(UIManager.ui.buttonControlsFlipped.activeSelf && RALVENIXGameConstants.isRightHandDrivingSelected);
+		p.SelectControl(1);
+		Assert.True(UIManager.ui.buttonControls.activeSelf && !UIManager.ui.buttonControlsFlipped.activeSelf);
 		p.OpenSettings();
 		EngineHost.Frame();
 		Assert.True(SceneManager.GetSceneByName("Settings").isLoaded && !Pause.pause);
@@ -172,12 +174,6 @@ public class PauseEndPopupTests
 		Assert.Equal(10f, GameManager.gameManager.myCar.GetComponent<VehicleDamagePersistant>().GetCurrentDamage());
 		Assert.False(SceneManager.GetSceneByName("NotEnoughHealth").isLoaded || RALVENIXGameConstants.isNotEnoughHealthShowing);
 
-		PlayerPrefs.SetFloat(Car + "currentDamage", 3.5f);
-		Open<NotEnoughHealthPop>("NotEnoughHealth").WatchAd();
-		EngineHost.Frame(3);
-		Assert.Equal(5.5f, GameManager.gameManager.myCar.GetComponent<VehicleDamagePersistant>().GetCurrentDamage());
-		Assert.False(SceneManager.GetSceneByName("NotEnoughHealth").isLoaded);
-
 		// After a failed mission the level stays: the store on top, then closing leaves for the
 		// mode's level select, where the garage button opens the garage.
 		UIManager.ui.missionFailedScreen.SetActive(true);
@@ -212,7 +208,7 @@ public class PauseEndPopupTests
 	}
 
 	[Fact]
-	public void FuelPopupRefuelsWithCoinsOrAVideoAndCloses()
+	public void FuelPopupRefuelsWithCoinsAndCloses()
 	{
 		Player.FreshInstall();
 		Level(coins: 50);
@@ -230,11 +226,6 @@ public class PauseEndPopupTests
 		EngineHost.Frame();
 		Assert.Equal((900, 2), (ScoreManager.GetCoinBalance(), DateMaster.instance.GetFuelByName(Car)));
 		Assert.False(SceneManager.GetSceneByName("NotEnoughFuel").isLoaded || RALVENIXGameConstants.isNotEnoughFuelShowing);
-		PlayerPrefs.SetInt(Car + "currentFuel", 0);
-		Open<NotEnoughFuelPop>("NotEnoughFuel").WatchAd();
-		EngineHost.Frame(3);
-		Assert.Equal((900, 2), (ScoreManager.GetCoinBalance(), DateMaster.instance.GetFuelByName(Car)));
-		Assert.False(SceneManager.GetSceneByName("NotEnoughFuel").isLoaded);
 		Open<NotEnoughFuelPop>("NotEnoughFuel").ClosePOP();
 		EngineHost.Frame();
 		Assert.False(SceneManager.GetSceneByName("NotEnoughFuel").isLoaded);

@@ -22,21 +22,13 @@ namespace UnityEngine.SceneManagement
 
 		public int handle { get { return data == null ? 0 : data.handle; } }
 
-		public string path { get { return data == null ? "" : "Assets/Scenes/" + data.name + ".unity"; } }
-
 		public bool IsValid() { return data != null; }
-
-		public int rootCount { get { return GetRootGameObjects().Length; } }
 
 		public GameObject[] GetRootGameObjects()
 		{
 			SceneManager.SceneData d = data;
 			return Engine.liveObjects.Where(g => g.transform.parent == null && g.sceneData == d).ToArray();
 		}
-
-		public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
-
-		public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
 
 		public override bool Equals(object o) { return o is Scene s && s.data == data; }
 
@@ -106,18 +98,7 @@ namespace UnityEngine.SceneManagement
 
 		public static int sceneCount { get { return loaded.Count; } }
 
-		public static int sceneCountInBuildSettings { get { return buildScenes.Count; } }
-
 		public static Scene GetActiveScene() { return new Scene(active); }
-
-		public static bool SetActiveScene(Scene scene)
-		{
-			if (!scene.isLoaded) return false;
-			Scene old = GetActiveScene();
-			active = scene.data;
-			activeSceneChanged?.Invoke(old, scene);
-			return true;
-		}
 
 		public static Scene GetSceneAt(int index) { return new Scene(loaded[index]); }
 
@@ -162,9 +143,6 @@ namespace UnityEngine.SceneManagement
 			return true;
 		}
 
-		[Obsolete("Use SceneManager.UnloadSceneAsync.")]
-		public static bool UnloadScene(Scene scene) { return scene.IsValid() && UnloadScene(scene.name); }
-
 		public static AsyncOperation UnloadSceneAsync(string sceneName)
 		{
 			if (!loaded.Any(d => d.name == sceneName) && !pending.Any(p => !p.unload && p.name == sceneName))
@@ -178,12 +156,6 @@ namespace UnityEngine.SceneManagement
 		}
 
 		public static AsyncOperation UnloadSceneAsync(Scene scene) { return scene.IsValid() ? UnloadSceneAsync(scene.name) : null; }
-
-		public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex)
-		{
-			string name = NameOf(sceneBuildIndex);
-			return name == null ? null : UnloadSceneAsync(name);
-		}
 
 		static void Unload(SceneData s)
 		{
@@ -244,7 +216,6 @@ namespace UnityEngine.SceneManagement
 			}
 			if (mode == LoadSceneMode.Single)
 			{
-				Time.levelLoadTime = Time.time;
 				activeSceneChanged?.Invoke(old, new Scene(scene));
 			}
 			sceneLoaded?.Invoke(new Scene(scene), mode);

@@ -23,16 +23,15 @@ namespace UnityEngine.UI
 	public class Slider : Selectable
 	{
 		public class SliderEvent : UnityEvent<float> { }
-		float val, min, max = 1f;
+		float val, max = 1f;
 		public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-		public float minValue { get => min; set { if (min == value) return; min = value; Set(val); } }
 		public float maxValue { get => max; set { if (max == value) return; max = value; Set(val); } }
 		// As in Unity: clamped to the range; a change raises onValueChanged.
 		public float value { get => val; set => Set(value); }
 
 		void Set(float input)
 		{
-			float v = Mathf.Clamp(input, min, max);
+			float v = Mathf.Clamp(input, 0f, max);
 			if (v == val) return;
 			val = v;
 			onValueChanged.Invoke(v);
