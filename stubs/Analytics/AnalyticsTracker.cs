@@ -16,11 +16,6 @@ public static class AnalyticsTracker
 		Record("timing " + category + " | " + interval + " | " + name + " | " + label);
 	}
 
-	public static void Clear()
-	{
-		Events.Clear();
-	}
-
 	static void Record(string entry)
 	{
 		Events.Add(entry);

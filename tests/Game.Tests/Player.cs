@@ -23,7 +23,6 @@ static class Player
 	{
 		EngineHost.Reset();
 		ResetStatics();
-		AnalyticsTracker.Clear();
 	}
 
 	/// <summary>The app is closed and opened again: objects and statics are gone, PlayerPrefs stay.</summary>
