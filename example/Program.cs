@@ -17,7 +17,7 @@ public static class Program
 		SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("[scene] loaded " + scene.name + " (" + mode + ")");
 		bool started = false;
 		string line;
-		while ((line = Console.ReadLine()) != null)
+		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
 		{
 			string[] w = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
 			if (w.Length == 0) continue;

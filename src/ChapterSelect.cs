@@ -19,10 +19,12 @@ public class ChapterSelect : MonoBehaviour
 	/// <summary>
 	/// mode is "Chapter1".."Chapter10", "License", "Academy" or "FreeDrive". It loads the mode's
 	/// level select, the scene the back buttons of LevelSelect, BaseGarage and Pause return to. A
-	/// locked card is left to ChapterStatus, which shows its lock and toast instead.
+	/// mode whose card is locked (its ChapterStatus flag not 1) stays here and shows the card's toast.
 	/// </summary>
 	public void SelectMode(string mode)
 	{
+		ChapterStatus card = System.Array.Find(FindObjectsOfType<ChapterStatus>(), c => c.playerprefs_name == (mode == "FreeDrive" ? "unlockFree" : "unlock" + mode));
+		if (card != null && PlayerPrefs.GetInt(card.playerprefs_name) != 1) { card.toastedMsg(); return; }
 		RALVENIXGameConstants.GameMode = mode;
 		RALVENIXGameConstants.gameState = GameStates.LEVEL_SELECT;
 		SceneManager.LoadScene(mode.StartsWith("Chapter") ? "LevelSelect_Chapter_" + mode.Substring(7) : mode == "License" ? "LevelSelectLicenseTest" : mode == "Academy" ? "LevelSelect" : "LevelSelectFreeDrive");

@@ -29,13 +29,12 @@ public class Intro : MonoBehaviour
 	private IEnumerator Start()
 	{
 		GooglePlayGames.PlayGamesPlatform.Activate();
-		// HasBeenAskedToLogin is set even when offline, so an offline launch uses up the one
-		// sign-in attempt.
+		// The one sign-in attempt is used up only when it is tried, online.
 		if (!GameServicesHelper.isAuthenticated() && !RALVENIXGameConstants.HasBeenAskedToLogin)
 		{
-			RALVENIXGameConstants.HasBeenAskedToLogin = true;
 			if (Application.internetReachability != NetworkReachability.NotReachable)
 			{
+				RALVENIXGameConstants.HasBeenAskedToLogin = true;
 				GameServicesHelper.authenticate();
 			}
 		}

@@ -7,7 +7,7 @@ using Xunit;
 public class TitleTests
 {
 	[Fact]
-	public void SignInIsTriedOncePerInstallNeverOfflineAndUsedUpEitherWay()
+	public void SignInIsTriedOncePerInstallAndNotUsedUpOffline()
 	{
 		Player.FreshInstall();
 		var log = Player.CaptureLog();
@@ -21,9 +21,10 @@ public class TitleTests
 		Player.FreshInstall();
 		log = Player.CaptureLog();
 		Launch(online: false);
+		Assert.DoesNotContain("sign-in", log.ToString());
 		Player.Relaunch();
 		Launch(online: true);
-		Assert.DoesNotContain("sign-in", log.ToString());
+		Assert.Contains("Game Services sign-in: False", log.ToString());
 	}
 
 	[Fact]
@@ -127,13 +128,23 @@ public class TitleTests
 		EngineHost.Wait(1.05f);
 		Assert.False(locked.toast.activeSelf);
 
-		Object.FindObjectOfType<ChapterSelect>().SelectMode("Chapter3");
+		// A locked mode stays here and shows its card's toast; a bought one, or one with no card, opens.
+		ChapterSelect select = Object.FindObjectOfType<ChapterSelect>();
+		select.SelectMode("Chapter2");
+		select.SelectMode("FreeDrive");
+		EngineHost.Frame();
+		Assert.Equal("ChapterSelect", Scene);
+		Assert.True(locked.toast.activeSelf && GameObject.Find("FreeDrive").GetComponent<ChapterStatus>().toast.activeSelf);
+		select.SelectMode("Chapter3");
 		EngineHost.Frame();
 		Assert.Equal("LevelSelect_Chapter_3", Scene);
 		Assert.Equal("Chapter3", RALVENIXGameConstants.GameMode);
 		Back();
 		EngineHost.Frame();
 		Assert.Equal("ChapterSelect", Scene);
+		Object.FindObjectOfType<ChapterSelect>().SelectMode("Chapter1");
+		EngineHost.Frame();
+		Assert.Equal("LevelSelect_Chapter_1", Scene);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
