@@ -147,9 +147,10 @@ public class LevelDataManager : MonoBehaviour
 
     public void LoadNextLevel(int levelNum)
     {
-        // Unlike the restarts, levelNum is not used; the level comes from startLevelNo.
+        // The next level's GameManager reads startLevelNo as its own number.
+        RALVENIXGameConstants.startLevelNo = levelNum;
         Application.LoadLevelAdditive("Loading");
-        StartCoroutine("LoadFreeDriveScenesMissions", "Level_1_" + RALVENIXGameConstants.startLevelNo);
+        StartCoroutine("LoadFreeDriveScenesMissions", "Level_" + RALVENIXGameConstants.ChapterName() + "_" + levelNum);
     }
 
     IEnumerator StartSceneCo(int levelNum)

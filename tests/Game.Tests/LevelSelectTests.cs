@@ -222,11 +222,14 @@ public class LevelSelectTests
 		EngineHost.Wait(0.15f);
 		Assert.Equal("Stunt Island Free,Level_Free,Missions", Loaded());
 		Assert.True(RALVENIXGameConstants.restartedLevel);
-		LevelDataManager.instance.LoadNextLevel(4);
+		// The next level is the one asked for, in the chapter being played.
+		RALVENIXGameConstants.GameMode = "Chapter2";
+		LevelDataManager.instance.LoadNextLevel(5);
 		EngineHost.Frame();
 		Assert.EndsWith(",Loading", Loaded());
 		EngineHost.Wait(0.15f);
-		Assert.Equal("Stunt Island Free,Level_Free,Level_1_4", Loaded());
+		Assert.Equal("Stunt Island Free,Level_Free,Level_2_5", Loaded());
+		Assert.Equal(5, RALVENIXGameConstants.startLevelNo);
 		// Levels 5 and 10 lead back to the first scene.
 		LevelDataManager.instance.StartNextLevel(5);
 		EngineHost.Frame();
