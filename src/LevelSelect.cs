@@ -219,18 +219,9 @@ public class LevelSelect : MonoBehaviour
 			}
 		} 
 		else if (RALVENIXGameConstants.GameMode == "FreeDrive") {
-			// startLevelNo is not parsed here. It keeps whatever the last StartLevel or other code
-			// set.
-			if (RALVENIXGameConstants.startLevelNo > RALVENIXGameConstants.Grace_plays && Application.internetReachability == NetworkReachability.NotReachable) {
-				GAHelper.LogEventST("no internet popup", "Tapped"); 
-				noInternetPopup.SetActive (true);
-				GAHelper.LogEventST("Grace Play - Popup Shown", "Tapped"); 
-				RALVENIXGameConstants.gracePlayPopUpShown = true;
-			} else {
-				SceneManager.LoadScene ("Loading", LoadSceneMode.Additive);
-				RALVENIXGameConstants.gameState = GameStates.GAME_PLAY;
-				StartCoroutine (LoadFreeDriveScenes (levelName));
-			}
+			SceneManager.LoadScene ("Loading", LoadSceneMode.Additive);
+			RALVENIXGameConstants.gameState = GameStates.GAME_PLAY;
+			StartCoroutine (LoadFreeDriveScenes (levelName));
 		}
 
 	}

@@ -134,8 +134,12 @@ public class LevelSelectTests
 		Assert.True(RALVENIXGameConstants.gracePlayPopUpShown);
 		Assert.Equal("LevelSelect_Chapter_1", Loaded());
 		Assert.Equal(10, Fuel());
+		// Free drive has no level number: it starts offline after that tap too.
+		OpenLevelSelect("FreeDrive", "LevelSelectFreeDrive").StartLevel("Day");
+		EngineHost.Wait(0.15f);
+		Assert.Equal("London_City2_Day,FreeDriveCity2", Loaded());
 		// The last grace play still starts offline.
-		ls.StartLevel("Level_1_" + RALVENIXGameConstants.Grace_plays);
+		OpenLevelSelect("Chapter1").StartLevel("Level_1_" + RALVENIXGameConstants.Grace_plays);
 		EngineHost.Wait(0.15f);
 		Assert.Equal("Stunt Island Free,Level_Free,Level_1_3", Loaded());
 	}
