@@ -45,9 +45,9 @@ public class LevelDataManager : MonoBehaviour
 
         RALVENIXGameConstants.numberOfRestarts++;
         RALVENIXGameConstants.restartedLevel = true;
-        // This is written with levelNum first, then overwritten with startLevelNo inside the
-        // Chapter1 branch.
-        RALVENIXGameConstants.DirectLevel_FromCarUnlock = levelNum.ToString();
+        // The level's scene name, as LevelSelect.StartLevel writes it: from levelNum first, then
+        // from startLevelNo inside the Chapter1 branch.
+        RALVENIXGameConstants.DirectLevel_FromCarUnlock = "Level_" + RALVENIXGameConstants.ChapterName() + "_" + levelNum;
         RALVENIXGameConstants.gameState = GameStates.GAME_PLAY;
 
         string licLevel = RALVENIXGameConstants.startLevelNo.ToString();
@@ -65,7 +65,7 @@ public class LevelDataManager : MonoBehaviour
 
             SceneManager.LoadScene("Loading", LoadSceneMode.Additive);
 
-            RALVENIXGameConstants.DirectLevel_FromCarUnlock = RALVENIXGameConstants.startLevelNo.ToString();
+            RALVENIXGameConstants.DirectLevel_FromCarUnlock = "Level_1_" + RALVENIXGameConstants.startLevelNo;
             RALVENIXGameConstants.gameState = GameStates.GAME_PLAY;
             StartCoroutine("LoadFreeDriveScenesMissions", "Level_1_" + RALVENIXGameConstants.startLevelNo);
         }
@@ -78,7 +78,7 @@ public class LevelDataManager : MonoBehaviour
 
         RALVENIXGameConstants.numberOfRestarts++;
         RALVENIXGameConstants.restartedLevel = true;
-        RALVENIXGameConstants.DirectLevel_FromCarUnlock = levelNum.ToString();
+        RALVENIXGameConstants.DirectLevel_FromCarUnlock = "Level_" + RALVENIXGameConstants.ChapterName() + "_" + levelNum;
         RALVENIXGameConstants.gameState = GameStates.GAME_PLAY;
 
         string licLevel = RALVENIXGameConstants.startLevelNo.ToString();
@@ -103,7 +103,7 @@ public class LevelDataManager : MonoBehaviour
 
             SceneManager.LoadScene("Loading", LoadSceneMode.Additive);
 
-            RALVENIXGameConstants.DirectLevel_FromCarUnlock = RALVENIXGameConstants.startLevelNo.ToString();
+            RALVENIXGameConstants.DirectLevel_FromCarUnlock = "Level_1_" + RALVENIXGameConstants.startLevelNo;
             RALVENIXGameConstants.gameState = GameStates.GAME_PLAY;
             // Called with true after the fuel check, so fuel is used only once the restart goes
             // ahead.

@@ -398,7 +398,7 @@ public class Pause : MonoBehaviour
 		RALVENIXAdHelper.CheckForInterstitial();
 		RALVENIXGameConstants.numberOfRestarts ++;
 		RALVENIXGameConstants.restartedLevel = true;	
-		RALVENIXGameConstants.DirectLevel_FromCarUnlock = levelNum.ToString();
+		RALVENIXGameConstants.DirectLevel_FromCarUnlock = "Level_" + RALVENIXGameConstants.ChapterName() + "_" + levelNum;
 			
 		RALVENIXGameConstants.gameState = GameStates.GAME_PLAY;
 		Time.timeScale = 1.0f;

@@ -151,6 +151,8 @@ public class LevelSelectTests
 		KeptAlive(10);
 		OpenLevelSelect("Chapter2", "LevelSelect_Chapter_2").StartLevel("Level_2_4");
 		EngineHost.Wait(0.15f);
+		// A restart writes the level in the same form as level select.
+		LevelDataManager.instance.RestartLevel(4);
 		OpenLevelSelect("Chapter2", "LevelSelect_Chapter_2").LevelCarUnlockedPanelPopup();
 		EngineHost.Frame();
 		Assert.Equal("LevelSelect_Chapter_2,Loading", Loaded());

@@ -79,7 +79,7 @@ public class PauseEndPopupTests
 		Assert.Equal(4, DateMaster.instance.GetFuelByName(Car));
 		Assert.Equal(2, missionLoads);
 		Assert.True(RALVENIXGameConstants.restartedLevel && !Pause.pause && Time.timeScale == 1f);
-		Assert.Equal(1, RALVENIXGameConstants.numberOfRestarts);
+		Assert.Equal((1, "Level_1_3"), (RALVENIXGameConstants.numberOfRestarts, RALVENIXGameConstants.DirectLevel_FromCarUnlock));
 
 		Player.FreshInstall();
 		Level("FreeDrive");
