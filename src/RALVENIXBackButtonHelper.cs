@@ -234,8 +234,8 @@ public class RALVENIXBackButtonHelper : MonoBehaviour
 					}
 					else
 					{
-						// Only License, Academy and Chapter1 get their own screen; any other mode
-						// falls back to free drive.
+						// License, Academy and each chapter go back to their own screen; free drive
+						// to its own.
 						RALVENIXGameConstants.gameState = GameStates.LEVEL_SELECT;
 						if (RALVENIXGameConstants.GameMode == "License")
 						{
@@ -247,10 +247,13 @@ public class RALVENIXBackButtonHelper : MonoBehaviour
 							SceneManager.LoadScene("LevelSelect");
 							return;
 						}
-						if (RALVENIXGameConstants.GameMode == "Chapter1")
+						for (int j = 1; j < 11; j++)
 						{
-							SceneManager.LoadScene("LevelSelect_Chapter_1");
-							return;
+							if (RALVENIXGameConstants.GameMode == "Chapter" + j)
+							{
+								SceneManager.LoadScene("LevelSelect_Chapter_" + j);
+								return;
+							}
 						}
 						SceneManager.LoadScene("LevelSelectFreeDrive");
 						return;
@@ -349,15 +352,17 @@ public class RALVENIXBackButtonHelper : MonoBehaviour
 							SceneManager.LoadScene("LevelSelect");
 							return;
 						}
-						// Modes Chapter0 to Chapter10 match; with no match nothing loads, though
-						// the flags and state above are already reset.
+						// Modes Chapter0 to Chapter10 match; any other mode goes to chapter select, as
+						// the garage's back button does.
 						for (int j = 0; j < 11; j++)
 						{
 							if (RALVENIXGameConstants.GameMode == "Chapter" + j)
 							{
 								SceneManager.LoadScene("LevelSelect_Chapter_" + j);
+								return;
 							}
 						}
+						SceneManager.LoadScene("ChapterSelect");
 						return;
 					}
 					else

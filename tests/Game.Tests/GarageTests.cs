@@ -165,6 +165,12 @@ public class GarageTests
 		EngineHost.Frame(2);
 		Assert.Equal("LevelSelect_Chapter_2", SceneManager.GetActiveScene().name);
 		Assert.False(RALVENIXGameConstants.GarageFromLevelSelect);
+		// Opened from a free drive level end (the health pop-up), the key goes to chapter select.
+		(RALVENIXGameConstants.GameMode, RALVENIXGameConstants.GarageFromLevelEnd) = ("FreeDrive", true);
+		Garage();
+		EngineHost.PressKey(KeyCode.Escape);
+		EngineHost.Frame(2);
+		Assert.Equal("ChapterSelect", SceneManager.GetActiveScene().name);
 		OnlyFuelTextFaults();
 	}
 

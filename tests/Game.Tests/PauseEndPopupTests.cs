@@ -354,6 +354,12 @@ public class PauseEndPopupTests
 		Assert.Equal(new[] { "GameOver" }, Loaded());
 		Back();
 		Assert.Equal("LevelSelectFreeDrive", SceneManager.GetActiveScene().name);
+		// A chapter's level end goes back to that chapter's level select.
+		RALVENIXGameConstants.GameMode = "Chapter2";
+		SceneManager.LoadScene("GameOver");
+		EngineHost.Frame(2);
+		Back();
+		Assert.Equal("LevelSelect_Chapter_2", SceneManager.GetActiveScene().name);
 
 		Assert.Empty(EngineHost.Exceptions);
 	}
