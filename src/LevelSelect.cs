@@ -170,7 +170,15 @@ public class LevelSelect : MonoBehaviour
 					return;
 				}
 
-				print ("to Show " + LevelRequirements._inst.CheckIfPopUpToShow ());
+				DateMaster.instance.GetFuelByName(PlayerPrefs.GetString("CurrentCar"), true);
+
+				// The level-start prompt opens instead of the level when it has something to offer;
+				// its own start loads MissionName. The fuel is spent first, as in chapters 2 to 10.
+				if (LevelRequirements._inst.CheckIfPopUpToShow ()) {
+					RALVENIXGameConstants.MissionName = levelName;
+					SceneManager.LoadScene ("QuickUpgradeGlobal", LoadSceneMode.Additive);
+					return;
+				}
 				RALVENIXGameConstants.levelStartSource = "Level select";
 				GAHelper.LogEvent ("Start Level " + RALVENIXGameConstants.GameMode + " " + secondNumeric, "Source", "Level Select",1);
 				GAHelper.LogEvent ("Start Level " + RALVENIXGameConstants.GameMode + " " + secondNumeric, "Opening Coin Balance", ScoreManager.GetCoinBalance ().ToString (),1);
@@ -178,8 +186,6 @@ public class LevelSelect : MonoBehaviour
 				SceneManager.LoadScene ("Loading", LoadSceneMode.Additive);
 				RALVENIXGameConstants.DirectLevel_FromCarUnlock = levelName;
 				RALVENIXGameConstants.gameState = GameStates.GAME_PLAY;
-
-				DateMaster.instance.GetFuelByName(PlayerPrefs.GetString("CurrentCar"), true);
 
 				RALVENIXGameConstants.MissionName = levelName;
 
@@ -207,7 +213,11 @@ public class LevelSelect : MonoBehaviour
 
 				DateMaster.instance.GetFuelByName(PlayerPrefs.GetString("CurrentCar"), true);
 
-				print ("to Show " + LevelRequirements._inst.CheckIfPopUpToShow ());
+				if (LevelRequirements._inst.CheckIfPopUpToShow ()) {
+					RALVENIXGameConstants.MissionName = levelName;
+					SceneManager.LoadScene ("QuickUpgradeGlobal", LoadSceneMode.Additive);
+					return;
+				}
 				RALVENIXGameConstants.levelStartSource = "Level select";
 				GAHelper.LogEvent ("Start Level " + RALVENIXGameConstants.GameMode + " " + secondNumeric, "Source", "Level Select",1);
 				GAHelper.LogEvent ("Start Level " + RALVENIXGameConstants.GameMode + " " + secondNumeric, "Opening Coin Balance", ScoreManager.GetCoinBalance ().ToString (), 1);

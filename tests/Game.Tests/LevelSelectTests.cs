@@ -18,17 +18,21 @@ public class LevelSelectTests
 		return go.AddComponent<T>();
 	}
 
-	// The kept-alive helpers the title scene holds, which level select and the restarts use.
+	// The kept-alive helpers the title scene holds, which level select and the restarts use. The
+	// car meets every level's requirement, so level select opens no prompt.
 	static void KeptAlive(int fuel)
 	{
 		PlayerPrefs.SetString("CurrentCar", Car);
 		PlayerPrefs.SetInt(Car + "currentFuel", fuel);
+		GameObject prefab = Resources.Load<GameObject>("CarsPrefab/" + Car);
+		prefab.AddComponent<Cars>().carName = Car;
+		prefab.AddComponent<CarUpgrades>();
 		EngineHost.Build(() =>
 		{
 			new GameObject("DateMaster").AddComponent<DateMaster>();
 			new GameObject("LevelDataManager").AddComponent<LevelDataManager>();
 			new GameObject("LevelRequirements").AddComponent<LevelRequirements>().requirements =
-				Enumerable.Range(0, 10).Select(i => new Requirement { carName = "Truck" }).ToArray();
+				Enumerable.Range(0, 10).Select(i => new Requirement { carName = Car }).ToArray();
 		});
 	}
 
@@ -118,6 +122,15 @@ public class LevelSelectTests
 			EngineHost.Wait(0.15f);
 			Assert.Equal("London_City" + city + "_Dusk,FreeDriveCity" + city, Loaded());
 		}
+		// A level whose car the player lacks opens the prompt over level select instead.
+		LevelRequirements._inst.requirements[3].carName = "Truck";
+		foreach (string n in new[] { "1", "2" })
+		{
+			OpenLevelSelect("Chapter" + n, "LevelSelect_Chapter_" + n).StartLevel("Level_" + n + "_4");
+			EngineHost.Wait(0.15f);
+			Assert.Equal(("LevelSelect_Chapter_" + n + ",QuickUpgradeGlobal", "Level_" + n + "_4"), (Loaded(), RALVENIXGameConstants.MissionName));
+		}
+		Assert.Equal(7, Fuel());
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
