@@ -18,17 +18,21 @@ public class LevelSelectTests
 		return go.AddComponent<T>();
 	}
 
-	// The kept-alive helpers the title scene holds, which level select and the restarts use.
+	// The kept-alive helpers the title scene holds, which level select and the restarts use. The
+	// car meets every level's requirement, so level select opens no prompt.
 	static void KeptAlive(int fuel)
 	{
 		PlayerPrefs.SetString("CurrentCar", Car);
 		PlayerPrefs.SetInt(Car + "currentFuel", fuel);
+		GameObject prefab = Resources.Load<GameObject>("CarsPrefab/" + Car);
+		prefab.AddComponent<Cars>().carName = Car;
+		prefab.AddComponent<CarUpgrades>();
 		EngineHost.Build(() =>
 		{
 			new GameObject("DateMaster").AddComponent<DateMaster>();
 			new GameObject("LevelDataManager").AddComponent<LevelDataManager>();
 			new GameObject("LevelRequirements").AddComponent<LevelRequirements>().requirements =
-				Enumerable.Range(0, 10).Select(i => new Requirement { carName = "Truck" }).ToArray();
+				Enumerable.Range(0, 10).Select(i => new Requirement { carName = Car }).ToArray();
 		});
 	}
 
@@ -118,6 +122,15 @@ public class LevelSelectTests
 			EngineHost.Wait(0.15f);
 			Assert.Equal("London_City" + city + "_Dusk,FreeDriveCity" + city, Loaded());
 		}
+		// A level whose car the player lacks opens the prompt over level select instead.
+		LevelRequirements._inst.requirements[3].carName = "Truck";
+		foreach (string n in new[] { "1", "2" })
+		{
+			OpenLevelSelect("Chapter" + n, "LevelSelect_Chapter_" + n).StartLevel("Level_" + n + "_4");
+			EngineHost.Wait(0.15f);
+			Assert.Equal(("LevelSelect_Chapter_" + n + ",QuickUpgradeGlobal", "Level_" + n + "_4"), (Loaded(), RALVENIXGameConstants.MissionName));
+		}
+		Assert.Equal(7, Fuel());
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -134,8 +147,12 @@ public class LevelSelectTests
 		Assert.True(RALVENIXGameConstants.gracePlayPopUpShown);
 		Assert.Equal("LevelSelect_Chapter_1", Loaded());
 		Assert.Equal(10, Fuel());
+		// Free drive has no level number: it starts offline after that tap too.
+		OpenLevelSelect("FreeDrive", "LevelSelectFreeDrive").StartLevel("Day");
+		EngineHost.Wait(0.15f);
+		Assert.Equal("London_City2_Day,FreeDriveCity2", Loaded());
 		// The last grace play still starts offline.
-		ls.StartLevel("Level_1_" + RALVENIXGameConstants.Grace_plays);
+		OpenLevelSelect("Chapter1").StartLevel("Level_1_" + RALVENIXGameConstants.Grace_plays);
 		EngineHost.Wait(0.15f);
 		Assert.Equal("Stunt Island Free,Level_Free,Level_1_3", Loaded());
 	}
@@ -147,6 +164,8 @@ public class LevelSelectTests
 		KeptAlive(10);
 		OpenLevelSelect("Chapter2", "LevelSelect_Chapter_2").StartLevel("Level_2_4");
 		EngineHost.Wait(0.15f);
+		// A restart writes the level in the same form as level select.
+		LevelDataManager.instance.RestartLevel(4);
 		OpenLevelSelect("Chapter2", "LevelSelect_Chapter_2").LevelCarUnlockedPanelPopup();
 		EngineHost.Frame();
 		Assert.Equal("LevelSelect_Chapter_2,Loading", Loaded());
@@ -222,11 +241,14 @@ public class LevelSelectTests
 		EngineHost.Wait(0.15f);
 		Assert.Equal("Stunt Island Free,Level_Free,Missions", Loaded());
 		Assert.True(RALVENIXGameConstants.restartedLevel);
-		LevelDataManager.instance.LoadNextLevel(4);
+		// The next level is the one asked for, in the chapter being played.
+		RALVENIXGameConstants.GameMode = "Chapter2";
+		LevelDataManager.instance.LoadNextLevel(5);
 		EngineHost.Frame();
 		Assert.EndsWith(",Loading", Loaded());
 		EngineHost.Wait(0.15f);
-		Assert.Equal("Stunt Island Free,Level_Free,Level_1_4", Loaded());
+		Assert.Equal("Stunt Island Free,Level_Free,Level_2_5", Loaded());
+		Assert.Equal(5, RALVENIXGameConstants.startLevelNo);
 		// Levels 5 and 10 lead back to the first scene.
 		LevelDataManager.instance.StartNextLevel(5);
 		EngineHost.Frame();
