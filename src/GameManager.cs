@@ -73,22 +73,33 @@ public class GameManager : MonoBehaviour
 		}
 	}
 
+	// Whether parkingNumber is the next spot to take: no spot between the last one parked and it.
+	public bool IsNextSpot(int parkingNumber)
+	{
+		foreach (MainParker spot in FindObjectsOfType<MainParker>())
+		{
+			if (spot.myParkingNumber > lastParkedNumber && spot.myParkingNumber < parkingNumber)
+			{
+				return false;
+			}
+		}
+		return parkingNumber > lastParkedNumber;
+	}
+
 	/// <summary>
 	/// Records a completed parking step and shows its notification for notificationTime seconds.
+	/// Only the next spot in myParkingNumber order counts; another spot is ignored.
 	/// The last spot (no spot in the level has a higher number) wins the level as
 	/// MainParker.SingleColliderPark does. isCheckpoint tells drive-through checkpoints from
 	/// parking bays; both count as steps. Nothing happens once the level has ended.
 	/// </summary>
 	public void Parked(int parkingNumber, string notificationText, bool isCheckpoint)
 	{
-		if (levelEnd)
+		if (levelEnd || !IsNextSpot(parkingNumber))
 		{
 			return;
 		}
-		if (parkingNumber > lastParkedNumber)
-		{
-			lastParkedNumber = parkingNumber;
-		}
+		lastParkedNumber = parkingNumber;
 		foreach (MainParker spot in FindObjectsOfType<MainParker>())
 		{
 			if (spot.myParkingNumber > lastParkedNumber)

@@ -126,9 +126,11 @@ public class LevelManager : MonoBehaviour
 		RALVENIXGameConstants.numOfCratesBroken = 0;
 		RALVENIXGameConstants.numOfBarrelsBroken = 0;
 		UIManager.ui.DismissStartMission();
-		// Other challenges keep requiredCheckCounter at 0, so the checkpoint conditions count as
+		// No earlier mission's failure reason is left for this one's failed screen.
+		UIManager.ui.reasonToLose = string.Empty;
+		// BREAK_OBJECTS keeps requiredCheckCounter at 0, so the checkpoint conditions count as
 		// met from the start.
-		if (curChallenge == AllChallenges.TIME_TRIAL || curChallenge == AllChallenges.COLLECTOR || curChallenge == AllChallenges.STUNT)
+		if (curChallenge == AllChallenges.TIME_TRIAL || curChallenge == AllChallenges.SPEED_CAPTURE || curChallenge == AllChallenges.COLLECTOR || curChallenge == AllChallenges.STUNT)
 		{
 			requiredCheckCounter = AllCheckpoints.Length;
 		}
@@ -378,8 +380,8 @@ public class LevelManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Does nothing until checkCounter equals requiredCheckCounter. For SPEED_CAPTURE and
-	/// BREAK_OBJECTS that count is 0, so the first call enables the finish.
+	/// Does nothing until checkCounter equals requiredCheckCounter. For BREAK_OBJECTS that count
+	/// is 0, so the first call enables the finish.
 	/// </summary>
 	public void EnableFinishLine()
 	{

@@ -109,7 +109,7 @@ public class MainParker : MonoBehaviour
             float dirValue = Vector3.Dot(GameManager.gameManager.myCarRigidbody.transform.forward, transform.forward);
             if ((dirValue < -0.8f) && checks == 4 && !_checkpoint)
             {
-                if (noVelo)
+                if (noVelo && gm.IsNextSpot(myParkingNumber))
                 {
                     gm.notificationTime = notificationTimer;
                     gm.Parked(myParkingNumber, notificationText, false);
@@ -143,7 +143,7 @@ public class MainParker : MonoBehaviour
         }
         else if (checks == 4 && !_checkpoint && RALVENIXGameConstants.GameMode== "License")
         {
-            if (noVelo)
+            if (noVelo && gm.IsNextSpot(myParkingNumber))
             {
                 gm.notificationTime = notificationTimer;
                 gm.Parked(myParkingNumber, notificationText, false);
@@ -173,7 +173,7 @@ public class MainParker : MonoBehaviour
         }
         else if (checks >= 1 && !_checkpoint && RALVENIXGameConstants.GameMode == "Academy")
         {
-            if (noVelo)
+            if (noVelo && gm.IsNextSpot(myParkingNumber))
             {
                 gm.notificationTime = notificationTimer;
                 gm.Parked(myParkingNumber, notificationText, false);

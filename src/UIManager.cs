@@ -187,6 +187,19 @@ public class UIManager : MonoBehaviour
 		timerStarted = false;
 	}
 
+	// The end screens' close buttons: the player drives on in the world.
+	public void CloseRewardScreen()
+	{
+		rewardScreen.SetActive(false);
+		GameManager.gameManager.currentGameState = GameManager.AllGameStates.INGAME;
+	}
+
+	public void CloseMissionFailedScreen()
+	{
+		missionFailedScreen.SetActive(false);
+		GameManager.gameManager.currentGameState = GameManager.AllGameStates.INGAME;
+	}
+
 	/// <summary>
 	/// Fills the broken-objects line of the failed screen; LevelManager hides it again every frame
 	/// unless the mission is to break objects.

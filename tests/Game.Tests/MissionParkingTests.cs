@@ -190,6 +190,13 @@ public class MissionParkingTests
 		Assert.Equal(GameManager.AllGameStates.GAMEWIN, GameManager.gameManager.currentGameState);
 		Assert.False(MissionLoaded);
 		Assert.Equal("Level", SceneManager.GetActiveScene().name);
+		// Its close button: back to driving, where the back key pauses.
+		ui.CloseRewardScreen();
+		Assert.False(ui.rewardScreen.activeSelf);
+		EngineHost.Build(() => new GameObject("Back").AddComponent<RALVENIXBackButtonHelper>().gameObject.AddComponent<AudioManager>().gameObject.AddComponent<AudioListener>());
+		EngineHost.PressKey(KeyCode.Escape);
+		EngineHost.Frame(2);
+		Assert.True(SceneManager.GetSceneByName("Pause").isLoaded);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -243,6 +250,7 @@ public class MissionParkingTests
 			{
 				check = Child(m.gameObject, "Speed").AddComponent<CheckTriggers>();
 				check.isSpeedCheck = true; check.speedToCheck = 80;
+				m.AllCheckpoints = new[] { check.gameObject };
 			});
 			rcc.speed = 60;
 			Enter(check);
@@ -250,13 +258,14 @@ public class MissionParkingTests
 			rcc.speed = speed;
 			Enter(check);
 			Assert.Equal(1, lm.checkCounter);
+			Assert.True(lm.GetComponent<BoxCollider>().enabled);
 			Enter(lm);
 			EngineHost.Wait(2.1f);
 			Assert.False(MissionLoaded);
 			Assert.Equal(speed > 150, ui.rewardScreen.activeSelf);
 			Assert.Equal(speed > 150 ? GameManager.AllGameStates.GAMEWIN : GameManager.AllGameStates.GAMELOSE, GameManager.gameManager.currentGameState);
+			Assert.Equal(speed > 150 ? "" : "Less speed", ui.reasonToLoseText.text);
 		}
-		Assert.Equal("Less speed", ui.reasonToLoseText.text);
 	}
 
 	[Fact]
@@ -302,6 +311,13 @@ public class MissionParkingTests
 		Assert.False(ui.restartButton.activeSelf);
 		EngineHost.Wait(2.1f);
 		Assert.False(MissionLoaded);
+		ui.CloseMissionFailedScreen();
+		Assert.False(ui.missionFailedScreen.activeSelf);
+		// The next mission's timed-out checkpoint leaves no "Crashed" behind.
+		Mission(STUNT, 1, m => { var cp = m.AllCheckpoints[0].GetComponent<CheckTriggers>(); cp.isTimeCheck = true; cp.timeInSec = 1; });
+		EngineHost.Wait(5.2f);
+		Assert.True(ui.missionFailedScreen.activeSelf);
+		Assert.Equal("", ui.reasonToLoseText.text);
 	}
 
 	[Fact]
@@ -384,6 +400,14 @@ public class MissionParkingTests
 		Player.FreshInstall();
 		MainParker[] spots = null;
 		Level(() => spots = new[] { Spot(1, false), Spot(2, false), Spot(3, true, end: true) });
+		// Spots out of order are ignored: the end spot wins nothing, bay 2 waits for its turn.
+		RALVENIXGameConstants.GameMode = "Academy";
+		Enter(spots[2]);
+		Enter(spots[1]);
+		EngineHost.Wait(0.2f);
+		Assert.Equal("Level", SceneManager.GetActiveScene().name);
+		Assert.NotEqual("Spot 2", ui.goodText.text);
+		spots[1].SendMessage("OnTriggerExit", body);
 		RALVENIXGameConstants.GameMode = "License";
 		Enter(spots[0], body, 3);
 		Assert.NotEqual("Spot 1", ui.goodText.text);
