@@ -265,6 +265,7 @@ public class MissionParkingTests
 			Assert.Equal(speed > 150, ui.rewardScreen.activeSelf);
 			Assert.Equal(speed > 150 ? GameManager.AllGameStates.GAMEWIN : GameManager.AllGameStates.GAMELOSE, GameManager.gameManager.currentGameState);
 			Assert.Equal(speed > 150 ? "" : "Less speed", ui.reasonToLoseText.text);
+			if (speed < 150) { ui.CloseMissionFailedScreen(); Assert.Equal(GameManager.AllGameStates.INGAME, GameManager.gameManager.currentGameState); }
 		}
 	}
 
