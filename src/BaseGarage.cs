@@ -334,11 +334,6 @@ public class BaseGarage : MonoBehaviour
 			}
 
 			CarSpeed.text = LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._Speed.ToString() + "kph";
-
-			ColorButton_1.GetComponent<Image>().color = LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._PalleteColor[0];
-			ColorButton_2.GetComponent<Image>().color = LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._PalleteColor[1];
-			ColorButton_3.GetComponent<Image>().color = LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._PalleteColor[2];
-			ColorButton_4.GetComponent<Image>().color = LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._PalleteColor[3];
 		}
 
 		
@@ -579,7 +574,7 @@ public class BaseGarage : MonoBehaviour
 		if(PlayerPrefs.GetString( "CurrentCar" ) == LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName &&
 		   LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._IsCarUnlocked && !RALVENIXGameConstants.comingFromCarUnlockPopUp)
 		{
-			SelectCurrentCar.GetComponentInChildren<Text>().text = "DRIVING";
+			SelectCurrentCar.GetComponentInChildren<Text>(true).text = "DRIVING";
 			SelectCurrentCar.GetComponent<Image>().sprite = WhiteSelected;
 		}
 		else
@@ -589,6 +584,10 @@ public class BaseGarage : MonoBehaviour
 		}
 		carnumb = RALVENIXGameConstants.Last_Current_Index+1;
 		CarNumber.text = carnumb.ToString();
+		ColorButton_1.GetComponent<Image>().color = LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._PalleteColor[0];
+		ColorButton_2.GetComponent<Image>().color = LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._PalleteColor[1];
+		ColorButton_3.GetComponent<Image>().color = LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._PalleteColor[2];
+		ColorButton_4.GetComponent<Image>().color = LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._PalleteColor[3];
 
 		coinBalance.text = ScoreManager.GetCoinBalance().ToString();
 		if(ScoreManager.CreditBalance < 0)
@@ -1068,7 +1067,7 @@ public class BaseGarage : MonoBehaviour
 	}
 	public void SelectCar()
 	{
-		SelectCurrentCar.GetComponentInChildren<Text>().text = "DRIVING";
+		SelectCurrentCar.GetComponentInChildren<Text>(true).text = "DRIVING";
 		PlayerPrefs.SetString ("CurrentCar", FindObjectOfType<Cars>().carName);
 		PlayerPrefs.Save ();
 		if(RALVENIXGameConstants.allInOneJustPurchased)
@@ -1200,7 +1199,7 @@ public class BaseGarage : MonoBehaviour
 		if(CurrentVisibleCar != null)
 		{
 			int currentFuel = CurrentVisibleCar.GetComponent<VehicleFuelPerCar>().currentFuel;
-			nextFuelInTextPerCar.text = (CurrentVisibleCar.GetComponent<VehicleFuelPerCar>().nextFuelInTime).ToString();
+			nextFuelInTextPerCar.text = CurrentVisibleCar.GetComponent<VehicleFuelPerCar>().nextFuelInTime;
 
 			for(int i = 0; i < fuelBarsPerCar.Length; i++)
 			{

@@ -181,6 +181,12 @@ public class Cars : MonoBehaviour {
             isCarUnlocked = true;
         }
 
+        // The paint chosen in the garage; its previews change only currentColor.
+        if (PlayerPrefs.HasKey("CurrentColorOf_" + carName))
+        {
+            SwitchColor(PlayerPrefs.GetInt("CurrentColorOf_" + carName));
+        }
+
         if (interiorPoint2 != null)
         {
             // Centres the second interior point on the car's x axis and keeps its height and

@@ -18,6 +18,28 @@ public class Deals : MonoBehaviour
 	public static string CarViewin3D;
 
 	/// <summary>
+	/// The screen's packs; only the one that LastOpenPack names is shown.
+	/// </summary>
+	public GameObject[] Packs;
+
+	void Start()
+	{
+		for (int i = 0; i < Packs.Length; i++)
+		{
+			Packs[i].SetActive(i == LastOpenPack);
+		}
+	}
+
+	/// <summary>
+	/// A deal's button: shows that car in 3D (DealsCarView).
+	/// </summary>
+	public void ViewCarIn3D(string carName)
+	{
+		CarViewin3D = carName;
+		SceneManager.LoadScene("DealsCarsView");
+	}
+
+	/// <summary>
 	/// Over the store it only unloads; on its own it returns to the garage, which restores the car
 	/// it showed (BaseGarage.DealsFromGarage).
 	/// </summary>

@@ -40,7 +40,7 @@ public class GarageTests
 		Assert.True(g.unlockByLevel.activeSelf && g.PreviousButton.interactable);
 		Assert.Equal("Finish level 20", g.unlockByLevelText.text);
 		Assert.Equal("5", g.CarNumber.text);
-		OnlyFuelTextFaults();
+		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
@@ -60,6 +60,7 @@ public class GarageTests
 		Assert.False(g.CoinsButton.gameObject.activeSelf);
 		Assert.Equal("DRIVING", g.SelectCurrentCar.GetComponentInChildren<Text>().text);
 		Assert.Equal("3500", g.coinBalance.text);
+		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
@@ -77,6 +78,7 @@ public class GarageTests
 		EngineHost.Frame();
 		Assert.False(g.CarLockedPopUp.activeSelf);
 		Assert.True(SceneManager.GetSceneByName("Store").IsValid());
+		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
@@ -104,6 +106,7 @@ public class GarageTests
 		EngineHost.Wait(0.3f);
 		Assert.True(RALVENIXGameConstants.ComboPurchased && RALVENIXGameConstants.NoAdsPurchased && !g.ComboButton.activeSelf);
 		Assert.All(Data(), c => Assert.True(P31Prefs.getBool("CarIsUnlock_" + c["CarName"])));
+		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
@@ -144,6 +147,7 @@ public class GarageTests
 		EngineHost.Frame();
 		Assert.Equal(2, PlayerPrefs.GetInt("ts_crz_001currentFuel"));
 		Assert.True(SceneManager.GetSceneByName("Loading").IsValid());
+		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
@@ -165,7 +169,7 @@ public class GarageTests
 		EngineHost.Frame(2);
 		Assert.Equal("LevelSelect_Chapter_2", SceneManager.GetActiveScene().name);
 		Assert.False(RALVENIXGameConstants.GarageFromLevelSelect);
-		OnlyFuelTextFaults();
+		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
@@ -193,17 +197,28 @@ public class GarageTests
 		g._Next();
 		EngineHost.Frame(3);
 		Assert.False(g.brakeUpgradeButton.interactable || g.handlingUpgradeButton.interactable);
+		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
 	public void PaintWithAPresetOrTheBoughtSliderAndPreviewUnsaved()
 	{
 		Player.FreshInstall();
-		BaseGarage g = Open();
+		BaseGarage g = Open(cars => cars[1]._PalleteColor[0] = new Color(0, 1, 0, 1));
 		Cars car = Shown();
+		Assert.Equal(new Color(1, 0, 0, 1), g.ColorButton_1.GetComponent<Image>().color);
 		g.ColorButton_MultipleColor_func(2);
 		Assert.Same(car.myMaterials[2], car.body.materials[0]);
 		Assert.Equal(2, PlayerPrefs.GetInt("CurrentColorOf_ts_crz_001"));
+		// The swatches show the shown car's palette; a car shown again keeps its paint.
+		g._Next();
+		EngineHost.Frame();
+		Assert.Equal(new Color(0, 1, 0, 1), g.ColorButton_1.GetComponent<Image>().color);
+		g._Previous();
+		EngineHost.Frame();
+		car = Shown();
+		Assert.Equal(new Color(1, 0, 0, 1), g.ColorButton_1.GetComponent<Image>().color);
+		Assert.Same(car.myMaterials[2], car.body.materials[0]);
 		g.ColorButton_MultipleColor_func(4);
 		Assert.True(g.ColorSliderPurchase.activeSelf);
 		g.ColorSliderPurchaseButton();
@@ -220,6 +235,7 @@ public class GarageTests
 		Assert.Equal((0.5f, 0.5f, 0f), (car.myMaterials[4].color.r, car.myMaterials[4].color.g, car.myMaterials[4].color.b));
 		Assert.Equal(1.5f, PlayerPrefs.GetFloat("ts_crz_001ColoSliderVal"));
 		Assert.Equal(0f, PlayerPrefs.GetFloat("ColorCodeOf5thMat_red_ts_crz_001"));
+		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
@@ -246,32 +262,31 @@ public class GarageTests
 		g.RepairCar();
 		EngineHost.Frame();
 		Assert.True(SceneManager.GetSceneByName("NotEnoughFuel").IsValid() && SceneManager.GetSceneByName("NotEnoughHealth").IsValid());
-		OnlyFuelTextFaults();
+		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
 	public void DealsOpenFromTheGarageAndPreviewACarIn3D()
 	{
 		Player.FreshInstall();
-		EngineHost.Scenes["Deals"] = () => new GameObject("Deals").AddComponent<Deals>();
+		Deals d = null;
+		EngineHost.Scenes["Deals"] = () => { d = new GameObject("Deals").AddComponent<Deals>(); d.Packs = Enumerable.Range(0, 4).Select(i => new GameObject("Pack" + i)).ToArray(); };
 		BaseGarage g = Open();
 		g._Next();
 		g._Next();
 		g.OpenDeals();
 		EngineHost.Frame();
 		Assert.Equal("Deals", SceneManager.GetActiveScene().name);
-		UnityEngine.Object.FindObjectOfType<Deals>().BackFromDeals();
+		d.BackFromDeals();
 		EngineHost.Frame(3);
 		Assert.Equal("ts_cup_003", Shown().carName);
 		UnityEngine.Object.FindObjectOfType<BaseGarage>().OpenPoliceCarPack();
 		EngineHost.Frame();
-		Assert.Equal(3, Deals.LastOpenPack);
-		Assert.Equal("Deals", SceneManager.GetActiveScene().name);
-		// A deal's button names the car and opens the 3D view.
-		Deals.CarViewin3D = "ts_mus_002";
+		Assert.Equal(new[] { false, false, false, true }, d.Packs.Select(p => p.activeSelf));
+		// A deal's button opens its car in the 3D view.
 		DealsCarView v = null;
 		EngineHost.Scenes["DealsCarsView"] = () => { Stage(); v = new GameObject("View").AddComponent<DealsCarView>(); Fill(v); };
-		SceneManager.LoadScene("DealsCarsView");
+		d.ViewCarIn3D("ts_mus_002");
 		EngineHost.Frame(2);
 		Cars car = Shown();
 		Assert.Equal("ts_mus_002", car.carName);
@@ -284,6 +299,7 @@ public class GarageTests
 		v.BackToDeals();
 		EngineHost.Frame();
 		Assert.Equal("Deals", SceneManager.GetActiveScene().name);
+		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
@@ -305,6 +321,7 @@ public class GarageTests
 		g = Garage();
 		Assert.All(CarProperties._instance.Cars, c => Assert.True(c._IsCarUnlocked && P31Prefs.getBool("CarIsUnlock_" + c._CarName)));
 		Assert.False(g.ComboButton.activeSelf);
+		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
@@ -451,10 +468,4 @@ public class GarageTests
 	}
 
 	static Cars Shown() { return UnityEngine.Object.FindObjectOfType<Cars>(); }
-
-	// The frame after a car is shown, its fuel text is read before its first refill check has set it.
-	static void OnlyFuelTextFaults()
-	{
-		Assert.All(EngineHost.Exceptions, e => Assert.Contains("UpdateFuelPerCar", e.StackTrace));
-	}
 }
