@@ -38,15 +38,6 @@ public class G2WPNSAndroid : MonoBehaviour
         GoogleCloudMessagingManager.registrationSucceededEvent -= onRegistrationReceived;
         GoogleCloudMessagingManager.registrationFailedEvent -= onRegFailed;
     }
-    void OnApplicationFocus(bool focus)
-    {
-        if(!focus)
-        {
-            GoogleCloudMessagingManager.registrationSucceededEvent += onRegistrationReceived;
-            GoogleCloudMessagingManager.notificationReceivedEvent += onNotificationReceived;
-            GoogleCloudMessagingManager.registrationFailedEvent += onRegFailed;
-        }
-    }
     void onNotificationReceived( Dictionary<string,object> jsonDict)
     {
         GAHelper.LogEvent("App Open PNS", "Tapped");

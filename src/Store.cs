@@ -257,7 +257,8 @@ public class Store : MonoBehaviour
         GAHelper.LogEvent("Get IAP 1", "VideoWatched", RALVENIXGameConstants.NoOFAdsWatchedForCoins.ToString());
         GAHelper.LogEvent("Get IAP 1", "Academy-" + RALVENIXGameConstants.LastUnlockedLevel, RALVENIXGameConstants.RewardVideo_Coins.ToString());
         GAHelper.LogRichEvent("Get IAP 1");
-        RALVENIXGameConstants.isRewardFromStore = true;
+        if (Application.internetReachability != NetworkReachability.NotReachable && IronSource.Agent.isRewardedVideoAvailable())
+            RALVENIXGameConstants.isRewardFromStore = true;
         RALVENIXAdHelper.ShowRewardedVideo();
     }
 

@@ -263,13 +263,18 @@ public class StoreAdsTests
 	}
 
 	[Fact]
-	public void StoreVideoGivesRewardVideoCoinsAndTheBackKeyThenClosesTheStore()
+	public void StoreVideoGivesRewardVideoCoinsAndTheBackKeyThenClosesTheStoreOfflineToo()
 	{
 		Player.FreshInstall();
 		Store store = OpenStore("ChapterSelect");
 		store.WatchVideoBtn();
 		EngineHost.Frame(2);
 		Assert.Equal(600, ScoreManager.GetCoinBalance());
+		EngineHost.PressKey(KeyCode.Escape);
+		EngineHost.Frame(2);
+		Assert.Null(Object.FindObjectOfType<Store>());
+		EngineHost.SetReachability(NetworkReachability.NotReachable);
+		OpenStore(null).WatchVideoBtn();
 		EngineHost.PressKey(KeyCode.Escape);
 		EngineHost.Frame(2);
 		Assert.Null(Object.FindObjectOfType<Store>());
@@ -293,7 +298,7 @@ public class StoreAdsTests
 	}
 
 	[Fact]
-	public void PushRegistrationPostsTheIdAndANotificationOpensItsUrlOnce()
+	public void PushRegistrationPostsTheIdAndANotificationOpensItsUrlOnceAndIsHandledOnceAfterAFocusLoss()
 	{
 		Player.FreshInstall();
 		StringWriter log = Player.CaptureLog();
@@ -304,7 +309,9 @@ public class StoreAdsTests
 		foreach (string url in new[] { "http://127.0.0.1:8642/promo1.html", "http://127.0.0.1:8642/other" })
 			GoogleCloudMessagingManager.RaiseNotificationReceived(new System.Collections.Generic.Dictionary<string, object> { ["badge"] = 1, ["message"] = "Hi", ["open_url"] = url });
 		Assert.Equal("http://127.0.0.1:8642/promo1.html", EngineHost.LastOpenedURL);
-		Assert.Equal(2, AnalyticsTracker.Events.Count(e => e.Contains("App Open PNS")));
+		Object.FindObjectOfType<G2WPNSAndroid>().SendMessage("OnApplicationFocus", false);
+		GoogleCloudMessagingManager.RaiseNotificationReceived(new System.Collections.Generic.Dictionary<string, object> { ["badge"] = 1, ["message"] = "Hi", ["open_url"] = "" });
+		Assert.Equal(3, AnalyticsTracker.Events.Count(e => e.Contains("App Open PNS")));
 	}
 
 	[Fact]
