@@ -133,7 +133,7 @@ public class CarCameras : MonoBehaviour {
             }
 		else if (GameConstants.camCounter == 2)
 		{
-			overrideCam = false;
+			overrideCam = true;
                 FindObjectOfType<Cars>().currentCamPos = Cars.allCamPos.bonet;
 		}
             else if (GameConstants.camCounter == 3)
@@ -278,7 +278,7 @@ public class CarCameras : MonoBehaviour {
                 }
 		else if (GameConstants.camCounter == 2)
 		{
-			overrideCam = false;
+			overrideCam = true;
                     FindObjectOfType<Cars>().currentCamPos = Cars.allCamPos.bonet;
 		}
                 else if (GameConstants.camCounter == 3)
@@ -305,8 +305,12 @@ public class CarCameras : MonoBehaviour {
         }
 
         // From this point target must be non-null, because FollowCam dereferences it
-        // unconditionally.
-        FollowCam(isStrictFollow);
+        // unconditionally. In the dash and bonnet views (overrideCam) Cars.ChangeCamera places the
+        // camera instead.
+        if (!overrideCam)
+        {
+            FollowCam(isStrictFollow);
+        }
 
     }
 
@@ -627,9 +631,8 @@ public class CarCameras : MonoBehaviour {
 
 
     /// <summary>
-    /// Advances the view cycle 0→1→3 on taps, because case 1 adds 2. Case 2 is reached only through
-    /// the fallbacks below. If a car has no interiorPoint, each step is replaced by a fallback view
-    /// and counter.
+    /// Advances the view cycle 0→1→2→3→0 on taps (dash, bonnet, far, normal). If a car has no
+    /// interiorPoint, each step is replaced by a fallback view and counter; 4 goes on as 3 does.
     /// </summary>
     public void BackCam()
     {
@@ -653,9 +656,9 @@ public class CarCameras : MonoBehaviour {
 			}
         } else if (GameConstants.camCounter == 1)
         {
-			overrideCam = false;
+			overrideCam = true;
             FindObjectOfType<Cars>().currentCamPos = Cars.allCamPos.bonet;
-			GameConstants.camCounter +=2;
+			GameConstants.camCounter++;
             GAHelper.LogEvent("Bonnet View", "Tapped");
 			if (FindObjectOfType<Cars>().interiorPoint == null)
 			{
@@ -680,7 +683,7 @@ public class CarCameras : MonoBehaviour {
 							GameConstants.camCounter = 4;
 			}
 		}
-		else if (GameConstants.camCounter == 3)
+		else if (GameConstants.camCounter == 3 || GameConstants.camCounter == 4)
 		{
 			FindObjectOfType<Cars>().currentCamPos = Cars.allCamPos.normal;
 			overrideCam = false;

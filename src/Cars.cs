@@ -245,7 +245,24 @@ public class Cars : MonoBehaviour {
 
     public void ChangeCamera()
     {
-
+        if (cam == null)
+        {
+            return;
+        }
+        // The dash view holds the camera at interiorPoint and the bonnet view at interiorPoint2,
+        // while CarCameras' overrideCam keeps the chase camera off. A car without the point keeps
+        // the chase camera.
+        Transform point = currentCamPos == allCamPos.interior ? interiorPoint : interiorPoint2;
+        cam.overrideCam = cam.overrideCam && point != null;
+        if (cam.overrideCam)
+        {
+            cam.transform.position = point.position;
+            cam.transform.rotation = point.rotation;
+        }
+        if (interior != null)
+        {
+            interior.SetActive(cam.overrideCam && currentCamPos == allCamPos.interior);
+        }
     }
 
     public void Honk()

@@ -19,6 +19,14 @@ public class Compass : MonoBehaviour {
         }
     }
 	// Update is called once per frame
+	// Turns flat toward the target and shows the distance to it in whole metres.
 	void Update () {
+        if (target != null)
+        {
+            t = new Vector3(target.position.x, transform.position.y, target.position.z);
+            transform.LookAt(t);
+            _distance = (target.position - transform.position).magnitude;
+            distance.text = Mathf.FloorToInt(_distance).ToString();
+        }
 	}
 }

@@ -113,7 +113,18 @@ public class CameraHudTests
 	{
 		Player.FreshInstall();
 		PlayerPrefs.SetString("CurrentCar", "ts_mus_001");
-		Level();
+		// Dash view at the interior point (its interior shown), bonnet view at the second point, both held on the
+		// moving car; the bonnet view is kept for the next level; far and normal are the chase camera again.
+		Action points = () =>
+		{
+			cars.interior = Off("Dash");
+			cars.interiorPoint.parent = cars.transform;
+			cars.interiorPoint.localPosition = new Vector3(-0.4f, 1.2f, 0.3f);
+			cars.interiorPoint2 = new GameObject("Bonnet").transform;
+			cars.interiorPoint2.parent = cars.transform;
+			cars.interiorPoint2.localPosition = new Vector3(0.5f, 1f, 1.5f);
+		};
+		Level(more: points);
 		Assert.Equal(CarCameras.VehicleTypes.MUSCLE, cam.curVehicleType);
 		cam.NormalCam();
 		EngineHost.Wait(3f);
@@ -125,15 +136,30 @@ public class CameraHudTests
 		Assert.Contains(AnalyticsTracker.Events, e => e.Contains("Third Person View"));
 		cam.BackCam();
 		Assert.Equal((1, Cars.allCamPos.interior), (GameConstants.camCounter, cars.currentCamPos));
+		cars.transform.position = new Vector3(5, 0, 20);
+		EngineHost.Wait(1f);
+		Assert.Equal(new Vector3(4.6f, 1.2f, 20.3f).ToString(), cam.transform.position.ToString());
+		Assert.True(cars.interior.activeSelf);
 		cam.BackCam();
-		Assert.Equal((3, Cars.allCamPos.bonet), (GameConstants.camCounter, cars.currentCamPos));
+		Assert.Equal((2, Cars.allCamPos.bonet), (GameConstants.camCounter, cars.currentCamPos));
+		Player.Relaunch();
+		Level(more: points);
+		Assert.Equal(Cars.allCamPos.bonet, cars.currentCamPos);
+		cars.transform.position = new Vector3(5, 0, 20);
+		EngineHost.Wait(1f);
+		Assert.Equal(new Vector3(5f, 1f, 21.5f).ToString(), cam.transform.position.ToString());
+		Assert.False(cars.interior.activeSelf);
+		cam.BackCam();
+		Assert.Equal((3, Cars.allCamPos.far), (GameConstants.camCounter, cars.currentCamPos));
+		EngineHost.Wait(3f);
+		Assert.True(cam.transform.position.z < 17f);
 		cam.BackCam();
 		Assert.Equal((0, Cars.allCamPos.normal), (GameConstants.camCounter, cars.currentCamPos));
-		cam.BackCam();
-		Player.Relaunch();
-		Level();
-		Assert.Equal(Cars.allCamPos.interior, cars.currentCamPos);
-		Assert.True(cam.overrideCam);
+		// A car with no interior point goes 1, 2, 4 and on round.
+		cars.interiorPoint = null;
+		int[] seen = new int[5];
+		for (int i = 0; i < 5; i++) { cam.BackCam(); seen[i] = GameConstants.camCounter; }
+		Assert.Equal(new[] { 1, 2, 4, 0, 1 }, seen);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -158,6 +184,9 @@ public class CameraHudTests
 			map.playerMark = mark = new GameObject("Mark").transform;
 			mapCam.position = new Vector3(0, 50, 0);
 			compass = new GameObject("Compass").AddComponent<Compass>();
+			compass.distance = new GameObject("Distance").AddComponent<Text>();
+			compass.target = new GameObject("Goal").transform;
+			compass.target.position = new Vector3(4, 3.47f, 5.885f);
 			pointer = new GameObject("Pointer").AddComponent<DisplayPointer>();
 			pointer.pointingArrows = new GameObject("Arrows");
 			GameObject icon = new GameObject("Icon");
@@ -176,6 +205,8 @@ public class CameraHudTests
 		cars.transform.position = new Vector3(30, 0, -40);
 		EngineHost.Frame();
 		Assert.Equal(new Vector3(30, 50, -40), mapCam.position);
+		Assert.Equal(new Vector3(0, 45, 0).ToString(), compass.transform.eulerAngles.ToString());
+		Assert.Equal("6", compass.distance.text);
 		Assert.Equal(90f, mark.eulerAngles.x, 3);
 		Assert.True(blink.GetComponent<Animator>().enabled);
 		blink.GetComponent<Image>().sprite = new Sprite { name = "off" };
