@@ -138,28 +138,36 @@ public class CameraHudTests
 		Assert.Equal((1, Cars.allCamPos.interior), (GameConstants.camCounter, cars.currentCamPos));
 		cars.transform.position = new Vector3(5, 0, 20);
 		EngineHost.Wait(1f);
-		Assert.Equal(new Vector3(4.6f, 1.2f, 20.3f).ToString(), cam.transform.position.ToString());
+		cam.SendMessage("Update"); // Unity runs the camera's and the car's Update in no set order
+		Assert.Equal("(4.6, 1.2, 20.3)", cam.transform.position.ToString());
 		Assert.True(cars.interior.activeSelf);
 		cam.BackCam();
 		Assert.Equal((2, Cars.allCamPos.bonet), (GameConstants.camCounter, cars.currentCamPos));
+		EngineHost.Frame();
+		cam.SendMessage("Update");
+		Assert.Equal("(5.0, 1.0, 21.5)", cam.transform.position.ToString());
+		Assert.False(cars.interior.activeSelf);
 		Player.Relaunch();
 		Level(more: points);
 		Assert.Equal(Cars.allCamPos.bonet, cars.currentCamPos);
 		cars.transform.position = new Vector3(5, 0, 20);
 		EngineHost.Wait(1f);
-		Assert.Equal(new Vector3(5f, 1f, 21.5f).ToString(), cam.transform.position.ToString());
-		Assert.False(cars.interior.activeSelf);
+		Assert.Equal("(5.0, 1.0, 21.5)", cam.transform.position.ToString());
 		cam.BackCam();
 		Assert.Equal((3, Cars.allCamPos.far), (GameConstants.camCounter, cars.currentCamPos));
 		EngineHost.Wait(3f);
 		Assert.True(cam.transform.position.z < 17f);
 		cam.BackCam();
 		Assert.Equal((0, Cars.allCamPos.normal), (GameConstants.camCounter, cars.currentCamPos));
-		// A car with no interior point goes 1, 2, 4 and on round.
+		// A car with no interior point goes 1, 2, 4 and on round; the 1 it keeps opens the next level in the chase view.
 		cars.interiorPoint = null;
 		int[] seen = new int[5];
 		for (int i = 0; i < 5; i++) { cam.BackCam(); seen[i] = GameConstants.camCounter; }
 		Assert.Equal(new[] { 1, 2, 4, 0, 1 }, seen);
+		Player.Relaunch();
+		Level(more: () => cars.interiorPoint = null);
+		EngineHost.Wait(1f);
+		Assert.True(cam.transform.position.z < -3f);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
