@@ -81,33 +81,24 @@ public class Pause : MonoBehaviour
 		sfxSlider.value = RALVENIXGameConstants.sfx;
 		musicSlider.value = RALVENIXGameConstants.music;
 
-		// With no saved MUSIC_STATE both buttons show the "on" sprite, and SFX_STATE is not read
-		// at all, so it only takes effect once a music state has been saved.
-		if(!PlayerPrefs.HasKey("MUSIC_STATE"))
+		// A missing MUSIC_STATE or SFX_STATE reads as on; each button shows its own saved state.
+		if(PlayerPrefs.GetInt("MUSIC_STATE", 1) == 0)
 		{
-			musicButton.image.sprite = audioOnButton;
-			sfxButton.image.sprite = audioOnButton;		
+			musicButton.image.sprite = audioMuteButton;
 		}
 		else
 		{
-			if(PlayerPrefs.GetInt("MUSIC_STATE") == 0)
-			{
-				musicButton.image.sprite = audioMuteButton;
-			}
-			else
-			{
-				musicButton.image.sprite = audioOnButton;
-			}
-			
-			
-			if(PlayerPrefs.GetInt("SFX_STATE") == 0)
-			{
-				sfxButton.image.sprite =  audioMuteButton;
-			}
-			else
-			{
-				sfxButton.image.sprite =  audioOnButton;
-			}
+			musicButton.image.sprite = audioOnButton;
+		}
+		
+		
+		if(PlayerPrefs.GetInt("SFX_STATE", 1) == 0)
+		{
+			sfxButton.image.sprite =  audioMuteButton;
+		}
+		else
+		{
+			sfxButton.image.sprite =  audioOnButton;
 		}
 
 
@@ -115,8 +106,7 @@ public class Pause : MonoBehaviour
 
 
 
-		// The game manager's own audio source is switched off here, and none of the methods below
-		// turn it back on.
+		// The game manager's own audio source is switched off here; Resume turns it back on.
 		GameManager.gameManager.GetComponent<AudioSource>().enabled = false;
 		inPause = true;
 		pausePanel.SetActive(true);
@@ -212,6 +202,7 @@ public class Pause : MonoBehaviour
 	public void Resume()
 	{
 		AudioManager.aud.GetComponent<AudioListener>().enabled = true;
+		GameManager.gameManager.GetComponent<AudioSource>().enabled = true;
 		GAHelper.LogEventST("pause_screen","tapped", "resume", 1);
 		// This must happen before the unload, because Update forces timeScale to 0 every frame
 		// while the scene is alive.
@@ -498,6 +489,8 @@ public class Pause : MonoBehaviour
 			{
 				reallyWantToQuitPanel.SetActive(false);
 				reallyWantToRestartPanel.SetActive(false);
+				OnClickedLevelHome = false;
+				OnClickedGarageBtn = false;
 				if(GameManager.gameManager.isFreeMode)
 				{
 					pausePanel.SetActive(true);
@@ -545,9 +538,8 @@ public class Pause : MonoBehaviour
 	
 	public void toggleMusic()
 	{
-		// MUSIC_STATE 0 counts as muted, and a missing key also reads as 0, so the first tap turns
-		// music on.
-		if(PlayerPrefs.GetInt("MUSIC_STATE") == 0)
+		// MUSIC_STATE 0 counts as muted; a missing key reads as on, so the first tap mutes.
+		if(PlayerPrefs.GetInt("MUSIC_STATE", 1) == 0)
 		{
 			GAHelper.LogEvent("Music - Off","Tapped");
 			PlayerPrefs.SetInt("MUSIC_STATE",1);
@@ -574,8 +566,8 @@ public class Pause : MonoBehaviour
 	
 	public void toggleSFX()
 	{
-		// SFX_STATE works the same way: 0 or a missing key means off.
-		if(PlayerPrefs.GetInt("SFX_STATE") == 0)
+		// SFX_STATE works the same way: 0 means off, a missing key on.
+		if(PlayerPrefs.GetInt("SFX_STATE", 1) == 0)
 		{
 			GAHelper.LogEvent("SFX - On","Tapped");
 			PlayerPrefs.SetInt("SFX_STATE",1);

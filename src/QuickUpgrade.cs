@@ -122,14 +122,16 @@ public class QuickUpgrade : MonoBehaviour {
 		}
 
 		int curSpeed = 0;
-		// curSpeed is set only when the current car comes before the needed car in Cars. Otherwise
-		// the needed car is compared against 0 and is always shown.
+		// The current car's speed is found first, wherever it stands in Cars.
 		for(var i=0; i<CarProperties._instance.Cars.Length; i++)
 		{
 			if(CarProperties._instance.Cars[i]._CarName ==  PlayerPrefs.GetString ("CurrentCar"))
 			{
 				curSpeed = CarProperties._instance.Cars[i]._Speed;
 			}
+		}
+		for(var i=0; i<CarProperties._instance.Cars.Length; i++)
+		{
 			if(CarProperties._instance.Cars[i]._CarName ==  GameManager.gameManager.carNameNeeded)
 			{
 				// A suggested car slower than the current one is not spawned. The panel stays open

@@ -487,8 +487,8 @@ public class RALVENIXAdHelper : MonoBehaviour
             {
                 if (IronSource.Agent.isRewardedVideoAvailable())
                 {
-                    // Game audio is turned off before the video plays; it is not turned back on
-                    // anywhere in this class.
+                    // Game audio is turned off before the video plays; the video's closed event
+                    // turns it back on.
                     if (GameManager.gameManager != null)
                         GameManager.gameManager.GetComponent<AudioSource>().enabled = false;
                     // The placement name picks the reward: no-ads comes first, then double coins
@@ -749,6 +749,8 @@ public class RALVENIXAdHelper : MonoBehaviour
 
     void RewardedVideoAdClosedEvent()
     {
+        if (GameManager.gameManager != null)
+            GameManager.gameManager.GetComponent<AudioSource>().enabled = true;
         if (Pause.pause != null)
         {
             Pause.pause.Resume();

@@ -31,7 +31,7 @@ public class PauseEndPopupTests
 		p.Resume();
 		EngineHost.Frame();
 		Assert.Equal(1f, Time.timeScale);
-		Assert.True(UIManager.ui.onScreenUIPanel.activeSelf && AudioManager.aud.GetComponent<AudioListener>().enabled);
+		Assert.True(UIManager.ui.onScreenUIPanel.activeSelf && AudioManager.aud.GetComponent<AudioListener>().enabled && GameManager.gameManager.GetComponent<AudioSource>().enabled);
 		Assert.True(MoPubAndroid.Banners[banner]);
 		Assert.False(SceneManager.GetSceneByName("Pause").isLoaded || RALVENIXGameConstants.gamePaused);
 		Assert.Empty(EngineHost.Exceptions);
@@ -48,6 +48,11 @@ public class PauseEndPopupTests
 			tap(p);
 			Assert.True(p.reallyWantToQuitPanel.activeSelf);
 			p.No();
+			Assert.True(!p.reallyWantToQuitPanel.activeSelf && p.pausePanel.activeSelf);
+			// The back key drops the armed choice as No does.
+			p.Home();
+			p.GarageBtn();
+			Back();
 			Assert.True(!p.reallyWantToQuitPanel.activeSelf && p.pausePanel.activeSelf);
 			tap(p);
 			p.Yes();
@@ -107,12 +112,14 @@ public class PauseEndPopupTests
 		p.sfxSlider.value = 0.3f;
 		p.UpdateSFX();
 		Assert.Equal((0.4f, 0.3f), (music.volume, sfx.volume));
-		p.toggleMusic();
-		p.toggleMusic();
+		// A fresh install plays sound: the first tap mutes, and the reopened pause shows each state.
 		p.toggleSFX();
-		Assert.Equal((0, 1), (PlayerPrefs.GetInt("MUSIC_STATE"), PlayerPrefs.GetInt("SFX_STATE")));
-		Assert.Equal((0f, 0.3f), (music.volume, sfx.volume));
-		Assert.Equal(p.audioMuteButton, p.musicButton.image.sprite);
+		Assert.Equal((0.4f, 0f, 0), (music.volume, sfx.volume, PlayerPrefs.GetInt("SFX_STATE")));
+		p.Resume();
+		p = OpenPause();
+		Assert.Equal((p.audioOnButton, p.audioMuteButton), (p.musicButton.image.sprite, p.sfxButton.image.sprite));
+		p.toggleMusic();
+		Assert.Equal((0f, 0, p.audioMuteButton), (music.volume, PlayerPrefs.GetInt("MUSIC_STATE"), p.musicButton.image.sprite));
 		p.sensitivitySlider.value = 7;
 		p.ChangeSensitivity();
 		Assert.Equal(7f, PlayerPrefs.GetFloat("sensitivity" + Car));
@@ -229,6 +236,11 @@ public class PauseEndPopupTests
 		Open<NotEnoughFuelPop>("NotEnoughFuel").ClosePOP();
 		EngineHost.Frame();
 		Assert.False(SceneManager.GetSceneByName("NotEnoughFuel").isLoaded);
+		// The level's sound is off while a video plays and back on at its end.
+		Open<NotEnoughFuelPop>("NotEnoughFuel").WatchAd();
+		Assert.False(GameManager.gameManager.GetComponent<AudioSource>().enabled);
+		EngineHost.Frame(2);
+		Assert.True(GameManager.gameManager.GetComponent<AudioSource>().enabled);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -263,6 +275,11 @@ public class PauseEndPopupTests
 		EngineHost.Frame();
 		Assert.Equal((500, Better), (ScoreManager.GetCoinBalance(), PlayerPrefs.GetString("CurrentCar")));
 		Assert.True(P31Prefs.getBool("CarIsUnlock_" + Better) && !q.newCarPanel.activeSelf);
+		// The new car comes after the needed one in the list and is faster: nothing is offered.
+		GameManager.gameManager.carNameNeeded = Car;
+		int shown = Object.FindObjectsOfType<Cars>().Length;
+		q.ShowRecommendedCarPopUp();
+		Assert.Equal(shown, Object.FindObjectsOfType<Cars>().Length);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
