@@ -16,17 +16,23 @@ public class ChapterStatus : MonoBehaviour
     public GameObject blip;
     public GameObject lockStatus;
     int _totalstars;
-    int stars_required;
+    // Set per card in the scene, like the fields above.
+    public int stars_required;
     int Stars_achived;
     /// <summary>
-    /// isLicence, Stars_achived and stars_required are never assigned here, so they keep their
-    /// defaults of false and 0.
+    /// isLicence is never assigned here, so it keeps its default of false.
     /// </summary>
     bool isLicence;
     public GameObject lockStar;
     public int totalStarsForThisChapter = 60;
     void Start()
     {
+        // The stars that GameManager saved for this card's chapter ("unlockChapter3" is chapter 3).
+        string chapter = playerprefs_name.Replace("unlockChapter", "");
+        for (int i = 1; i <= totalStarsForThisChapter / 3; i++)
+        {
+            Stars_achived += PlayerPrefs.GetInt(RALVENIXGameConstants.KEY_LEVELSTARS + "Level_" + chapter + "_" + i);
+        }
         if (!isLicence)
         {
             if (PlayerPrefs.GetInt(playerprefs_name) == 1)

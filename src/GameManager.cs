@@ -40,13 +40,17 @@ public class GameManager : MonoBehaviour
 	/// <summary>
 	/// Setting GAMEWIN or GAMELOSE ends the level on the level-end scene, unless the caller has
 	/// shown a mission reward or failed screen by the end of the frame (missions do) or has already
-	/// ended the level itself (MainParker.SingleColliderPark does).
+	/// ended the level itself (MainParker.SingleColliderPark does). A win pays its bonus here.
 	/// </summary>
 	public AllGameStates currentGameState
 	{
 		get { return gameState; }
 		set
 		{
+			if (value == AllGameStates.GAMEWIN && !levelEnd)
+			{
+				PayWin();
+			}
 			gameState = value;
 			if (value != AllGameStates.INGAME && !levelEnd)
 			{
@@ -113,8 +117,38 @@ public class GameManager : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Credits the level's bonus from LoadDynamicData's "level_chapter_c_bonus" (free drive's
+	/// missions are chapter 1's levels) for the double-coins video, and in a chapter keeps the
+	/// best stars, the hits the car has left, with their score out of ten for level select.
+	/// </summary>
+	void PayWin()
+	{
+		// A free-drive mission's number is the one its LevelManager put in startLevelNo.
+		int level = isFreeMode ? RALVENIXGameConstants.startLevelNo : thisLevelNumber;
+		string chapter = isFreeMode ? "1" : RALVENIXGameConstants.ChapterName();
+		int[] bonuses = PlayerPrefsX.GetIntArray("level_chapter_" + chapter + "_bonus");
+		int bonus = level >= 1 && level <= bonuses.Length ? bonuses[level - 1] : 0;
+		Prime31.P31Prefs.setInt(RALVENIXGameConstants.KEY_COINBALANCE, ScoreManager.GetCoinBalance() + bonus);
+		totalCoinsEarned = bonus;
+		RALVENIXGameConstants.coinsToDouble = bonus;
+		UIManager.ui.rewardTextMissionComplete.text = bonus.ToString();
+		string key = "Level_" + chapter + "_" + level;
+		int stars = currentDamage > 1 ? currentDamage : 1;
+		if (RALVENIXGameConstants.GameMode.StartsWith("Chapter") && stars > PlayerPrefs.GetInt(RALVENIXGameConstants.KEY_LEVELSTARS + key))
+		{
+			PlayerPrefs.SetInt(RALVENIXGameConstants.KEY_LEVELSTARS + key, stars);
+			PlayerPrefs.SetFloat(RALVENIXGameConstants.KEY_LEVELAVGSCORE + key, currentDamage * 10 / 3);
+		}
+	}
+
 	void EndLevel(bool won)
 	{
+		// The last spot of Parked ends here without the setter; a win set through it is paid.
+		if (won && gameState != AllGameStates.GAMEWIN)
+		{
+			PayWin();
+		}
 		levelEnd = true;
 		gameState = won ? AllGameStates.GAMEWIN : AllGameStates.GAMELOSE;
 		GameData.levelWon = won;

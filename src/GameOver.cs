@@ -27,4 +27,13 @@ public class GameOver : MonoBehaviour
 		watchVideoButton.SetActive(false);
 		totalEarnedCoinTextAfterAd.gameObject.SetActive(true);
 	}
+
+	/// <summary>
+	/// The watchVideoButton: RALVENIXAdHelper's reward adds the second half of the bonus.
+	/// </summary>
+	public void WatchDoubleCoinsVideo()
+	{
+		RALVENIXGameConstants.isDoubleCoin = true;
+		RALVENIXAdHelper.ShowRewardedVideo();
+	}
 }

@@ -34,6 +34,15 @@ public class InterimScreen : MonoBehaviour
 		watchVideoButton.SetActive(false);
 	}
 
+	/// <summary>
+	/// The watchVideoButton: RALVENIXAdHelper's reward adds the second half of the bonus.
+	/// </summary>
+	public void WatchDoubleCoinsVideo()
+	{
+		RALVENIXGameConstants.isDoubleCoin = true;
+		RALVENIXAdHelper.ShowRewardedVideo();
+	}
+
 	public void DisablePurchaseButtons()
 	{
 		foreach (Button button in purchaseButtons)

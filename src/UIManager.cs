@@ -248,6 +248,25 @@ public class UIManager : MonoBehaviour
 		rewardedAdPanel.SetActive(show);
 	}
 
+	/// <summary>
+	/// The rewarded-ad panel's button: a video for ad-free time (RALVENIXAdHelper's reward).
+	/// </summary>
+	public void WatchAdFreeVideo()
+	{
+		RALVENIXGameConstants.isShowingAdForNoAds = true;
+		ShowHideRewardedAdPanel(false);
+		RALVENIXAdHelper.ShowRewardedVideo();
+	}
+
+	/// <summary>
+	/// The reward screen's video button: RALVENIXAdHelper's reward adds the second half of the bonus.
+	/// </summary>
+	public void WatchDoubleCoinsVideo()
+	{
+		RALVENIXGameConstants.isDoubleCoin = true;
+		RALVENIXAdHelper.ShowRewardedVideo();
+	}
+
 	public void ShowAdTimer()
 	{
 		adTimer.SetActive(true);
