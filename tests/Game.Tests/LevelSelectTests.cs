@@ -134,8 +134,12 @@ public class LevelSelectTests
 		Assert.True(RALVENIXGameConstants.gracePlayPopUpShown);
 		Assert.Equal("LevelSelect_Chapter_1", Loaded());
 		Assert.Equal(10, Fuel());
+		// Free drive has no level number: it starts offline after that tap too.
+		OpenLevelSelect("FreeDrive", "LevelSelectFreeDrive").StartLevel("Day");
+		EngineHost.Wait(0.15f);
+		Assert.Equal("London_City2_Day,FreeDriveCity2", Loaded());
 		// The last grace play still starts offline.
-		ls.StartLevel("Level_1_" + RALVENIXGameConstants.Grace_plays);
+		OpenLevelSelect("Chapter1").StartLevel("Level_1_" + RALVENIXGameConstants.Grace_plays);
 		EngineHost.Wait(0.15f);
 		Assert.Equal("Stunt Island Free,Level_Free,Level_1_3", Loaded());
 	}
@@ -147,6 +151,8 @@ public class LevelSelectTests
 		KeptAlive(10);
 		OpenLevelSelect("Chapter2", "LevelSelect_Chapter_2").StartLevel("Level_2_4");
 		EngineHost.Wait(0.15f);
+		// A restart writes the level in the same form as level select.
+		LevelDataManager.instance.RestartLevel(4);
 		OpenLevelSelect("Chapter2", "LevelSelect_Chapter_2").LevelCarUnlockedPanelPopup();
 		EngineHost.Frame();
 		Assert.Equal("LevelSelect_Chapter_2,Loading", Loaded());
@@ -222,11 +228,14 @@ public class LevelSelectTests
 		EngineHost.Wait(0.15f);
 		Assert.Equal("Stunt Island Free,Level_Free,Missions", Loaded());
 		Assert.True(RALVENIXGameConstants.restartedLevel);
-		LevelDataManager.instance.LoadNextLevel(4);
+		// The next level is the one asked for, in the chapter being played.
+		RALVENIXGameConstants.GameMode = "Chapter2";
+		LevelDataManager.instance.LoadNextLevel(5);
 		EngineHost.Frame();
 		Assert.EndsWith(",Loading", Loaded());
 		EngineHost.Wait(0.15f);
-		Assert.Equal("Stunt Island Free,Level_Free,Level_1_4", Loaded());
+		Assert.Equal("Stunt Island Free,Level_Free,Level_2_5", Loaded());
+		Assert.Equal(5, RALVENIXGameConstants.startLevelNo);
 		// Levels 5 and 10 lead back to the first scene.
 		LevelDataManager.instance.StartNextLevel(5);
 		EngineHost.Frame();

@@ -79,7 +79,7 @@ public class PauseEndPopupTests
 		Assert.Equal(4, DateMaster.instance.GetFuelByName(Car));
 		Assert.Equal(2, missionLoads);
 		Assert.True(RALVENIXGameConstants.restartedLevel && !Pause.pause && Time.timeScale == 1f);
-		Assert.Equal(1, RALVENIXGameConstants.numberOfRestarts);
+		Assert.Equal((1, "Level_1_3"), (RALVENIXGameConstants.numberOfRestarts, RALVENIXGameConstants.DirectLevel_FromCarUnlock));
 
 		Player.FreshInstall();
 		Level("FreeDrive");
@@ -354,6 +354,12 @@ public class PauseEndPopupTests
 		Assert.Equal(new[] { "GameOver" }, Loaded());
 		Back();
 		Assert.Equal("LevelSelectFreeDrive", SceneManager.GetActiveScene().name);
+		// A chapter's level end goes back to that chapter's level select.
+		RALVENIXGameConstants.GameMode = "Chapter2";
+		SceneManager.LoadScene("GameOver");
+		EngineHost.Frame(2);
+		Back();
+		Assert.Equal("LevelSelect_Chapter_2", SceneManager.GetActiveScene().name);
 
 		Assert.Empty(EngineHost.Exceptions);
 	}
