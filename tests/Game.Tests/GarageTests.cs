@@ -374,7 +374,7 @@ public class GarageTests
 	}
 
 	// The title scene's kept-alive helpers (offline, so the car data is the bundled file), then the garage.
-	static BaseGarage Open(Action<_CarProperties[]> change = null)
+	internal static BaseGarage Open(Action<_CarProperties[]> change = null)
 	{
 		inspector = change;
 		foreach (JSONNode c in Data()) Prefab(c);
@@ -386,7 +386,7 @@ public class GarageTests
 		return Garage();
 	}
 
-	static BaseGarage Garage()
+	internal static BaseGarage Garage()
 	{
 		SceneManager.LoadScene("Garage");
 		EngineHost.Frame(3);

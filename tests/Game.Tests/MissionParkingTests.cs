@@ -193,6 +193,46 @@ public class MissionParkingTests
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
+	// Chapter 1's level 1 won with a hit taken: the bundled bonus (50) and two stars, then the next level opens.
+	[Fact]
+	public void AWonChapterLevelPaysItsBonusKeepsItsStarsAndOpensTheNextLevel()
+	{
+		Player.FreshInstall();
+		RALVENIXGameConstants.GameMode = "Chapter1";
+		RALVENIXGameConstants.startLevelNo = 1;
+		GarageTests.Open();
+		PlayerPrefs.SetInt("ts_crz_001currentFuel", 3);
+		EngineHost.SetReachability(NetworkReachability.NotReachable);
+		Level(World, () => new GameObject("Ads").AddComponent<RALVENIXAdHelper>(), () => new GameObject("Data").AddComponent<LoadDynamicData>());
+		EngineHost.SetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+		int coins = ScoreManager.GetCoinBalance();
+		ui.adButtons = new[] { ui.rewardScreen.AddComponent<Button>() };
+		GameManager.gameManager.currentDamage = 2;
+		Enter(Mission(STUNT));
+		EngineHost.Wait(2.1f);
+		Assert.Equal(("50", coins + 50), (ui.rewardTextMissionComplete.text, ScoreManager.GetCoinBalance()));
+		ui.WatchDoubleCoinsVideo();
+		EngineHost.Frame(2);
+		Assert.Equal(("100", coins + 100, false), (ui.rewardTextMissionComplete.text, ScoreManager.GetCoinBalance(), ui.adButtons[0].interactable));
+
+		LevelSelect ls = null;
+		EngineHost.Scenes["LevelSelect_Chapter_1"] = () =>
+		{
+			ls = new GameObject("LevelSelect").AddComponent<LevelSelect>();
+			foreach (var f in typeof(LevelSelect).GetFields().Where(f => f.FieldType == typeof(Text) || f.FieldType == typeof(Image)))
+				f.SetValue(ls, new GameObject(f.Name).AddComponent(f.FieldType));
+			ls.CarUnlockBlip = new GameObject("Blip");
+		};
+		ui.LevelLoseLevelSelect();
+		EngineHost.Frame(2);
+		Assert.Equal(("1/5", "SCORE: 6/10"), (ls.completedLevelsText.text, ls.chapterScoreText.text));
+		// The level end's garage: its go-on starts the next level.
+		RALVENIXGameConstants.GarageFromLevelEnd = true;
+		GarageTests.Garage().SelectCar();
+		EngineHost.Wait(0.15f);
+		Assert.True(SceneManager.GetSceneByName("Level_1_2").isLoaded);
+	}
+
 	[Fact]
 	public void TimeTrialClockRunsFromTheLastCheckpointAndTimesOut()
 	{
@@ -361,6 +401,7 @@ public class MissionParkingTests
 		Assert.Equal("GameOver", SceneManager.GetActiveScene().name);
 		Assert.True(GameData.levelWon);
 		Assert.Equal(GameStates.GAME_WIN, RALVENIXGameConstants.gameState);
+		Assert.True(ScoreManager.IsLevelUnlocked(GameManager.gameManager.nextLevelNumber));
 	}
 
 	[Fact]

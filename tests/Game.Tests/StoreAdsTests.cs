@@ -222,18 +222,20 @@ public class StoreAdsTests
 		Object.FindObjectOfType<NotEnoughFuelPop>().WatchAd();
 		EngineHost.Frame(3);
 		Assert.Equal((2, false), (PlayerPrefs.GetInt("ts_crz_001currentFuel"), SceneManager.GetSceneByName("NotEnoughFuel").isLoaded));
-		// Set by the ad-free offer's button, as the double-coin flags below are by the screen's video button.
-		RALVENIXGameConstants.isShowingAdForNoAds = true;
-		RALVENIXAdHelper.ShowRewardedVideo();
+		// The ad-free offer's panel, as a free-drive interstitial leaves it open over the level.
+		UIManager ui = null;
+		EngineHost.Build(() => ui = Wired<UIManager>());
+		ui.ShowHideRewardedAdPanel(true);
+		ui.WatchAdFreeVideo();
 		EngineHost.Frame(2);
-		Assert.True(RALVENIXGameConstants.isRewardedNoAdTimerOn);
+		Assert.True(RALVENIXGameConstants.isRewardedNoAdTimerOn && !ui.rewardedAdPanel.activeSelf);
 		EngineHost.Wait(5.1f);
 		Assert.False(RALVENIXGameConstants.isRewardedNoAdTimerOn);
 		SceneManager.LoadScene("InterimScreen");
 		EngineHost.Frame();
+		// A won level's bonus, already paid once; the screen's video button pays it again.
 		RALVENIXGameConstants.coinsToDouble = 40;
-		RALVENIXGameConstants.isDoubleCoin = true;
-		RALVENIXAdHelper.ShowRewardedVideo();
+		InterimScreen.instance.WatchDoubleCoinsVideo();
 		EngineHost.Frame(2);
 		Assert.Equal((540, "80"), (ScoreManager.GetCoinBalance(), InterimScreen.instance.earnedCoinsText.text));
 		EngineHost.SetReachability(NetworkReachability.NotReachable);

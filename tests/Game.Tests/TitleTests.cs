@@ -111,6 +111,8 @@ public class TitleTests
 	{
 		Player.FreshInstall();
 		RALVENIXGameConstants.IsChapter3Unlocked = 1;
+		foreach (string level in new[] { "Level_3_1", "Level_3_2", "Level_2_1" })
+			PlayerPrefs.SetInt(RALVENIXGameConstants.KEY_LEVELSTARS + level, 2);
 		Intro intro = Launch(online: false);
 		intro.TapToContinue();
 		intro.AcceptRALVENIXPrivayPolicy();
@@ -120,6 +122,7 @@ public class TitleTests
 		EngineHost.Frame();
 		Assert.True(locked.lockImage.activeSelf && !locked.starImage.activeSelf);
 		Assert.True(open.starImage.activeSelf && !open.lockImage.activeSelf);
+		Assert.Equal("4/60", open.lockcondition[0].text);
 		locked.toastedMsg();
 		open.toastedMsg();
 		Assert.True(locked.toast.activeSelf);
