@@ -401,7 +401,7 @@ public class MissionParkingTests
 		Assert.Equal("GameOver", SceneManager.GetActiveScene().name);
 		Assert.True(GameData.levelWon);
 		Assert.Equal(GameStates.GAME_WIN, RALVENIXGameConstants.gameState);
-		Assert.True(ScoreManager.IsLevelUnlocked(GameManager.gameManager.nextLevelNumber));
+		Assert.Equal(3, PlayerPrefs.GetInt(RALVENIXGameConstants.KEY_LEVELSTARS + "Level_1_" + GameManager.gameManager.thisLevelNumber));
 	}
 
 	[Fact]
