@@ -238,6 +238,7 @@ public class MissionParkingTests
 		GarageTests.Garage().SelectCar();
 		EngineHost.Wait(0.15f);
 		Assert.True(SceneManager.GetSceneByName("Level_1_2").isLoaded);
+		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
