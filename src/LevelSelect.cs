@@ -161,8 +161,8 @@ public class LevelSelect : MonoBehaviour
 			}
 			else 
 			{
-				// This call passes false and only gates the start. The call with true happens
-				// after the start is committed, so a refused start never makes it.
+				// This call passes false and only gates the start. The call with true follows only
+				// once the start goes ahead (to the level or its prompt), so a refused start never makes it.
 				if (DateMaster.instance.GetFuelByName(PlayerPrefs.GetString("CurrentCar"), false) <= 0)
 				{
 					print ("not enough fuel!!!!");
