@@ -116,6 +116,7 @@ public class GameManager : MonoBehaviour
 			}
 		}
 		UIManager.ui.HideGoodText();
+		currentGameState = AllGameStates.GAMEWIN;
 		EndLevel(true);
 	}
 
@@ -155,11 +156,6 @@ public class GameManager : MonoBehaviour
 
 	void EndLevel(bool won)
 	{
-		// The last spot of Parked ends here without the setter; a win set through it is paid.
-		if (won && gameState != AllGameStates.GAMEWIN)
-		{
-			PayWin();
-		}
 		levelEnd = true;
 		gameState = won ? AllGameStates.GAMEWIN : AllGameStates.GAMELOSE;
 		GameData.levelWon = won;
