@@ -20,6 +20,9 @@ public class CameraDuck : MonoBehaviour
 
     private bool canChangeCam = true;
 
+    // The running easings, so that a new framing can stop the old one first.
+    private Coroutine distanceEase, heightEase, pitchEase;
+
     public void Start()
     {
         cam = Camera.main.GetComponent<CarCameras>();
@@ -39,14 +42,15 @@ public class CameraDuck : MonoBehaviour
     IEnumerator OnStart()
     {
         yield return new WaitForSeconds(0.05f);
-        StartCoroutine(LerpDistance(cam.distance, normDistance));
-        StartCoroutine(LerpHeight(cam.height, normHeight));
-        StartCoroutine(LerpPitch(cam.pitchAngle, normPitch));
+        StopEasing();
+        distanceEase = StartCoroutine(LerpDistance(cam.distance, normDistance));
+        heightEase = StartCoroutine(LerpHeight(cam.height, normHeight));
+        pitchEase = StartCoroutine(LerpPitch(cam.pitchAngle, normPitch));
     }
 
     /// <summary>
-    /// On first activation this runs together with Start, so the normal-framing easing starts
-    /// twice.
+    /// On first activation this runs together with Start; the second easing to the normal framing
+    /// stops the first.
     /// </summary>
     void OnEnable()
     {
@@ -67,12 +71,9 @@ public class CameraDuck : MonoBehaviour
             {
                 canChangeCam = false;
                 cam.distance = duckDistance;
-                // Stopping by name does not stop coroutines started with an IEnumerator, so the
-                // old and new easing can run at the same time.
-                StopCoroutine("LerpHeight");
-                StopCoroutine("LerpPitch");
-                StartCoroutine(LerpHeight(cam.height, duckHeight));
-                StartCoroutine(LerpPitch(cam.pitchAngle, duckPitch));
+                StopEasing();
+                heightEase = StartCoroutine(LerpHeight(cam.height, duckHeight));
+                pitchEase = StartCoroutine(LerpPitch(cam.pitchAngle, duckPitch));
                 yield return new WaitForSeconds(1.5f);
                 canChangeCam = true;
             }
@@ -90,12 +91,18 @@ public class CameraDuck : MonoBehaviour
             if (obstructors < 1)
             {
                 cam.distance = normDistance;
-                StopCoroutine("LerpHeight");
-                StopCoroutine("LerpPitch");
-                StartCoroutine(LerpHeight(cam.height, normHeight));
-                StartCoroutine(LerpPitch(cam.pitchAngle, normPitch));
+                StopEasing();
+                heightEase = StartCoroutine(LerpHeight(cam.height, normHeight));
+                pitchEase = StartCoroutine(LerpPitch(cam.pitchAngle, normPitch));
             }
         }
+    }
+
+    void StopEasing()
+    {
+        if (distanceEase != null) StopCoroutine(distanceEase);
+        if (heightEase != null) StopCoroutine(heightEase);
+        if (pitchEase != null) StopCoroutine(pitchEase);
     }
 
     /// <summary>

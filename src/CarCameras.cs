@@ -304,10 +304,9 @@ public class CarCameras : MonoBehaviour {
             return;
         }
 
-        // From this point target must be non-null, because FollowCam dereferences it
-        // unconditionally. In the dash and bonnet views (overrideCam) Cars.ChangeCamera places the
-        // camera instead.
-        if (!overrideCam)
+        // FollowCam needs a target, so with no car yet the camera stays put. In the dash and bonnet
+        // views (overrideCam) Cars.ChangeCamera places the camera instead.
+        if (!overrideCam && target != null)
         {
             FollowCam(isStrictFollow);
         }
@@ -426,10 +425,9 @@ public class CarCameras : MonoBehaviour {
                     distance = Mathf.Lerp(distance, 3.8f + (avatarSpeed / 100), 2000 * Time.deltaTime);
 
                     distance = Mathf.Clamp(distance, 3.8f, 4.9f);
-                    targetFOV = Mathf.Clamp(targetFOV, 70, 80);
+                    targetFOV = Mathf.Clamp(newFOV, 70, 80);
 
-                    // targetFOV is never changed before this point, so MUSCLE always uses 70.
-                    // newFOV is not used.
+                    // The view widens from 70 with speed (speed/6), up to 80.
                     cam.fieldOfView = targetFOV;
                     rotationDamping = 2.5f;
                     heightDamping = 800;

@@ -388,4 +388,32 @@ public class CameraHudTests
 		Assert.Equal(13.33f, cam.distance);
 		Assert.Empty(EngineHost.Exceptions);
 	}
+
+	// An obstacle entered while the camera still eases to its normal framing keeps the camera ducked.
+	[Fact]
+	public void AnObstacleEnteredWhileTheCameraSettlesKeepsItDucked()
+	{
+		Player.FreshInstall();
+		GameConstants.camCounter = 1; // the dash view leaves distance and height to the duck
+		Level(more: () => cars.gameObject.AddComponent<CameraDuck>());
+		EngineHost.Wait(0.1f);
+		cars.SendMessage("OnTriggerEnter", new GameObject("Wall") { tag = "Obstacle" }.AddComponent<BoxCollider>());
+		EngineHost.Wait(0.5f);
+		Assert.Equal(6f, cam.distance);
+		Assert.InRange(cam.height, 2f, 3f);
+	}
+
+	// Until the player's car is there, the camera waits without faults; then it follows the car.
+	[Fact]
+	public void TheCameraWaitsForTheCarThenFollowsIt()
+	{
+		Player.FreshInstall();
+		Level(more: () => cars.gameObject.SetActive(false));
+		EngineHost.Frame(3);
+		Assert.Empty(EngineHost.Exceptions);
+		cars.gameObject.SetActive(true);
+		EngineHost.Wait(1f);
+		Assert.True(cam.transform.position.z < -3f);
+		Assert.Empty(EngineHost.Exceptions);
+	}
 }
