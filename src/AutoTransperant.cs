@@ -51,13 +51,21 @@ public class AutoTransperant : MonoBehaviour
 			// print out the object you hit
 			print("Found an object - distance: " + hit.distance);
 		}
+		// the object marked before gets its own material back once it is no longer the one in the way
+		if(oldRenderer != null && (hit.collider == null || hit.collider.GetComponent<MeshRenderer>() != oldRenderer))
+		{
+			oldRenderer.material = oldMaterial;
+			oldRenderer = null;
+		}
 		// additional if statement for checking if a mesh renderer component does exists, if so then get the Component
 		if(hit.collider != null && hit.collider.GetComponent<MeshRenderer>() != null)
 		{
-			// fetch the mesh renderer and store
-			oldRenderer = hit.collider.GetComponent<MeshRenderer>();
-			// do the same with the material
-			oldMaterial = hit.collider.GetComponent<MeshRenderer>().material;
+			// fetch the mesh renderer and store it with its material, before the tint below gives it a copy
+			if(oldRenderer == null)
+			{
+				oldRenderer = hit.collider.GetComponent<MeshRenderer>();
+				oldMaterial = oldRenderer.sharedMaterial;
+			}
 
 			// create a temporary color variable and then set it to the color red
 			Color temporaryColor;

@@ -11,6 +11,8 @@ namespace UnityEngine
 		// As in Unity, the getter hands out a copy of the array; assign it back to change the slots.
 		public Material[] materials { get => (Material[])mats.Clone(); set => mats = value; }
 		public Material material { get => mats.Length > 0 ? mats[0] : null; set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; } }
+		// The stand-in gives no renderer its own copy of a material, so the shared one is the same.
+		public Material sharedMaterial => material;
 	}
 	public class MeshRenderer : Renderer { }
 
