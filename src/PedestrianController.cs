@@ -46,8 +46,8 @@ public class PedestrianController : MonoBehaviour
 
 	void Update(){
 		if(animator){
-			// Puts back the Y-rotation-only freeze after a car hit has changed the constraints.
-			if(body.constraints != RigidbodyConstraints.FreezeRotationY)
+			// Puts back the Y-rotation-only freeze once a car has left; the full freeze holds while one is there.
+			if(body.constraints != RigidbodyConstraints.FreezeRotationY && body.constraints != RigidbodyConstraints.FreezeAll)
 			{
 				body.constraints=RigidbodyConstraints.FreezeRotationY;
 			}
@@ -97,7 +97,8 @@ public class PedestrianController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Path movement pauses while a car stays in the trigger. It resumes when the collision ends.
+	/// Path movement pauses while a car stays in the trigger. It resumes when the car leaves the
+	/// trigger or the collision ends.
 	/// </summary>
 	void OnTriggerStay(Collider col){
 		if(col.gameObject.tag=="Car"){
@@ -105,6 +106,14 @@ public class PedestrianController : MonoBehaviour
 				parentMove.enabled = false;
 			body.constraints=RigidbodyConstraints.FreezeAll;
 			body.mass=100000;	
+		}
+	}
+	void OnTriggerExit(Collider col){
+		if(col.gameObject.tag=="Car"){
+			body.constraints=RigidbodyConstraints.None;
+			body.mass=1;
+			if(parentMove != null)
+				parentMove.enabled = true;
 		}
 	}
 }

@@ -26,10 +26,9 @@ namespace SWS
 		{
 			if (fixedRotation)
 			{
-				// localRotation.x and .y here are quaternion parts, not angles, so only the roll
-				// is reliably cleared.
+				// Keeps pitch and heading and clears the roll.
 				transform.localRotation = Quaternion.Euler(
-							new Vector3(transform.localRotation.x, transform.localRotation.y, 0));
+							new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, 0));
 			}
 		}
 		void OnTriggerEnter(Collider obj)

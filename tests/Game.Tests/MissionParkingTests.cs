@@ -480,6 +480,10 @@ public class MissionParkingTests
 		Assert.Equal(0.5f, walker.direction);
 		walker.SendMessage("OnTriggerStay", wheel);
 		Assert.False(move.enabled);
+		// A car that passes through the trigger without a hit lets the walker go on.
+		walker.SendMessage("OnTriggerExit", wheel);
+		Assert.True(move.enabled);
+		walker.SendMessage("OnTriggerStay", wheel);
 		var hit = new Collision { gameObject = wheel.gameObject };
 		walker.SendMessage("OnCollisionEnter", hit);
 		walker.SendMessage("OnCollisionExit", hit);
@@ -533,6 +537,18 @@ public class MissionParkingTests
 		Assert.Equal(0, move.speed);
 		EngineHost.Wait(0.2f);
 		Assert.Equal(5, move.speed);
+	}
+
+	[Fact]
+	public void AnAiCarWithFixedRotationKeepsItsHeadingAndLosesItsRoll()
+	{
+		Player.FreshInstall();
+		SWS.AiBehave ai = null;
+		Level(() => (ai = new GameObject("Traffic").AddComponent<SWS.AiBehave>()).gameObject.AddComponent<SWS.minimalMove>());
+		ai.fixedRotation = true;
+		ai.transform.localEulerAngles = new Vector3(10, 90, 20);
+		EngineHost.Frame();
+		Assert.Equal(new Vector3(10, 90, 0).ToString(), ai.transform.localEulerAngles.ToString());
 	}
 
 	[Fact]
