@@ -279,11 +279,13 @@ public class LevelSelect : MonoBehaviour
 
 		yield return new WaitForSeconds(0.1f);
 		string levelCondition = String.Empty;
+		// A license test is laid on its own city; every other mode on the base scene.
 		if (RALVENIXGameConstants.GameMode == "License") {
 			ChooseLicenseTestCityScene (RALVENIXGameConstants.startLevelNo);
-		} 
-		levelCondition = "_Day";
-		ChooseAcademyCityScene (RALVENIXGameConstants.startLevelNo, levelCondition);
+		} else {
+			levelCondition = "_Day";
+			ChooseAcademyCityScene (RALVENIXGameConstants.startLevelNo, levelCondition);
+		}
 
 
 		SceneManager.LoadScene (levelName, LoadSceneMode.Additive);

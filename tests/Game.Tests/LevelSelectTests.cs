@@ -115,6 +115,10 @@ public class LevelSelectTests
 		EngineHost.Wait(0.15f);
 		Assert.Equal("Stunt Island Free,Level_2_4", Loaded());
 		Assert.Equal(9, Fuel());
+		// A license test is laid on its own city.
+		OpenLevelSelect("License", "LevelSelectLicenseTest").StartLevel("License_1_4");
+		EngineHost.Wait(0.15f);
+		Assert.Equal("London_License1,License_1_4", Loaded());
 		// Free drive alternates between the two cities of the time of day.
 		foreach (string city in new[] { "2", "1" })
 		{
