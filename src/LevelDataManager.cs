@@ -234,8 +234,8 @@ public class LevelDataManager : MonoBehaviour
     IEnumerator StartLevelDelayed(int level, string _scenarios)
     {
         yield return new WaitForSeconds(0.01f);
-        // The async load is single mode, so the level added on the next line may be unloaded once
-        // it finishes.
+        // The non-async load on the next line makes this single-mode async load complete first,
+        // so the level is added on top of it.
         Application.LoadLevelAsync(_scenarios);
         Application.LoadLevelAdditive(level);
     }
