@@ -161,6 +161,7 @@ public class Intro : MonoBehaviour
 
 	public void ExitGameNo()
 	{
+		RALVENIXGameConstants.isExitGamePopupActive = false;
 		exitGamePanel.SetActive(false);
 		MoPubAndroid.DestroyBanner((!DeviceSize.isPhone()) ? RALVENIXGameConstants.mopubExitAdTabID : RALVENIXGameConstants.mopubExitAdPhoneID);
 	}

@@ -47,10 +47,12 @@ public class Loading : MonoBehaviour
     IEnumerator LoadLevelWithPercentageInternal(string levelName)
     {
         AsyncOperation async = Application.LoadLevelAsync(levelName);
-        // Set only once, before yielding, so the text shows the progress at the start and never
-        // updates.
-        loadingPercent.text = (async.progress * 100).ToString();
-        yield return async;
+        // The text follows the progress each frame until the load is done.
+        while (!async.isDone)
+        {
+            loadingPercent.text = (async.progress * 100).ToString();
+            yield return null;
+        }
         Debug.Log("Loading complete");
         // The children go off once the load is done; the object survives because of
         // DontDestroyOnLoad.

@@ -46,7 +46,7 @@ public class LoadingTips : MonoBehaviour
 
     /// <summary>
     /// Re-schedules itself every 0.6 seconds, adding 10 to 29 per tick; any value of 75 or more
-    /// snaps to 100, and later ticks climb above 100.
+    /// snaps to 100, so later ticks stay at 100.
     /// </summary>
     IEnumerator Start()
     {

@@ -28,8 +28,11 @@ public class SelectMission : MonoBehaviour {
 			PortalManager.instance.allPortals [levelNum - 1] = this;
 		}
 
-		// Unlike the registration above, this assumes PortalManager.instance exists. A difficulty
-		// outside 1–5 keeps the scene's materials.
+		// Without a PortalManager, or with a difficulty outside 1–5, the scene's materials stay.
+		if (PortalManager.instance == null)
+		{
+			return;
+		}
 		if (difficulty == LevelManager.Difficulty.Difficulty_1)
 		{
 			outPortal.material = PortalManager.instance.difficulty_Portal_1;
