@@ -14,9 +14,13 @@ public class Chaser : MonoBehaviour {
     // Use this for initialization
     void Start () {
         cam = FindObjectOfType<CarCameras>();
-        // The event is static and is never cleared here, so listeners from destroyed instances
-        // stay attached across scenes.
+        // The event is static and outlives the scene, so OnDestroy takes this listener off again.
         startChaserEvent.AddListener(StartChase);
+    }
+
+    private void OnDestroy()
+    {
+        startChaserEvent.RemoveListener(StartChase);
     }
 
     private void StartChase()

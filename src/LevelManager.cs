@@ -63,6 +63,8 @@ public class LevelManager : MonoBehaviour
 
 	private bool timeTrialEnded;
 
+	private bool timedOut;
+
 	private string breakableObjTag = string.Empty;
 
 	public int numOfObjectsToBreak = 10;
@@ -249,8 +251,10 @@ public class LevelManager : MonoBehaviour
 		if ((curChallenge == AllChallenges.TIME_TRIAL && checkCounter == requiredCheckCounter) || curChallenge == AllChallenges.COLLECTOR)
 		{
 			UIManager.ui.UpdateTimer((float)levelTimer - curTime, "Time");
-			if ((float)levelTimer < curTime)
+			// The time-out fails the mission once (timedOut) while the unload runs.
+			if ((float)levelTimer < curTime && !timedOut)
 			{
+				timedOut = true;
 				UIManager.ui.ShowTimer(false);
 				UIManager.ui.ShowRestartButton(false);
 				UIManager.ui.reasonToLose = "Time out";
@@ -292,16 +296,23 @@ public class LevelManager : MonoBehaviour
 			UpdateBrokenObjectOnGameOver();
 			// Time out is tested before the counts, so reaching the target on the frame time runs
 			// out still loses. Once winBreakObjectsBool is set, the time-out branch and the win
-			// scheduling are skipped.
+			// scheduling are skipped. The time-out fails the mission once (timedOut) and keeps the
+			// wins shut until Restart unloads it.
 			if ((float)levelTimer < curTime && !winBreakObjectsBool)
 			{
-				UIManager.ui.ShowTimer(false);
-				UIManager.ui.ShowRestartButton(false);
-				UpdateBrokenObjectOnGameOver();
-				UIManager.ui.ShowMissionFailedScreen();
-				UIManager.ui.reasonToLose = "Time out";
-				UIManager.ui.SecondarTimerShow(false);
-				Invoke("Restart", 2f);
+				if (!timedOut)
+				{
+					timedOut = true;
+					UIManager.ui.ShowTimer(false);
+					UIManager.ui.ShowRestartButton(false);
+					UpdateBrokenObjectOnGameOver();
+					UIManager.ui.ShowMissionFailedScreen();
+					UIManager.ui.reasonToLose = "Time out";
+					UIManager.ui.SecondarTimerShow(false);
+					Invoke("Restart", 2f);
+					LogLoseGAEvents("Time out");
+					GameManager.gameManager.currentGameState = GameManager.AllGameStates.GAMELOSE;
+				}
 			}
 			else if (RALVENIXGameConstants.numOfFencesBroken >= numOfObjectsToBreak && breakableObjTag == "Fence")
 			{

@@ -15,7 +15,7 @@ public class PerfectStunt : MonoBehaviour {
     void Start () {
 
         // Counted once; stunts added as children later are not included.
-        allStuntsInLevel = transform.GetComponentsInChildren<Stunt>();
+        allStuntsInLevel = transform.GetComponentsInChildren<Stunt>(true);
         totalNumberOfStuntChecks = allStuntsInLevel.Length;
         totalStuntsChecked = 0;
 	}

@@ -30,6 +30,8 @@ namespace UnityEngine
 
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
 
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
+
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
 
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }

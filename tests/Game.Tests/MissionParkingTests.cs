@@ -177,9 +177,12 @@ public class MissionParkingTests
 		Level(World);
 		var lm = Mission(STUNT, 3);
 		GameObject[] cps = lm.AllCheckpoints;
+		Func<float> ringAlpha = () => cps[1].GetComponentInChildren<MeshRenderer>().material.GetColor("_TintColor").a;
 		Assert.False(cps[1].GetComponent<BoxCollider>().enabled);
+		Assert.Equal(0.2f, ringAlpha());
 		Enter(cps[0].transform);
 		Assert.True(cps[1].GetComponent<BoxCollider>().enabled);
+		Assert.Equal(0.6f, ringAlpha());
 		Assert.False(lm.GetComponent<BoxCollider>().enabled);
 		Enter(cps[1].transform);
 		Enter(cps[2].transform);
@@ -340,6 +343,24 @@ public class MissionParkingTests
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
+	// Out of time: failed once (a closed screen stays closed), lost and logged once, unloaded 2 s later.
+	[Fact]
+	public void BreakObjectsTimeOutFailsTheMissionOnce()
+	{
+		Player.FreshInstall();
+		Level(World);
+		Mission(LevelManager.AllChallenges.BREAK_OBJECTS, 0, m => { m.levelTimer = 1; m.curTag = LevelManager.BreakableTags.Crate; });
+		EngineHost.Wait(5.1f);
+		Assert.True(ui.missionFailedScreen.activeSelf);
+		Assert.Equal(GameManager.AllGameStates.GAMELOSE, GameManager.gameManager.currentGameState);
+		ui.CloseMissionFailedScreen();
+		EngineHost.Wait(2.1f);
+		Assert.False(ui.missionFailedScreen.activeSelf);
+		Assert.False(MissionLoaded);
+		Assert.Single(AnalyticsTracker.Events, e => e.Contains("Lose level mission1 | reason to lose | Time out"));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
 	[Fact]
 	public void CrashZoneFailsTheMissionAndUnloadsIt()
 	{
@@ -494,6 +515,21 @@ public class MissionParkingTests
 		Assert.False(GameData.levelWon);
 	}
 
+	// The chase event of a reloaded level reaches its new chaser alone.
+	[Fact]
+	public void ReloadedLevelsChaserAloneHearsTheChaseEvent()
+	{
+		Player.FreshInstall();
+		Chaser chaser = null;
+		Level(() => chaser = new GameObject("Chaser").AddComponent<Chaser>());
+		Chaser first = chaser;
+		SceneManager.LoadScene("Level");
+		EngineHost.Frame(2);
+		Chaser.startChaserEvent.Invoke();
+		Assert.True(chaser.IsInvoking("StartTrigger"));
+		Assert.False(first.IsInvoking("StartTrigger"));
+	}
+
 	[Fact]
 	public void GatesOpenAndCloseForTheCarAndAiCarsStopForIt()
 	{
@@ -612,6 +648,7 @@ public class MissionParkingTests
 			stunts = new GameObject("Stunts").AddComponent<PerfectStunt>();
 			Child(stunts.gameObject, "Loop").AddComponent<Stunt>();
 			Child(stunts.gameObject, "Jump").AddComponent<Stunt>();
+			Child(stunts.gameObject, "Ring").AddComponent<Stunt>().gameObject.SetActive(false);
 		});
 		Enter(ramp, wheel);
 		Assert.True(ramp.trigger.enabled);
@@ -625,7 +662,7 @@ public class MissionParkingTests
 		Assert.Contains("Stunt done perfectly", log.ToString());
 		Assert.True(wall.allTriggers[1].activeSelf);
 		Enter(stunts.transform.GetChild(0), body, 2);
-		Assert.Equal(2, stunts.totalNumberOfStuntChecks);
+		Assert.Equal(3, stunts.totalNumberOfStuntChecks);
 		Assert.Equal(1, stunts.totalStuntsChecked);
 		Assert.Empty(EngineHost.Exceptions);
 	}

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events (Unity engine): UnityAction delegates and UnityEvent with listeners added in code.
+// Stand-in for UnityEngine.Events (Unity engine): UnityAction delegates and UnityEvent with listeners added and removed in code.
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -11,6 +11,8 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> calls = new List<UnityAction>();
 		public void AddListener(UnityAction call) => calls.Add(call);
+		public void RemoveListener(UnityAction call) => calls.Remove(call);
+		public void Invoke() { foreach (UnityAction c in calls.ToArray()) c(); }
 	}
 
 	public class UnityEvent<T0>
