@@ -128,8 +128,10 @@ public class CheckTriggers : MonoBehaviour {
         UIManager.ui.ShowRestartButton(false);
         UIManager.ui.ShowMissionFailedScreen();
 
-		// This unloads the scene that holds this checkpoint, not the active scene.
+		// This unloads the scene that holds this checkpoint, not the active scene. The checkpoint
+		// stops here, so the failure comes once while the unload runs.
 		SceneManager.UnloadSceneAsync(this.gameObject.scene);
+		this.enabled = false;
 	}
 	void OnTriggerEnter(Collider col)
 	{

@@ -19,13 +19,14 @@ public class DisplayPointer : MonoBehaviour {
         }
 	}
     /// <summary>
-    /// Points at the object for 5 seconds, then hides the arrows; a new call starts another timer
-    /// that runs alongside the first.
+    /// Points at the object for 5 seconds, then hides the arrows; a new call stops the earlier
+    /// timer and starts the 5 seconds again.
     /// </summary>
     public void EnablePointer(Transform obj)
     {
         pointingArrows.SetActive(true);
         _object = obj;
+        StopCoroutine("directToward");
         StartCoroutine("directToward");
     }
     IEnumerator directToward()

@@ -34,7 +34,10 @@ public class GatePassScript : MonoBehaviour {
             // closes again.
             if (obj.gameObject.tag == "Car")
             {
-                exitpass.GetComponent<Animator>().Play("Exit_Stoper_Animation");
+                if (!isEntryStopper)
+                    exitpass.GetComponent<Animator>().Play("Exit_Stoper_Animation");
+                else
+                    exitpass.GetComponent<Animator>().Play("Entry_Stoper_Animation");
                 Destroy(this.gameObject);
             }
         }

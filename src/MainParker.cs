@@ -200,7 +200,7 @@ public class MainParker : MonoBehaviour
             yield return new WaitForSeconds(.1f);
             StartCoroutine(fullParked());
         }
-        else if (_checkpoint && checks == 1)
+        else if (_checkpoint && checks == 1 && RALVENIXGameConstants.GameMode != "Academy")
         {
             if (isEndSpot)
             {

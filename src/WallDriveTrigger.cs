@@ -14,16 +14,18 @@ public class WallDriveTrigger : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The first gate hit marks entry and any later gate marks the stunt as perfect. A gate stays
-	/// off until the player leaves the zone.
+	/// The first gate hit marks entry with its number and any later gate marks the stunt as
+	/// perfect with its number as the exit. A gate stays off until the player leaves the zone.
 	/// </summary>
 	void OnTriggerEnter(Collider col){
 		if(col.gameObject.tag=="Player"){
-			if(wall.passedEntryGate)
-			wall.stuntDonePerfectly=true;
-			else
-			wall.passedEntryGate=true;
-			wall.entryGateNum=gateNumber;
+			if(wall.passedEntryGate){
+				wall.stuntDonePerfectly=true;
+				wall.exitGateNum=gateNumber;
+			}else{
+				wall.passedEntryGate=true;
+				wall.entryGateNum=gateNumber;
+			}
 			gameObject.SetActive(false);
 		}
 	}
