@@ -134,11 +134,11 @@ public class QuickUpgrade : MonoBehaviour {
 		{
 			if(CarProperties._instance.Cars[i]._CarName ==  GameManager.gameManager.carNameNeeded)
 			{
-				// A suggested car slower than the current one is not spawned. The panel stays open
-				// with no car and whatever text it already held.
+				// A suggested car slower than the current one is not offered: no car is spawned and
+				// the panel closes.
 				if(CarProperties._instance.Cars[i]._Speed < curSpeed)
 				{
-					newCarPanel.SetActive (true);
+					newCarPanel.SetActive (false);
 					return;	
 				}
 				else
@@ -382,30 +382,27 @@ public class QuickUpgrade : MonoBehaviour {
 			if (ScoreManager.GetCoinBalance () >= currentCarUpgrades.speedUpgrades [currentCarUpgrades.CurrentLevelSpeed].upgradeCost) {
 
 				Prime31.P31Prefs.setInt(RALVENIXGameConstants.KEY_COINBALANCE,ScoreManager.GetCoinBalance() - currentCarUpgrades.speedUpgrades [currentCarUpgrades.CurrentLevelSpeed].upgradeCost);
-				// The level goes up only after the balance is written, and every cost read below
-				// uses the new level. At the top level this index points one past the price just
-				// paid, so the array needs an entry there.
+				// The level goes up only after the balance is written. Below, CurrentLevelSpeed - 1
+				// is the level just paid for; the print reads the next level's cost, so the array
+				// needs an entry at the top level.
 				currentCarUpgrades.CurrentLevelSpeed ++;
 				PlayerPrefs.Save ();
 			
 				print ("cost speed upgrade :" + currentCarUpgrades.speedUpgrades [currentCarUpgrades.CurrentLevelSpeed].upgradeCost + " " + currentCarUpgrades.GetComponent<Cars>().carName);
 				coinBalance.text = ScoreManager.GetCoinBalance ().ToString ();
 				speedBlip.SetActive (false);
-				// This cumulative event logs the cost of the next level, not the amount just
-				// spent.
-				GAHelper.LogEventST("Upgrade Car - Cumulative", "Engine", currentCarUpgrades.speedUpgrades [currentCarUpgrades.CurrentLevelSpeed].upgradeCost.ToString(),1);
-				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), " Grip " + currentCarUpgrades.CurrentLevelHandling, RALVENIXGameConstants.LastUnlockedLevelStunts.ToString(),1);
+				// This cumulative event logs the amount just spent.
+				GAHelper.LogEventST("Upgrade Car - Cumulative", "Engine", currentCarUpgrades.speedUpgrades [currentCarUpgrades.CurrentLevelSpeed - 1].upgradeCost.ToString(),1);
+				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), " Engine " + currentCarUpgrades.CurrentLevelSpeed, RALVENIXGameConstants.LastUnlockedLevelStunts.ToString(),1);
 				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Session - " + RALVENIXGameConstants.SessionCounter.ToString(), "Days - " + DateMaster.instance.returnDays().ToString(),1);
 				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Number of gameplays", RALVENIXGameConstants.GamePlayCounter.ToString(),1);
 				string CarName = CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName;
 				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", CarName + " " + RALVENIXGameConstants.Last_Current_Index.ToString(),1);
 				
-				// The bought-versus-earned test reads the cost at the new level (after the
-				// increment), while the deduction and the spend events below use the cost at
-				// CurrentLevelSpeed - 1, the level just paid for. With costs 100 then 200 and 180
-				// purchased coins, 200 * 0.8 = 160 <= 180 counts as bought and 180 - 100 = 80
-				// purchased coins remain.
-				if(currentCarUpgrades.speedUpgrades [currentCarUpgrades.CurrentLevelSpeed].upgradeCost * 0.8f <= Prime31.P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE,0))
+				// The bought-versus-earned test, the deduction and the spend events below all use
+				// the cost at CurrentLevelSpeed - 1, the level just paid for. With a cost of 100
+				// and 90 purchased coins, 100 * 0.8 = 80 <= 90 counts as bought.
+				if(currentCarUpgrades.speedUpgrades [currentCarUpgrades.CurrentLevelSpeed - 1].upgradeCost * 0.8f <= Prime31.P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE,0))
 				{
 					GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Coins Used", "Bought",1);
 					// Purchased coins are reduced by the price just paid. Only this branch touches
@@ -441,16 +438,16 @@ public class QuickUpgrade : MonoBehaviour {
 				coinBalance.text = ScoreManager.GetCoinBalance ().ToString ();
 				brakeBlip.SetActive (false);
 
-				GAHelper.LogEventST("Upgrade Car - Cumulative", "Brakes", currentCarUpgrades.brakeUpgrades [currentCarUpgrades.CurrentLevelBrakes].upgradeCost.ToString(),1);
-				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), " Grip " + currentCarUpgrades.CurrentLevelHandling, RALVENIXGameConstants.LastUnlockedLevelStunts.ToString(),1);
+				GAHelper.LogEventST("Upgrade Car - Cumulative", "Brakes", currentCarUpgrades.brakeUpgrades [currentCarUpgrades.CurrentLevelBrakes - 1].upgradeCost.ToString(),1);
+				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), " Brakes " + currentCarUpgrades.CurrentLevelBrakes, RALVENIXGameConstants.LastUnlockedLevelStunts.ToString(),1);
 				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Session - " + RALVENIXGameConstants.SessionCounter.ToString(), "Days - " + DateMaster.instance.returnDays().ToString(),1);
 				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Number of gameplays", RALVENIXGameConstants.GamePlayCounter.ToString(),1);
 				string CarName = CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName;
 				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", CarName + " " + RALVENIXGameConstants.Last_Current_Index.ToString(),1);
 				
-				// Same rule as the engine upgrade: the test uses the cost at the new brake level,
-				// and the deduction uses the cost at CurrentLevelBrakes - 1.
-				if(currentCarUpgrades.brakeUpgrades [currentCarUpgrades.CurrentLevelBrakes].upgradeCost * 0.8f <= Prime31.P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE,0))
+				// Same rule as the engine upgrade: the test and the deduction use the cost at
+				// CurrentLevelBrakes - 1.
+				if(currentCarUpgrades.brakeUpgrades [currentCarUpgrades.CurrentLevelBrakes - 1].upgradeCost * 0.8f <= Prime31.P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE,0))
 				{
 					GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Coins Used", "Bought",1);
 					Prime31.P31Prefs.setInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, ScoreManager.GetPurchasedCoins () - currentCarUpgrades.brakeUpgrades [currentCarUpgrades.CurrentLevelBrakes - 1].upgradeCost);
@@ -483,16 +480,16 @@ public class QuickUpgrade : MonoBehaviour {
 				PlayerPrefs.Save ();
 				coinBalance.text = ScoreManager.GetCoinBalance ().ToString ();
 				handlingBlip.SetActive (false);
-				GAHelper.LogEventST("Upgrade Car - Cumulative", "Handling", currentCarUpgrades.handlingUpgrades [currentCarUpgrades.CurrentLevelHandling].upgradeCost.ToString(),1);
+				GAHelper.LogEventST("Upgrade Car - Cumulative", "Handling", currentCarUpgrades.handlingUpgrades [currentCarUpgrades.CurrentLevelHandling - 1].upgradeCost.ToString(),1);
 				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), " Grip " + currentCarUpgrades.CurrentLevelHandling, RALVENIXGameConstants.LastUnlockedLevelStunts.ToString(),1);
 				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Session - " + RALVENIXGameConstants.SessionCounter.ToString(), "Days - " + DateMaster.instance.returnDays().ToString(),1);
 				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Number of gameplays", RALVENIXGameConstants.GamePlayCounter.ToString(),1);
 				string CarName = CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName;
 				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", CarName + " " + RALVENIXGameConstants.Last_Current_Index.ToString(),1);
 				
-				// Same rule as the engine upgrade: the test uses the cost at the new handling
-				// level, and the deduction uses the cost at CurrentLevelHandling - 1.
-				if(currentCarUpgrades.handlingUpgrades [currentCarUpgrades.CurrentLevelHandling].upgradeCost * 0.8f <= Prime31.P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE,0))
+				// Same rule as the engine upgrade: the test and the deduction use the cost at
+				// CurrentLevelHandling - 1.
+				if(currentCarUpgrades.handlingUpgrades [currentCarUpgrades.CurrentLevelHandling - 1].upgradeCost * 0.8f <= Prime31.P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE,0))
 				{
 					GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Coins Used", "Bought",1);
 					Prime31.P31Prefs.setInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, ScoreManager.GetPurchasedCoins () - currentCarUpgrades.handlingUpgrades [currentCarUpgrades.CurrentLevelHandling - 1].upgradeCost);

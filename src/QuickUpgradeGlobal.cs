@@ -133,7 +133,7 @@ public class QuickUpgradeGlobal : MonoBehaviour
             upgradePanel.SetActive(true);
 
             // A fresh, inactive copy of the player's car. Its RCC stats are the ones compared with
-            // the requirement below.
+            // the requirement below, and it is destroyed with the required car once that is done.
             GameObject player = (GameObject)Instantiate(Resources.Load("CarsPrefab/" + PlayerPrefs.GetString("CurrentCar")));
             RCC_CarControllerV3 playerRCC = player.GetComponent<RCC_CarControllerV3>();
             player.SetActive(false);
@@ -161,25 +161,26 @@ public class QuickUpgradeGlobal : MonoBehaviour
 
 
             // Engine is flagged if either top speed or torque falls short. The else-if keeps the
-            // event from being logged twice when both fall short.
-            if (playerRCC.maxspeed < neededSpeed)
+            // event from being logged twice when both fall short. A stat already at the top level
+            // (2) is not flagged, as it cannot be raised.
+            if (playerRCC.maxspeed < neededSpeed && currentCarUpgrades.CurrentLevelSpeed < 2)
             {
                 GAHelper.LogEventST("Engine Upgrade Popup Shown", "played Level", RALVENIXGameConstants.GameMode + " " + RALVENIXGameConstants.startLevelNo, 1);
                 speedBlip.SetActive(true);
             }
-            else if(playerRCC.engineTorque < neededTorque)
+            else if(playerRCC.engineTorque < neededTorque && currentCarUpgrades.CurrentLevelSpeed < 2)
             {
                 GAHelper.LogEventST("Engine Upgrade Popup Shown", "played Level", RALVENIXGameConstants.GameMode + " " + RALVENIXGameConstants.startLevelNo, 1);
                 speedBlip.SetActive(true);
             }
 
-            if(playerRCC.brakeTorque < neededBrakeTorque)
+            if(playerRCC.brakeTorque < neededBrakeTorque && currentCarUpgrades.CurrentLevelBrakes < 2)
             {
                 GAHelper.LogEventST("Brakes Upgrade Popup Shown", "played Level", RALVENIXGameConstants.GameMode + " " + RALVENIXGameConstants.startLevelNo, 1);
                 brakeBlip.SetActive(true);
             }
 
-            if(playerRCC.steerAngle < neededSteeringAngle)
+            if(playerRCC.steerAngle < neededSteeringAngle && currentCarUpgrades.CurrentLevelHandling < 2)
             {
                 GAHelper.LogEventST("Handling Upgrade Popup Shown", "played Level", RALVENIXGameConstants.GameMode + " " + RALVENIXGameConstants.startLevelNo, 1);
                 handlingBlip.SetActive(true);
@@ -208,6 +209,7 @@ public class QuickUpgradeGlobal : MonoBehaviour
             }
 
             Destroy(car);
+            Destroy(player);
 
             //Check if Coins Needed and display current Stats
             //display some text to what is needed for user to beat each level and encourage user to upgrade the car
@@ -263,7 +265,7 @@ public class QuickUpgradeGlobal : MonoBehaviour
 
     /// <summary>
     /// Swaps the upgrade panel for the new-car panel. The display car is spawned only the first
-    /// time this runs.
+    /// time this runs. A required car slower than the player's is not offered.
     /// </summary>
     public void ShowRecommendedCarPopUp()
     {
@@ -276,20 +278,23 @@ public class QuickUpgradeGlobal : MonoBehaviour
             recommendedPopUpShown = true;
             for(int i = 0; i < CarProperties._instance.Cars.Length; i++)
             {
-                // current is found only if the player's car comes before the required car in the
-                // Cars array. Otherwise it is still 0 when compared.
+                // The player's car speed is found first, wherever it stands in the Cars array.
                 if(CarProperties._instance.Cars[i]._CarName == PlayerPrefs.GetString("CurrentCar"))
                 {
                     current = CarProperties._instance.Cars[i]._Speed;
                 }
-
+            }
+            for(int i = 0; i < CarProperties._instance.Cars.Length; i++)
+            {
                 if(CarProperties._instance.Cars[i]._CarName == LevelRequirements._inst.GetLevelRequirement(RALVENIXGameConstants.startLevelNo).carName)
                 {
-                    // If the required car is slower than the current one, no display car is
-                    // spawned, and the panel stays open without a car.
+                    // If the required car is slower than the current one, it is not offered: the
+                    // upgrade panel comes back, and the next check looks again.
                     if (CarProperties._instance.Cars[i]._Speed < current)
                         {
-                            newCarPanel.SetActive(true);
+                            recommendedPopUpShown = false;
+                            upgradePanel.SetActive(true);
+                            newCarPanel.SetActive(false);
                             return;
                         }
                     
@@ -623,8 +628,9 @@ public class QuickUpgradeGlobal : MonoBehaviour
                 }
 
                 // A single deduction covers all flagged stats. The blips are then cleared one by
-                // one below.
+                // one below, so the total is paid and nothing is left to pay.
                 Prime31.P31Prefs.setInt(RALVENIXGameConstants.KEY_COINBALANCE, ScoreManager.GetCoinBalance() - totalUpgradeCoins);
+                totalUpgradeCoins = 0;
 
                 if (speedBlip.activeSelf)
                 {
@@ -691,7 +697,7 @@ public class QuickUpgradeGlobal : MonoBehaviour
                 totalUpgradeCoins = 0;
                 CheckIfUpdateNeeded();
 
-                GAHelper.LogEventST("Upgrade Car - Cumulative", "Engine", currentCarUpgrades.speedUpgrades[currentCarUpgrades.CurrentLevelSpeed].upgradeCost.ToString(), 1);
+                GAHelper.LogEventST("Upgrade Car - Cumulative", "Engine", currentCarUpgrades.speedUpgrades[currentCarUpgrades.CurrentLevelSpeed - 1].upgradeCost.ToString(), 1);
                 GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), " Engine " + currentCarUpgrades.CurrentLevelSpeed, RALVENIXGameConstants.LastUnlockedLevelStunts.ToString(), 1);
                 GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Session - " + RALVENIXGameConstants.SessionCounter.ToString(), "Days - " + DateMaster.instance.returnDays().ToString(), 1);
                 GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Number of gameplays", RALVENIXGameConstants.GamePlayCounter.ToString(), 1);
@@ -700,10 +706,10 @@ public class QuickUpgradeGlobal : MonoBehaviour
                 GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", str + " " + RALVENIXGameConstants.Last_Current_Index, 1);
                 GAHelper.LogEventST("Engine Upgrade Prompt", RALVENIXGameConstants.GameMode + " " + RALVENIXGameConstants.startLevelNo, "Let's upgrade", 1);
 
-                // The spend counts as "Bought" when 80% of the next level's cost fits in the
+                // The spend counts as "Bought" when 80% of the cost just paid fits in the
                 // purchased-coin balance. For example, cost 500 gives 400, and a purchased balance
                 // of 450 counts as bought.
-                if ((currentCarUpgrades.speedUpgrades[currentCarUpgrades.CurrentLevelSpeed].upgradeCost) * 0.8f <= Prime31.P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, 0))
+                if ((currentCarUpgrades.speedUpgrades[currentCarUpgrades.CurrentLevelSpeed - 1].upgradeCost) * 0.8f <= Prime31.P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, 0))
                 {
                     GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Coins Used", "Bought", 1);
                     // The purchased-coin balance is reduced by the cost of the level just bought,
@@ -750,8 +756,8 @@ public class QuickUpgradeGlobal : MonoBehaviour
                 CheckIfUpdateNeeded();
 
 
-                GAHelper.LogEventST("Upgrade Car - Cumulative", "Brakes", currentCarUpgrades.brakeUpgrades[currentCarUpgrades.CurrentLevelBrakes].upgradeCost.ToString(), 1);
-                GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), " Grip " + currentCarUpgrades.CurrentLevelHandling, RALVENIXGameConstants.LastUnlockedLevelStunts.ToString(), 1);
+                GAHelper.LogEventST("Upgrade Car - Cumulative", "Brakes", currentCarUpgrades.brakeUpgrades[currentCarUpgrades.CurrentLevelBrakes - 1].upgradeCost.ToString(), 1);
+                GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), " Brakes " + currentCarUpgrades.CurrentLevelBrakes, RALVENIXGameConstants.LastUnlockedLevelStunts.ToString(), 1);
                 GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Session - " + RALVENIXGameConstants.SessionCounter.ToString(), "Days - " + DateMaster.instance.returnDays().ToString(), 1);
                 GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Number of gameplays", RALVENIXGameConstants.GamePlayCounter.ToString(), 1);
 
@@ -759,7 +765,7 @@ public class QuickUpgradeGlobal : MonoBehaviour
                 GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", str + " " + RALVENIXGameConstants.Last_Current_Index, 1);
                 GAHelper.LogEventST("Brake Upgrade Prompt", RALVENIXGameConstants.GameMode + " " + RALVENIXGameConstants.startLevelNo, "Let's upgrade", 1);
 
-                if ((currentCarUpgrades.brakeUpgrades[currentCarUpgrades.CurrentLevelBrakes].upgradeCost) * 0.8f <= Prime31.P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, 0))
+                if ((currentCarUpgrades.brakeUpgrades[currentCarUpgrades.CurrentLevelBrakes - 1].upgradeCost) * 0.8f <= Prime31.P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, 0))
                 {
                     GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Coins Used", "Bought", 1);
                     Prime31.P31Prefs.setInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, ScoreManager.GetPurchasedCoins() - currentCarUpgrades.brakeUpgrades[currentCarUpgrades.CurrentLevelBrakes - 1].upgradeCost);
@@ -803,7 +809,7 @@ public class QuickUpgradeGlobal : MonoBehaviour
                 totalUpgradeCoins = 0;
                 CheckIfUpdateNeeded();
 
-                GAHelper.LogEventST("Upgrade Car - Cumulative", "Handling", currentCarUpgrades.speedUpgrades[currentCarUpgrades.CurrentLevelSpeed].upgradeCost.ToString(), 1);
+                GAHelper.LogEventST("Upgrade Car - Cumulative", "Handling", currentCarUpgrades.handlingUpgrades[currentCarUpgrades.CurrentLevelHandling - 1].upgradeCost.ToString(), 1);
                 GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), " Grip " + currentCarUpgrades.CurrentLevelHandling, RALVENIXGameConstants.LastUnlockedLevelStunts.ToString(), 1);
                 GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Session - " + RALVENIXGameConstants.SessionCounter.ToString(), "Days - " + DateMaster.instance.returnDays().ToString(), 1);
                 GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Number of gameplays", RALVENIXGameConstants.GamePlayCounter.ToString(), 1);
@@ -812,7 +818,7 @@ public class QuickUpgradeGlobal : MonoBehaviour
                 GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", str + " " + RALVENIXGameConstants.Last_Current_Index, 1);
                 GAHelper.LogEventST("Handling Upgrade Prompt", RALVENIXGameConstants.GameMode + " " + RALVENIXGameConstants.startLevelNo, "Let's upgrade", 1);
 
-                if ((currentCarUpgrades.handlingUpgrades[currentCarUpgrades.CurrentLevelHandling].upgradeCost) * 0.8f <= Prime31.P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, 0))
+                if ((currentCarUpgrades.handlingUpgrades[currentCarUpgrades.CurrentLevelHandling - 1].upgradeCost) * 0.8f <= Prime31.P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, 0))
                 {
                     GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Coins Used", "Bought", 1);
                     Prime31.P31Prefs.setInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, ScoreManager.GetPurchasedCoins() - currentCarUpgrades.handlingUpgrades[currentCarUpgrades.CurrentLevelHandling - 1].upgradeCost);

@@ -291,6 +291,8 @@ public class PauseEndPopupTests
 		Assert.True(g.upgradePanel.activeSelf && g.speedBlip.activeSelf && !g.brakeBlip.activeSelf && !g.newCarPanel.activeSelf);
 		Assert.Equal("Engine Upgrade Required", g.headerText.text);
 		g.LetsUpgrade();
+		// A second tap before the level loads charges nothing more.
+		g.LetsUpgrade();
 		Assert.Equal((500, 1), (ScoreManager.GetCoinBalance(), g.currentCarUpgrades.CurrentLevelSpeed));
 		EngineHost.Wait(0.2f);
 		Assert.Equal(new[] { "Stunt Island Free", "Level_1_3" }, Loaded());
@@ -314,6 +316,16 @@ public class PauseEndPopupTests
 		EngineHost.Frame(2);
 		Assert.Equal(new[] { "LevelSelect_Chapter_1" }, Loaded());
 		Assert.False(RALVENIXGameConstants.isShowingUpgradeAndRecommendation);
+		Assert.Empty(EngineHost.Exceptions);
+
+		// An engine at its top level, still short of the required car's, is not offered again.
+		Player.FreshInstall();
+		PlayerPrefs.SetInt(Car + "SpeedLevel", 2);
+		g = Prompt(Better, 2, 1000);
+		Assert.Equal("Drive!", g.letsUpgradeText.text);
+		g.LetsUpgrade();
+		EngineHost.Wait(0.2f);
+		Assert.Equal((1000, 2), (ScoreManager.GetCoinBalance(), PlayerPrefs.GetInt(Car + "SpeedLevel")));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
