@@ -425,6 +425,9 @@ public class QuickUpgradeGlobal : MonoBehaviour
             GAHelper.LogEventST("Handling Upgrade Prompt", RALVENIXGameConstants.GameMode + " " + RALVENIXGameConstants.startLevelNo, "Back", 1);
         }
 
+        // The cars spawned here sit in the active scene, which the unload leaves in place.
+        Destroy(currentCar);
+        Destroy(CarToDisplay);
         UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync("QuickUpgradeGlobal");
     }
 
