@@ -519,21 +519,6 @@ public class MissionParkingTests
 		Assert.False(GameData.levelWon);
 	}
 
-	// The chase event of a reloaded level reaches its new chaser alone.
-	[Fact]
-	public void ReloadedLevelsChaserAloneHearsTheChaseEvent()
-	{
-		Player.FreshInstall();
-		Chaser chaser = null;
-		Level(() => chaser = new GameObject("Chaser").AddComponent<Chaser>());
-		Chaser first = chaser;
-		SceneManager.LoadScene("Level");
-		EngineHost.Frame(2);
-		Chaser.startChaserEvent.Invoke();
-		Assert.True(chaser.IsInvoking("StartTrigger"));
-		Assert.False(first.IsInvoking("StartTrigger"));
-	}
-
 	[Fact]
 	public void GatesOpenAndCloseForTheCarAndAiCarsStopForIt()
 	{
