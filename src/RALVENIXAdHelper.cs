@@ -169,12 +169,12 @@ public class RALVENIXAdHelper : MonoBehaviour
         MoPubAndroid.InitializeSdk(RALVENIXGameConstants.mopubBannerPhoneID);
 
         // Plugins are loaded only after the SDK reports it is initialised. MoPub is always started
-        // with the phone banner id, and only phone units are loaded here.
+        // with the phone banner id; the phone and tablet units are all loaded here.
         yield return new WaitUntil(() => MoPubAndroid.IsSdkInitialized);
         
 
-        MoPubAndroid.LoadBannerPluginsForAdUnits(new string[] { RALVENIXGameConstants.mopubBannerPhoneID });
-        MoPubAndroid.LoadInterstitialPluginsForAdUnits(new string[] { RALVENIXGameConstants.mopubInterstitialPhoneID });
+        MoPubAndroid.LoadBannerPluginsForAdUnits(_bannerDict["MoPub"]);
+        MoPubAndroid.LoadInterstitialPluginsForAdUnits(_interstitialDict["MoPub"]);
 
         //for mopub
         string uniqueUserId = advertisingID;
@@ -385,10 +385,9 @@ public class RALVENIXAdHelper : MonoBehaviour
             if (Application.internetReachability != NetworkReachability.NotReachable)
             {
                 RALVENIXGameConstants.isInterstitialRequested = true;
-              
+                Debug.Log("RALVENIXAdHelper - request interstitial");
+                MoPubAndroid.RequestInterstitialAd(DeviceSize.isPhone() ? RALVENIXGameConstants.mopubInterstitialPhoneID : RALVENIXGameConstants.mopubInterstitialTabID);
             }
-            Debug.Log("RALVENIXAdHelper - request interstitial");
-            MoPubAndroid.RequestInterstitialAd(DeviceSize.isPhone() ? RALVENIXGameConstants.mopubInterstitialPhoneID : RALVENIXGameConstants.mopubInterstitialTabID);
         }
         else if (RALVENIXGameConstants.isInterstitialLoaded)
         {
@@ -413,17 +412,16 @@ public class RALVENIXAdHelper : MonoBehaviour
         }
 
         Debug.Log("RALVENIXAdHelper  - CheckForInterstitial " + RALVENIXGameConstants.isInterstitialRequested + "  " + RALVENIXGameConstants.isInterstitialLoaded);
-        // isInterstitialRequested is set only when the network can be reached, but the request is
-        // sent either way, so offline calls keep sending requests.
+        // The request is sent, and isInterstitialRequested set, only when the network can be
+        // reached; offline calls send nothing.
         if (!RALVENIXGameConstants.isInterstitialRequested && !RALVENIXGameConstants.isInterstitialLoaded)
         {
             if (Application.internetReachability != NetworkReachability.NotReachable)
             {
                 RALVENIXGameConstants.isInterstitialRequested = true;
-
+                Debug.Log("RALVENIXAdHelper - request interstitial");
+                MoPubAndroid.RequestInterstitialAd(DeviceSize.isPhone() ? RALVENIXGameConstants.mopubInterstitialPhoneID : RALVENIXGameConstants.mopubInterstitialTabID);
             }
-            Debug.Log("RALVENIXAdHelper - request interstitial");
-            MoPubAndroid.RequestInterstitialAd(DeviceSize.isPhone() ? RALVENIXGameConstants.mopubInterstitialPhoneID : RALVENIXGameConstants.mopubInterstitialTabID);
         }
         else if (RALVENIXGameConstants.isInterstitialLoaded)
         {
@@ -631,8 +629,7 @@ public class RALVENIXAdHelper : MonoBehaviour
         RALVENIXGameConstants.isInterstitialLoaded = false;
         RALVENIXGameConstants.isInterstitialRequested = false;
         // Both flags are cleared first so that CheckForInterstitial sends a new request at once
-        // after a failure. With no network the request flag stays false, so every later call
-        // requests again.
+        // after a failure. With no network nothing is requested until a later call finds it.
         CheckForInterstitial();
         ShowInterStitial();
     }
@@ -688,7 +685,9 @@ public class RALVENIXAdHelper : MonoBehaviour
     void onInterstitialExpiredEvent(string adUnitId)
     {
         Debug.Log("onInterstitialExpiredEvent: " + adUnitId);
-
+        // The expired ad can no longer be shown, so it is requested again as after a failure.
+        RALVENIXGameConstants.isInterstitialLoaded = false;
+        RALVENIXGameConstants.isInterstitialRequested = false;
         CheckForInterstitial();
         ShowInterStitial();
     }
@@ -870,9 +869,9 @@ public class RALVENIXAdHelper : MonoBehaviour
 
             }
 
-            // If both UIManager.ui and InterimScreen.instance exist, the balance is raised by
-            // coinsToDouble twice.
-            if (InterimScreen.instance != null)
+            // Only the first screen found pays, so the bonus is doubled once even when several
+            // of these screens exist.
+            else if (InterimScreen.instance != null)
             {
                 InterimScreen.instance.earnedCoinsText.text = (RALVENIXGameConstants.coinsToDouble * 2).ToString();
                 InterimScreen.instance.AlignTheUIAfterVideo();
@@ -884,9 +883,8 @@ public class RALVENIXAdHelper : MonoBehaviour
             }
 
             // On the game-over screen the balance grows by the whole totalCoinsEarned while the
-            // text shows twice that value. If a branch above has just set totalCoinsEarned to
-            // coinsToDouble * 2, then 100 is added.
-            if (GameOver._inst != null)
+            // text shows twice that value.
+            else if (GameOver._inst != null)
             {
                 GameManager.gameManager.totalCoinsEarned = GameManager.gameManager.totalCoinsEarned;
                 GameOver._inst.totalEarnedCoinTextAfterAd.text = (GameManager.gameManager.totalCoinsEarned * 2).ToString();
@@ -924,7 +922,7 @@ public class RALVENIXAdHelper : MonoBehaviour
         if (error.getDescription().Contains("loadInterstitial can't be called before the Interstitial ad unit initialization completed successfully"))
         {
             Debug.Log("initialization completed successfully");
-            IronSource.Agent.init(RALVENIXGameConstants.SUPERSONIC_APPLICATION_KEY,RALVENIXGameConstants.advertising_ID);
+            IronSource.Agent.init(RALVENIXGameConstants.SUPERSONIC_APPLICATION_KEY, IronSourceAdUnits.INTERSTITIAL);
         }
 
     }

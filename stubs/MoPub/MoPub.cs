@@ -41,12 +41,17 @@ public static class MoPubAndroid
 		});
 	}
 
+	// Ad unit ids whose plugins are loaded.
+	public static readonly HashSet<string> PluginUnits = new HashSet<string>();
+
 	public static void LoadBannerPluginsForAdUnits(string[] adUnitIds)
 	{
+		PluginUnits.UnionWith(adUnitIds);
 	}
 
 	public static void LoadInterstitialPluginsForAdUnits(string[] adUnitIds)
 	{
+		PluginUnits.UnionWith(adUnitIds);
 	}
 
 	public static void LoadConsentDialog()

@@ -208,6 +208,52 @@ public class StoreAdsTests
 	}
 
 	[Fact]
+	public void ATabletLoadsItsOwnBannerAndInterstitialUnits()
+	{
+		Player.FreshInstall();
+		(DisplayMetricsAndroid.WidthPixels, DisplayMetricsAndroid.HeightPixels, DisplayMetricsAndroid.XDPI, DisplayMetricsAndroid.YDPI) = (1536, 2048, 160, 160);
+		StartTitle(typeof(RALVENIXAdHelper));
+		EngineHost.Frame(3);
+		Assert.Subset(MoPubAndroid.PluginUnits, new System.Collections.Generic.HashSet<string> { RALVENIXGameConstants.mopubBannerTabID, RALVENIXGameConstants.mopubInterstitialTabID });
+	}
+
+	// An expired interstitial is requested again, not shown; a failure while offline requests nothing.
+	[Fact]
+	public void AnExpiredInterstitialIsRequestedAgainAndAFailureOfflineRequestsNothing()
+	{
+		Player.FreshInstall();
+		StartTitle(typeof(RALVENIXAdHelper));
+		StringWriter log = Player.CaptureLog();
+		(int, int) Counts() => (Regex.Matches(log.ToString(), "Show interstitial").Count, Regex.Matches(log.ToString(), "request interstitial").Count);
+		void Raise(string ev, params object[] args)
+		{
+			((Delegate)typeof(MoPubManager).GetField(ev, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).DynamicInvoke(args);
+			EngineHost.Frame(2);
+		}
+		RALVENIXAdHelper.CheckForInterstitial();
+		EngineHost.Frame(2);
+		Raise("OnInterstitialExpiredEvent", RALVENIXGameConstants.mopubInterstitialPhoneID);
+		Assert.Equal((0, 2), Counts());
+		EngineHost.SetReachability(NetworkReachability.NotReachable);
+		Raise("OnInterstitialFailedEvent", "NO_CONNECTION", RALVENIXGameConstants.mopubInterstitialPhoneID);
+		Assert.Equal((0, 2), Counts());
+	}
+
+	// The level's reward screen and the level end both stand when the video's reward comes: it is paid once.
+	[Fact]
+	public void DoubleCoinsArePaidOnceWhenTheRewardScreenAndTheLevelEndBothStand()
+	{
+		Player.FreshInstall();
+		StartTitle(typeof(RALVENIXAdHelper));
+		UIManager ui = null;
+		EngineHost.Build(() => { Add<GameManager>().gameObject.AddComponent<AudioSource>(); ui = Wired<UIManager>(); Wired<GameOver>(); });
+		RALVENIXGameConstants.coinsToDouble = GameManager.gameManager.totalCoinsEarned = 40;
+		ui.WatchDoubleCoinsVideo();
+		EngineHost.Frame(2);
+		Assert.Equal((540, "80"), (ScoreManager.GetCoinBalance(), ui.rewardTextMissionComplete.text));
+	}
+
+	[Fact]
 	public void RewardedVideoGrantsFuelAdFreeTimeAndDoubleCoinsOfflineTheAlert()
 	{
 		Player.FreshInstall();
