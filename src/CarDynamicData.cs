@@ -89,6 +89,8 @@ public class CarDynamicData : MonoBehaviour {
 			
 		} else {
 			Debug.Log("ERROR: " + rootwww.error);
+			// Without the root data there is no car data url; the bundled values stay.
+			yield break;
 		}
 		
 		root_values = JSON.Parse(rootjsonstring);
@@ -496,6 +498,9 @@ public class CarDynamicData : MonoBehaviour {
 		SortedDynamicCars = SortedDynamicCars.OrderBy (x => x._CarNumbInGarage).ToList<_DynamicCarProperties> ();
 		
 		Debug.Log( "IS billingSupportedEvent" );
+		// Removed first, as the list is made again after the online data comes.
+		GoogleIABManager.billingSupportedEvent -= billingSupportedEvent;
+		GoogleIABManager.billingNotSupportedEvent -= billingNotSupportedEvent;
 		GoogleIABManager.billingSupportedEvent += billingSupportedEvent;
 		GoogleIABManager.billingNotSupportedEvent += billingNotSupportedEvent;
 	}

@@ -62,7 +62,10 @@ public class LoadDynamicData : MonoBehaviour {
 			Debug.Log ("ERROR: " + rootwww.error);
 		}		
 
-		root_values =JSON.Parse(rootjsonstring);
+		// A failed root request leaves no text; the chapter fetch below does not need it.
+		if (rootjsonstring != null) {
+			root_values =JSON.Parse(rootjsonstring);
+		}
 
 		//Chapter 1
 

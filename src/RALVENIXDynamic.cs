@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Prime31;
 using System;
+using System.Globalization;
 using SimpleJSON;
 
 /// <summary>
@@ -226,10 +227,9 @@ public class RALVENIXDynamic : MonoBehaviour {
 						{
 							RALVENIXGameConstants.ts_suv_005Coins = ts_suv_005Coins;
 						}
-						// latest_version is parsed with float.TryParse under the current culture,
-						// so a device that uses a comma as the decimal separator can fail on a
-						// value like "1.5" and keep the built-in version.
-						bool success_18 = float.TryParse(extra["latest_version"].ToString().Trim(), out latest_version);
+						// latest_version is written and parsed in the invariant culture, so "1.5"
+						// reads the same on a device that uses a comma as the decimal separator.
+						bool success_18 = float.TryParse(Convert.ToString(extra["latest_version"], CultureInfo.InvariantCulture).Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out latest_version);
 						if (success_18)
 						{
 							RALVENIXGameConstants.latest_version = latest_version;

@@ -12,6 +12,7 @@ public class RALVENIXYoYoCaching : MonoBehaviour
 	public static RALVENIXYoYoCaching yoyo;
 	Dictionary<int, byte[]> savedYoYos = new Dictionary<int, byte[]>();
 	[SerializeField] RawImage yoyoImage;
+	Texture2D yoyoTexture2D;
 
 	public static bool yoyoLoaded;
 	public static string yoyoClickURL;
@@ -128,7 +129,9 @@ public class RALVENIXYoYoCaching : MonoBehaviour
 
 			byte[] yoyoData = File.ReadAllBytes(Application.persistentDataPath + "/yoyoImg_" + currentCount + ".yoyo");
 
-			Texture2D yoyoTexture2D = new Texture2D(1, 1);
+			// The promo shown before is let go as the next one takes its place.
+			Destroy(yoyoTexture2D);
+			yoyoTexture2D = new Texture2D(1, 1);
 			yoyoTexture2D.LoadImage(yoyoData);
 
 			yoyoImage.texture = yoyoTexture2D;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -69,6 +70,24 @@ public class StoreAdsTests
 		EngineHost.Build(() => { GameObject car = new GameObject("Car"); car.AddComponent<Cars>().carName = "ts_crz_001"; fuel = car.AddComponent<VehicleFuelPerCar>(); });
 		Assert.Equal(7, fuel.maxFuel);
 		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void ADottedLatestVersionReadsTheSameUnderADecimalCommaLocale()
+	{
+		Player.FreshInstall();
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			using (Serve(("remote_settings.json", Edit("\"latest_version\": 1.1", "\"latest_version\": \"1.5\""))))
+			{
+				StartTitle(typeof(RALVENIXDynamic));
+				Until(() => PlayerPrefsX.GetStringArray("DailyRewardsAlternate").Length > 0);
+			}
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
+		Assert.Equal(1.5f, RALVENIXGameConstants.latest_version);
 	}
 
 	[Fact]
