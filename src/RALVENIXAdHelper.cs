@@ -629,7 +629,7 @@ public class RALVENIXAdHelper : MonoBehaviour
         RALVENIXGameConstants.isInterstitialLoaded = false;
         RALVENIXGameConstants.isInterstitialRequested = false;
         // Both flags are cleared first so that CheckForInterstitial sends a new request at once
-        // after a failure. With no network nothing is requested until a later call finds it.
+        // after a failure. With no network nothing is requested until a later call is online.
         CheckForInterstitial();
         ShowInterStitial();
     }
