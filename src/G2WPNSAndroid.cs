@@ -38,6 +38,19 @@ public class G2WPNSAndroid : MonoBehaviour
         GoogleCloudMessagingManager.registrationSucceededEvent -= onRegistrationReceived;
         GoogleCloudMessagingManager.registrationFailedEvent -= onRegFailed;
     }
+    // Each handler is taken off before it is added again, so it stays attached once.
+    void OnApplicationFocus(bool focus)
+    {
+        if(!focus)
+        {
+            GoogleCloudMessagingManager.registrationSucceededEvent -= onRegistrationReceived;
+            GoogleCloudMessagingManager.notificationReceivedEvent -= onNotificationReceived;
+            GoogleCloudMessagingManager.registrationFailedEvent -= onRegFailed;
+            GoogleCloudMessagingManager.registrationSucceededEvent += onRegistrationReceived;
+            GoogleCloudMessagingManager.notificationReceivedEvent += onNotificationReceived;
+            GoogleCloudMessagingManager.registrationFailedEvent += onRegFailed;
+        }
+    }
     void onNotificationReceived( Dictionary<string,object> jsonDict)
     {
         GAHelper.LogEvent("App Open PNS", "Tapped");
