@@ -40,10 +40,11 @@ public class VehicleFuelPerCar : MonoBehaviour
 		{
 			PlayerPrefs.SetString(myCar.carName+"fuelTime",DateMaster.instance.currentDate.ToBinary().ToString());
 		}
-		// When DateMaster is not ready, this returns before InvokeRepeating, so the once-a-second
-		// refill never starts.
+		// When DateMaster is not ready, the refill of whole periods at once is skipped; the
+		// once-a-second check still starts, and refills once DateMaster is ready.
 		if(DateMaster.instance.isInitialized==false)
 		{
+			InvokeRepeating("GetLatestInfo",0,1f);
 			return;
 		}
 		// Set current date and time from an online source
@@ -176,7 +177,7 @@ public class VehicleFuelPerCar : MonoBehaviour
 	public void ConsumeFuel()
 	{
 		currentFuel--;
-		if(currentFuel>maxFuel) //for start case
+		if(currentFuel>=maxFuel-1) //the tank was full: its refill period starts now
 		{
 			PlayerPrefs.SetString(myCar.carName+"fuelTime",DateMaster.instance.currentDate.ToBinary().ToString());
 		}

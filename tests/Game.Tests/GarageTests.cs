@@ -261,9 +261,14 @@ public class GarageTests
 		PlayerPrefs.SetString("ts_crz_001fuelTime", DateTime.Now.AddSeconds(-601).ToBinary().ToString());
 		EngineHost.Wait(1.1f);
 		Assert.Equal(9, g.fuelBarsPerCar.Count(b => b.sprite == g.fuelBarON));
+		// A car spawned before the date source is ready counts down once it is.
+		DateMaster.instance.isInitialized = false;
 		g._Next();
 		EngineHost.Frame(2);
+		DateMaster.instance.isInitialized = true;
+		EngineHost.Wait(1.1f);
 		Assert.Equal(10, g.fuelBarsPerCar.Count(b => b.sprite == g.fuelBarON));
+		Assert.Equal("Tank Full", g.nextFuelInTextPerCar.text);
 		g.AddFuel();
 		g.RepairCar();
 		EngineHost.Frame();
