@@ -34,7 +34,8 @@ public class NotEnoughHealthPop : MonoBehaviour
 
         GameObject temp =null;
         // In the garage the existing car controller supplies the damage data; elsewhere the
-        // current car prefab is loaded from Resources and kept inactive only to read its damage.
+        // current car prefab is loaded from Resources and kept inactive under the pop-up only to
+        // read its damage, so it goes with the pop-up.
         if(FindObjectOfType<BaseGarage>()!=null)
         {
             temp = FindObjectOfType<RCC_CarControllerV3>().gameObject;
@@ -47,6 +48,7 @@ public class NotEnoughHealthPop : MonoBehaviour
             temp = (GameObject)Instantiate(Resources.Load("CarsPrefab/" + PlayerPrefs.GetString("CurrentCar"))) ;
             vehicleDamagePersistant = temp.GetComponent<VehicleDamagePersistant>();
             temp.SetActive(false);
+            temp.transform.parent = transform;
         }
     }
 
@@ -234,10 +236,10 @@ public class NotEnoughHealthPop : MonoBehaviour
             P31Prefs.setInt(RALVENIXGameConstants.KEY_COINBALANCE, ScoreManager.GetCoinBalance() - vehicleDamagePersistant.GetCostOfRepair());
 
             // When purchased coins cover at least 80% of the cost, the spend is counted against
-            // purchased coins; otherwise it is logged as earned.
+            // purchased coins, down to none; otherwise it is logged as earned.
             if(vehicleDamagePersistant.GetCostOfRepair() * .8f <= P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, 0))
             {
-                P31Prefs.setInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, ScoreManager.GetPurchasedCoins() - vehicleDamagePersistant.GetCostOfRepair());
+                P31Prefs.setInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, System.Math.Max(0, ScoreManager.GetPurchasedCoins() - vehicleDamagePersistant.GetCostOfRepair()));
 
                 ///analytics///
                 GAHelper.LogEventST("Levelwise coin spent " + RALVENIXGameConstants.LastPlayedLevel , "Health : Bought", vehicleDamagePersistant.GetCostOfRepair().ToString(), 1);
