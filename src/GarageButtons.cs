@@ -31,8 +31,9 @@ public class GarageButtons : MonoBehaviour
         Button parentButton = transform.parent.GetComponent<Button>();
         parentButton.colors = cb;
 
-        // The null check keeps Start from adding a second badge when OnEnable already built one.
-        if (GameConstants.ShowNewxCarBlip && SpawnerBlip == null)
+        // As in OnEnable, the badge is only built while the latest unlocked car number is below
+        // 31; the null check keeps Start from adding a second badge when OnEnable already built one.
+        if (GameConstants.ShowNewxCarBlip && CarAndLevelUnlockManager.instance.GetLatestUnlockedCar2() < 31 && SpawnerBlip == null)
         {
             SpawnerBlip = new GameObject("SpawnerBlip");
             SpawnerBlip.AddComponent<RectTransform>();
@@ -87,9 +88,8 @@ public class GarageButtons : MonoBehaviour
     Sprite GetSpriteFromResources(string name)
     {
         Texture2D tempSpr = Resources.Load(name) as Texture2D;
-        // The pivot is passed in pixels; Sprite.Create expects a normalised 0..1 pivot, so a 256
-        // px texture gives (128, 128).
-        Sprite NewSprite = Sprite.Create(tempSpr, new Rect(0.0f, 0.0f, tempSpr.width, tempSpr.height), new Vector2(tempSpr.width / 2, tempSpr.height / 2), 100.0f);
+        // The pivot is normalised (0..1), so (0.5, 0.5) is the centre.
+        Sprite NewSprite = Sprite.Create(tempSpr, new Rect(0.0f, 0.0f, tempSpr.width, tempSpr.height), new Vector2(0.5f, 0.5f), 100.0f);
         return NewSprite;
     }
 
