@@ -242,10 +242,10 @@ public class BaseGarage : MonoBehaviour
 			ColorSliderParent.SetActive(true);
 		}
 		else {
-			if(CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName == "monster_bus" || 
-			   CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName == "Bmw_PoliceCar" || 
-			   CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName == "Lamborghini_PoliceCar" || 
-			   CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName == "London_Taxi" )
+			if(LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName == "monster_bus" || 
+			   LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName == "Bmw_PoliceCar" || 
+			   LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName == "Lamborghini_PoliceCar" || 
+			   LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName == "London_Taxi" )
 			{
 				ColorButtonParent.SetActive(false);
 				ColorSliderParent.SetActive(false);
@@ -291,7 +291,7 @@ public class BaseGarage : MonoBehaviour
 			IAPButton.gameObject.SetActive (true);
 			SelectCurrentCar.gameObject.SetActive (false);
 			unlockByLevel.gameObject.SetActive (false);
-			IAPButtonText.text = PlayerPrefs.GetString(FindObjectOfType<Cars>().carName + "_IAP", "$ 3.99");
+			IAPButtonText.text = PlayerPrefs.GetString(CurrentVisibleCar.GetComponent<Cars>().carName + "_IAP", "$ 3.99");
 			IAPButton.GetComponent<RectTransform>().anchoredPosition = IAPButtonPosition;
 			OrText.SetActive (false);
 		}
@@ -302,7 +302,7 @@ public class BaseGarage : MonoBehaviour
 			SelectCurrentCar.gameObject.SetActive (false);
 			unlockByLevel.gameObject.SetActive (false);
 			CoinButtonText.text = LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index].CoinValue.ToString();
-			IAPButtonText.text = PlayerPrefs.GetString(FindObjectOfType<Cars>().carName + "_IAP", "$ 3.99");
+			IAPButtonText.text = PlayerPrefs.GetString(CurrentVisibleCar.GetComponent<Cars>().carName + "_IAP", "$ 3.99");
 			IAPButton.GetComponent<RectTransform>().anchoredPosition = IAPButtonPosition;
 			CoinsButton.GetComponent<RectTransform>().anchoredPosition = CoinButtonPosition;
 			OrText.SetActive(true);
@@ -733,7 +733,7 @@ public class BaseGarage : MonoBehaviour
 				
 				SelectCurrentCar.gameObject.SetActive (false);
 				unlockByLevel.gameObject.SetActive (false);
-				IAPButtonText.text = PlayerPrefs.GetString(FindObjectOfType<Cars>().carName + "_IAP", "$ 3.99");
+				IAPButtonText.text = PlayerPrefs.GetString(CurrentVisibleCar.GetComponent<Cars>().carName + "_IAP", "$ 3.99");
 				IAPButton.GetComponent<RectTransform>().anchoredPosition = IAPButtonPosition;
 				OrText.SetActive (false);
 			}
@@ -746,7 +746,7 @@ public class BaseGarage : MonoBehaviour
 				unlockByLevel.gameObject.SetActive (false);
 				CoinButtonText.text = LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index].CoinValue.ToString();
 				
-				IAPButtonText.text = PlayerPrefs.GetString(FindObjectOfType<Cars>().carName + "_IAP", "$ 3.99");
+				IAPButtonText.text = PlayerPrefs.GetString(CurrentVisibleCar.GetComponent<Cars>().carName + "_IAP", "$ 3.99");
 				IAPButton.GetComponent<RectTransform>().anchoredPosition = IAPButtonPosition;
 				CoinsButton.GetComponent<RectTransform>().anchoredPosition = CoinButtonPosition;
 				OrText.SetActive (true);
@@ -856,7 +856,7 @@ public class BaseGarage : MonoBehaviour
 			IAPButton.gameObject.SetActive (true);
 			SelectCurrentCar.gameObject.SetActive (false);
 			unlockByLevel.gameObject.SetActive (false);
-			IAPButtonText.text = PlayerPrefs.GetString(FindObjectOfType<Cars>().carName + "_IAP", "$ 3.99");
+			IAPButtonText.text = PlayerPrefs.GetString(CurrentVisibleCar.GetComponent<Cars>().carName + "_IAP", "$ 3.99");
 			IAPButton.GetComponent<RectTransform>().anchoredPosition = IAPButtonPosition;
 			OrText.SetActive (false);
 		}
@@ -868,7 +868,7 @@ public class BaseGarage : MonoBehaviour
 			unlockByLevel.gameObject.SetActive (false);
 			CoinButtonText.text = LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index].CoinValue.ToString();
 			
-			IAPButtonText.text = PlayerPrefs.GetString(FindObjectOfType<Cars>().carName + "_IAP", "$ 3.99");
+			IAPButtonText.text = PlayerPrefs.GetString(CurrentVisibleCar.GetComponent<Cars>().carName + "_IAP", "$ 3.99");
 			IAPButton.GetComponent<RectTransform>().anchoredPosition = IAPButtonPosition;
 			CoinsButton.GetComponent<RectTransform>().anchoredPosition = CoinButtonPosition;
 			OrText.SetActive (true);
@@ -985,7 +985,7 @@ public class BaseGarage : MonoBehaviour
 				GameServicesHelper.UnlockAchievements (RALVENIXGameConstants.ACH_Automobile_Specialist);
 				
 				if (LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index].CoinValue < ScoreManager.GetPurchasedCoins()) {
-					GAHelper.LogEvent ("Unlock Car " + RALVENIXGameConstants.Last_Current_Index + CarProperties._instance.Cars [RALVENIXGameConstants.Last_Current_Index]._CarName, "Coins Used ", "Bought", 1);
+					GAHelper.LogEvent ("Unlock Car " + RALVENIXGameConstants.Last_Current_Index + LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName, "Coins Used ", "Bought", 1);
 				} else if (LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index].CoinValue >= ScoreManager.GetPurchasedCoins()) {
 					GAHelper.LogEvent ("Unlock Car " + RALVENIXGameConstants.Last_Current_Index, "Coins Used ", "Earned", 1);
 				}
@@ -997,7 +997,7 @@ public class BaseGarage : MonoBehaviour
 				GAHelper.LogEventST ("Unlock car - cumulative", "Tapped");
 
 				if ((LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index].CoinValue * 0.8f) <= P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, 0)) {
-					P31Prefs.setInt (RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, (ScoreManager.GetPurchasedCoins() - LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index].CoinValue));
+					P31Prefs.setInt (RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, Math.Max(0, ScoreManager.GetPurchasedCoins() - LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index].CoinValue));
 					GAHelper.LogEventST ("Spend Coins", "car bought", LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index].CoinValue.ToString(), 1);
 					GAHelper.LogEventST ("Levelwise coin spent mission - " + RALVENIXGameConstants.startLevelNo, "car : Bought", LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index].CoinValue.ToString(), 1);
 				} else {
@@ -1008,11 +1008,11 @@ public class BaseGarage : MonoBehaviour
 				PlayerPrefs.Save ();
 				coinBalance.text = ScoreManager.GetCoinBalance().ToString();
 				string carNo = (RALVENIXGameConstants.Last_Current_Index + 1).ToString ();
-				GAHelper.LogEventST ("Unlock Car " + carNo +"-"+CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName, "Current level played", RALVENIXGameConstants.startLevelNo.ToString(), 1);
-				GAHelper.LogEventST ("Unlock Car " + carNo+"-"+CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName, "Car name and no",CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName + "-" + CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarNumbInGarage, 1);
-				GAHelper.LogEventST ("Unlock Car " + carNo+"-"+CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName, "Source", "Garage", 1);
-				GAHelper.LogEventST ("Unlock Car " + carNo+"-"+CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName, "GamePlayCount", RALVENIXGameConstants.GetGameplays().ToString(), 1);
-				GAHelper.LogEventST ("Unlock Car " + carNo+"-"+CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName, "Session - " + RALVENIXGameConstants.SessionCounter.ToString(), "Days - " + DateMaster.instance.returnDays().ToString(), 1);
+				GAHelper.LogEventST ("Unlock Car " + carNo +"-"+LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName, "Current level played", RALVENIXGameConstants.startLevelNo.ToString(), 1);
+				GAHelper.LogEventST ("Unlock Car " + carNo+"-"+LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName, "Car name and no",LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName + "-" + LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarNumbInGarage, 1);
+				GAHelper.LogEventST ("Unlock Car " + carNo+"-"+LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName, "Source", "Garage", 1);
+				GAHelper.LogEventST ("Unlock Car " + carNo+"-"+LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName, "GamePlayCount", RALVENIXGameConstants.GetGameplays().ToString(), 1);
+				GAHelper.LogEventST ("Unlock Car " + carNo+"-"+LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName, "Session - " + RALVENIXGameConstants.SessionCounter.ToString(), "Days - " + DateMaster.instance.returnDays().ToString(), 1);
 				
 				if ((LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index].CoinValue * 0.8f) <= P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, 0)) {
 					
@@ -1076,8 +1076,8 @@ public class BaseGarage : MonoBehaviour
 			GAHelper.LogEventST("All Car IAP - car used","car name and no" , PlayerPrefs.GetString("CurrentCar")+" "+(RALVENIXGameConstants.Last_Current_Index + 1), 1);
 		}
 		GAHelper.LogEventST("Select Car - Cumulative","Tapped");
-		GAHelper.LogEventST ("Select Car" + (RALVENIXGameConstants.Last_Current_Index + 1) +"-"+ CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName, "Current Level played",RALVENIXGameConstants.startLevelNo.ToString(), 1);
-		GAHelper.LogEventST ("Select Car" + (RALVENIXGameConstants.Last_Current_Index + 1) +"-"+ CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName, "car name and no", PlayerPrefs.GetString("CurrentCar")+"-" +RALVENIXGameConstants.Last_Current_Index, 1);
+		GAHelper.LogEventST ("Select Car" + (RALVENIXGameConstants.Last_Current_Index + 1) +"-"+ LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName, "Current Level played",RALVENIXGameConstants.startLevelNo.ToString(), 1);
+		GAHelper.LogEventST ("Select Car" + (RALVENIXGameConstants.Last_Current_Index + 1) +"-"+ LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName, "car name and no", PlayerPrefs.GetString("CurrentCar")+"-" +RALVENIXGameConstants.Last_Current_Index, 1);
 		
 		if(RALVENIXGameConstants.comingFromCarUnlockPopUp)
 		{
@@ -1333,16 +1333,16 @@ public class BaseGarage : MonoBehaviour
 			{
 				P31Prefs.setInt(RALVENIXGameConstants.KEY_COINBALANCE, ScoreManager.GetCoinBalance() - currentCarUpgrades.speedUpgrades[currentCarUpgrades.CurrentLevelSpeed].upgradeCost);
 				currentCarUpgrades.CurrentLevelSpeed++;
-				GAHelper.LogEventST ("Upgrade Car - Cumulative", "Engine", currentCarUpgrades.speedUpgrades[currentCarUpgrades.CurrentLevelSpeed].upgradeCost.ToString(), 1);
+				GAHelper.LogEventST ("Upgrade Car - Cumulative", "Engine", currentCarUpgrades.speedUpgrades[currentCarUpgrades.CurrentLevelSpeed - 1].upgradeCost.ToString(), 1);
 				GAHelper.LogEventST ("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Engine " + currentCarUpgrades.CurrentLevelSpeed, RALVENIXGameConstants.LastUnlockedLevelStunts.ToString(), 1);
 				GAHelper.LogEventST ("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Session - " + RALVENIXGameConstants.SessionCounter.ToString(), "Days - " + DateMaster.instance.returnDays().ToString(), 1);
 				GAHelper.LogEventST ("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Number of gameplays", RALVENIXGameConstants.GamePlayCounter.ToString(), 1);
-				string carName = CarProperties._instance.Cars [RALVENIXGameConstants.Last_Current_Index]._CarName;
+				string carName = LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName;
 				GAHelper.LogEventST ("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", carName+" "+ RALVENIXGameConstants.Last_Current_Index, 1);
 
-				if ((currentCarUpgrades.speedUpgrades [currentCarUpgrades.CurrentLevelSpeed].upgradeCost * 0.8f) <= P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, 0)) {
+				if ((currentCarUpgrades.speedUpgrades [currentCarUpgrades.CurrentLevelSpeed - 1].upgradeCost * 0.8f) <= P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, 0)) {
 					GAHelper.LogEventST ("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Coins Used", "Bought", 1);
-					P31Prefs.setInt (RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, (ScoreManager.GetPurchasedCoins() - currentCarUpgrades.speedUpgrades [currentCarUpgrades.CurrentLevelSpeed - 1].upgradeCost));
+					P31Prefs.setInt (RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, Math.Max(0, ScoreManager.GetPurchasedCoins() - currentCarUpgrades.speedUpgrades [currentCarUpgrades.CurrentLevelSpeed - 1].upgradeCost));
 					GAHelper.LogEventST ("Levelwise coin spent " + RALVENIXGameConstants.LastPlayedLevel, "Engine : Bought", currentCarUpgrades.speedUpgrades [currentCarUpgrades.CurrentLevelSpeed - 1].upgradeCost.ToString(), 1);
 					GAHelper.LogEventST ("Spend Coins", "Upgrade bought", currentCarUpgrades.speedUpgrades [currentCarUpgrades.CurrentLevelSpeed - 1].upgradeCost.ToString(), 1);
 				} else {
@@ -1373,16 +1373,16 @@ public class BaseGarage : MonoBehaviour
 			{
 				P31Prefs.setInt(RALVENIXGameConstants.KEY_COINBALANCE, ScoreManager.GetCoinBalance() - currentCarUpgrades.brakeUpgrades[currentCarUpgrades.CurrentLevelBrakes].upgradeCost);
 				currentCarUpgrades.CurrentLevelBrakes++;
-				GAHelper.LogEventST ("Upgrade Car - Cumulative", "Brakes", currentCarUpgrades.brakeUpgrades[currentCarUpgrades.CurrentLevelBrakes].upgradeCost.ToString(), 1);
+				GAHelper.LogEventST ("Upgrade Car - Cumulative", "Brakes", currentCarUpgrades.brakeUpgrades[currentCarUpgrades.CurrentLevelBrakes - 1].upgradeCost.ToString(), 1);
 				GAHelper.LogEventST ("Upgrade Car" +  (RALVENIXGameConstants.Last_Current_Index + 1), " Brakes " + currentCarUpgrades.CurrentLevelBrakes, RALVENIXGameConstants.LastUnlockedLevelStunts.ToString(), 1);
 				GAHelper.LogEventST ("Upgrade Car" +  (RALVENIXGameConstants.Last_Current_Index + 1), "Session - " + RALVENIXGameConstants.SessionCounter.ToString(), "Days - " + DateMaster.instance.returnDays().ToString(), 1);
 				GAHelper.LogEventST ("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Number of gameplays", RALVENIXGameConstants.GamePlayCounter.ToString(), 1);
-				string carName = CarProperties._instance.Cars [RALVENIXGameConstants.Last_Current_Index]._CarName;
+				string carName = LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName;
 				GAHelper.LogEventST ("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", carName+" "+ RALVENIXGameConstants.Last_Current_Index, 1);
 
-				if ((currentCarUpgrades.brakeUpgrades [currentCarUpgrades.CurrentLevelBrakes].upgradeCost * 0.8f) <= P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, 0)) {
+				if ((currentCarUpgrades.brakeUpgrades [currentCarUpgrades.CurrentLevelBrakes - 1].upgradeCost * 0.8f) <= P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, 0)) {
 					GAHelper.LogEventST ("Upgrade Car" +  (RALVENIXGameConstants.Last_Current_Index + 1), "Coins Used", "Bought", 1);
-					P31Prefs.setInt (RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, (ScoreManager.GetPurchasedCoins() - currentCarUpgrades.brakeUpgrades[currentCarUpgrades.CurrentLevelBrakes - 1].upgradeCost));
+					P31Prefs.setInt (RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, Math.Max(0, ScoreManager.GetPurchasedCoins() - currentCarUpgrades.brakeUpgrades[currentCarUpgrades.CurrentLevelBrakes - 1].upgradeCost));
 					GAHelper.LogEventST ("Levelwise coin spent " + RALVENIXGameConstants.LastPlayedLevel, "Brakes : Bought", currentCarUpgrades.brakeUpgrades[currentCarUpgrades.CurrentLevelBrakes - 1].upgradeCost.ToString(), 1);
 					GAHelper.LogEventST ("Spend Coins", "Upgrade bought", currentCarUpgrades.brakeUpgrades[currentCarUpgrades.CurrentLevelBrakes - 1].upgradeCost.ToString(), 1);
 				} else {
@@ -1411,16 +1411,16 @@ public class BaseGarage : MonoBehaviour
 				P31Prefs.setInt(RALVENIXGameConstants.KEY_COINBALANCE, ScoreManager.GetCoinBalance() - currentCarUpgrades.handlingUpgrades[currentCarUpgrades.CurrentLevelHandling].upgradeCost);
 				currentCarUpgrades.CurrentLevelHandling++;
 				PlayerPrefs.Save();
-				GAHelper.LogEventST ("Upgrade Car - Cumulative", "Handling", currentCarUpgrades.handlingUpgrades[currentCarUpgrades.CurrentLevelHandling].upgradeCost.ToString(), 1);
+				GAHelper.LogEventST ("Upgrade Car - Cumulative", "Handling", currentCarUpgrades.handlingUpgrades[currentCarUpgrades.CurrentLevelHandling - 1].upgradeCost.ToString(), 1);
 				GAHelper.LogEventST ("Upgrade Car" +  (RALVENIXGameConstants.Last_Current_Index + 1), " Grip " + currentCarUpgrades.CurrentLevelHandling, RALVENIXGameConstants.LastUnlockedLevelStunts.ToString(), 1);
 				GAHelper.LogEventST ("Upgrade Car" +  (RALVENIXGameConstants.Last_Current_Index + 1), "Session - " + RALVENIXGameConstants.SessionCounter.ToString(), "Days - " + DateMaster.instance.returnDays().ToString(), 1);
 				GAHelper.LogEventST ("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Number of gameplays", RALVENIXGameConstants.GamePlayCounter.ToString(), 1);
-				string carName = CarProperties._instance.Cars [RALVENIXGameConstants.Last_Current_Index]._CarName;
+				string carName = LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName;
 				GAHelper.LogEventST ("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", carName+" "+ RALVENIXGameConstants.Last_Current_Index, 1);
 
-				if ((currentCarUpgrades.handlingUpgrades [currentCarUpgrades.CurrentLevelHandling].upgradeCost * 0.8f) <= P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, 0)) {
+				if ((currentCarUpgrades.handlingUpgrades [currentCarUpgrades.CurrentLevelHandling - 1].upgradeCost * 0.8f) <= P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, 0)) {
 					GAHelper.LogEventST ("Upgrade Car" +  (RALVENIXGameConstants.Last_Current_Index + 1), "Coins Used", "Bought", 1);
-					P31Prefs.setInt (RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, (ScoreManager.GetPurchasedCoins() - currentCarUpgrades.handlingUpgrades[currentCarUpgrades.CurrentLevelHandling - 1].upgradeCost));
+					P31Prefs.setInt (RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, Math.Max(0, ScoreManager.GetPurchasedCoins() - currentCarUpgrades.handlingUpgrades[currentCarUpgrades.CurrentLevelHandling - 1].upgradeCost));
 					GAHelper.LogEventST ("Levelwise coin spent " + RALVENIXGameConstants.LastPlayedLevel, "Handling : Bought", currentCarUpgrades.handlingUpgrades[currentCarUpgrades.CurrentLevelHandling - 1].upgradeCost.ToString(), 1);
 					GAHelper.LogEventST ("Spend Coins", "Upgrade bought", currentCarUpgrades.handlingUpgrades[currentCarUpgrades.CurrentLevelHandling - 1].upgradeCost.ToString(), 1);
 				} else {
