@@ -715,9 +715,9 @@ public class QuickUpgradeGlobal : MonoBehaviour
                 if ((currentCarUpgrades.speedUpgrades[currentCarUpgrades.CurrentLevelSpeed - 1].upgradeCost) * 0.8f <= Prime31.P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, 0))
                 {
                     GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Coins Used", "Bought", 1);
-                    // The purchased-coin balance is reduced by the cost of the level just bought,
+                    // The purchased-coin balance is reduced, down to none, by the cost of the level just bought,
                     // which is why the index is one less.
-                    Prime31.P31Prefs.setInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, ScoreManager.GetPurchasedCoins() - currentCarUpgrades.speedUpgrades[currentCarUpgrades.CurrentLevelSpeed - 1].upgradeCost);
+                    Prime31.P31Prefs.setInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, System.Math.Max(0, ScoreManager.GetPurchasedCoins() - currentCarUpgrades.speedUpgrades[currentCarUpgrades.CurrentLevelSpeed - 1].upgradeCost));
                     GAHelper.LogEventST("Levelwise coin spent " + RALVENIXGameConstants.LastPlayedLevel, "Engine : Bought", currentCarUpgrades.speedUpgrades[currentCarUpgrades.CurrentLevelSpeed - 1].upgradeCost.ToString(), 1);
                     GAHelper.LogEventST("Spend Coins", "Upgrade bought", currentCarUpgrades.speedUpgrades[currentCarUpgrades.CurrentLevelSpeed - 1].upgradeCost.ToString(), 1);
                 }
@@ -771,7 +771,7 @@ public class QuickUpgradeGlobal : MonoBehaviour
                 if ((currentCarUpgrades.brakeUpgrades[currentCarUpgrades.CurrentLevelBrakes - 1].upgradeCost) * 0.8f <= Prime31.P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, 0))
                 {
                     GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Coins Used", "Bought", 1);
-                    Prime31.P31Prefs.setInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, ScoreManager.GetPurchasedCoins() - currentCarUpgrades.brakeUpgrades[currentCarUpgrades.CurrentLevelBrakes - 1].upgradeCost);
+                    Prime31.P31Prefs.setInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, System.Math.Max(0, ScoreManager.GetPurchasedCoins() - currentCarUpgrades.brakeUpgrades[currentCarUpgrades.CurrentLevelBrakes - 1].upgradeCost));
                     GAHelper.LogEventST("Levelwise coin spent " + RALVENIXGameConstants.LastPlayedLevel, "Brakes : Bought", currentCarUpgrades.brakeUpgrades[currentCarUpgrades.CurrentLevelBrakes - 1].upgradeCost.ToString(), 1);
                     GAHelper.LogEventST("Spend Coins", "Upgrade bought", currentCarUpgrades.brakeUpgrades[currentCarUpgrades.CurrentLevelBrakes - 1].upgradeCost.ToString(), 1);
                 }
@@ -824,7 +824,7 @@ public class QuickUpgradeGlobal : MonoBehaviour
                 if ((currentCarUpgrades.handlingUpgrades[currentCarUpgrades.CurrentLevelHandling - 1].upgradeCost) * 0.8f <= Prime31.P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, 0))
                 {
                     GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Coins Used", "Bought", 1);
-                    Prime31.P31Prefs.setInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, ScoreManager.GetPurchasedCoins() - currentCarUpgrades.handlingUpgrades[currentCarUpgrades.CurrentLevelHandling - 1].upgradeCost);
+                    Prime31.P31Prefs.setInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, System.Math.Max(0, ScoreManager.GetPurchasedCoins() - currentCarUpgrades.handlingUpgrades[currentCarUpgrades.CurrentLevelHandling - 1].upgradeCost));
                     GAHelper.LogEventST("Levelwise coin spent " + RALVENIXGameConstants.LastPlayedLevel, "Handling : Bought", currentCarUpgrades.handlingUpgrades[currentCarUpgrades.CurrentLevelHandling - 1].upgradeCost.ToString(), 1);
                     GAHelper.LogEventST("Spend Coins", "Upgrade bought", currentCarUpgrades.handlingUpgrades[currentCarUpgrades.CurrentLevelHandling - 1].upgradeCost.ToString(), 1);
                 }
