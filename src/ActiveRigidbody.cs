@@ -33,7 +33,7 @@ public class ActiveRigidbody : MonoBehaviour
 
 			if(rigid == null)
 			{
-				rigid = gameObject.AddComponent<Rigidbody>() as Rigidbody;
+				rigid = gameObject.AddComponent<Rigidbody>();
 			}
 			if(isBarrel==true)
 				GetComponent<CapsuleCollider>().isTrigger = false;

@@ -14,7 +14,7 @@ public class GenerateRandomCars : MonoBehaviour
         if (myCar != null)
         {
             Destroy(myCar);
-            myCar = Instantiate(ParkedCarsContainer.instance.allCars[Random.Range(0, ParkedCarsContainer.instance.allCars.Length)], Vector3.zero, Quaternion.Euler(Vector3.zero)) as GameObject;
+            myCar = Instantiate(ParkedCarsContainer.instance.allCars[Random.Range(0, ParkedCarsContainer.instance.allCars.Length)], Vector3.zero, Quaternion.Euler(Vector3.zero));
             myCar.transform.parent = this.transform;
             myCar.transform.localPosition = Vector3.zero;
             myCar.transform.localEulerAngles = Vector3.zero;
