@@ -33,9 +33,7 @@ public class Ocean : MonoBehaviour {
         // tag.
         if (col.tag == "Player")
         {
-            GameObject carObject = GameManager.gameManager.myCar.gameObject;
-
-            carRigid = carObject.transform.GetComponent<Rigidbody>();
+            carRigid = GameManager.gameManager.myCar.GetComponent<Rigidbody>();
 
             carRigid.velocity = Vector3.zero;
             carRigid.angularVelocity = Vector3.zero;
