@@ -223,8 +223,7 @@ public class CarCameras : MonoBehaviour {
             if (RALVENIXGameConstants.GameMode == "Chapter1"
                 && FindObjectOfType<Tutorial>() != null)
             {
-                Tutorial myTut = FindObjectOfType<Tutorial>();
-                myTut.GetComponent<Canvas>().enabled = true;
+                FindObjectOfType<Tutorial>().GetComponent<Canvas>().enabled = true;
             }
 
         }
@@ -583,13 +582,13 @@ public class CarCameras : MonoBehaviour {
     /// <summary>
     /// Wraps a single turn only. -400 becomes -40, but -800 is still below -360 before the clamp.
     /// </summary>
-    static float ClampAngle(float yawAngle, float min, float max)
+    static float ClampAngle(float angle, float min, float max)
     {
-        if (yawAngle < -360)
-            yawAngle += 360;
-        if (yawAngle > 360)
-            yawAngle -= 360;
-        return Mathf.Clamp(yawAngle, min, max);
+        if (angle < -360)
+            angle += 360;
+        if (angle > 360)
+            angle -= 360;
+        return Mathf.Clamp(angle, min, max);
     }
     [HideInInspector]
     public bool isForcedBackCam;
