@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Compass : MonoBehaviour {
 	public Transform target;
-    Vector3 t;
+    Vector3 lookPoint;
 
     public CarCameras cam;
 	public UnityEngine.UI.Text distance;
@@ -23,8 +23,8 @@ public class Compass : MonoBehaviour {
 	void Update () {
         if (target != null)
         {
-            t = new Vector3(target.position.x, transform.position.y, target.position.z);
-            transform.LookAt(t);
+            lookPoint = new Vector3(target.position.x, transform.position.y, target.position.z);
+            transform.LookAt(lookPoint);
             _distance = (target.position - transform.position).magnitude;
             distance.text = Mathf.FloorToInt(_distance).ToString();
         }
