@@ -24,9 +24,9 @@ public class CamAutoStop : MonoBehaviour {
     /// </summary>
     public void StartIenumeratoe()
     {
-        StartCoroutine("stopenim");
+        StartCoroutine("StopAnim");
     }
-    IEnumerator stopenim()
+    IEnumerator StopAnim()
     {
         yield return new WaitForSeconds(5f);
         GetComponent<Animator>().Play("Empty");
