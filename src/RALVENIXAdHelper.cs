@@ -118,18 +118,6 @@ public class RALVENIXAdHelper : MonoBehaviour
             advertisingID = "macbook";
         }
 
-        string[] tempArr = new string[0];
-        string[] interstitialIds = new string[0];
-
-        // The merged id lists are local and are not used after this loop.
-        foreach (var items in _bannerDict.Values)
-        {
-            tempArr = tempArr.Union(items).ToArray();
-        }
-        foreach (var items in _interstitialDict.Values)
-        {
-            interstitialIds = interstitialIds.Union(items).ToArray();
-        }
         #endregion
     }
 
@@ -147,16 +135,12 @@ public class RALVENIXAdHelper : MonoBehaviour
         //For Supersonic
 
         Debug.Log("advertisingID " + advertisingID);
-        string userID = advertisingID;
         GAHelper.LogEventST("Advertising ID", "ID", advertisingID, 1);
         PlayerPrefs.SetString("adid", advertisingID);
         RALVENIXGameConstants.advertising_ID = advertisingID;
 
-        string appKey = RALVENIXGameConstants.SUPERSONIC_APPLICATION_KEY;
-
-
-        IronSource.Agent.setUserId(userID);
-        IronSource.Agent.init(appKey, IronSourceAdUnits.REWARDED_VIDEO, IronSourceAdUnits.INTERSTITIAL);
+        IronSource.Agent.setUserId(advertisingID);
+        IronSource.Agent.init(RALVENIXGameConstants.SUPERSONIC_APPLICATION_KEY, IronSourceAdUnits.REWARDED_VIDEO, IronSourceAdUnits.INTERSTITIAL);
         SceneManager.activeSceneChanged += OnLevelLoaded;
 
         IronSource.Agent.validateIntegration();
@@ -177,7 +161,6 @@ public class RALVENIXAdHelper : MonoBehaviour
         MoPubAndroid.LoadInterstitialPluginsForAdUnits(_interstitialDict["MoPub"]);
 
         //for mopub
-        string uniqueUserId = advertisingID;
         PlayerPrefs.SetString("adid", advertisingID);
         RALVENIXGameConstants.advertising_ID = advertisingID;
     }
@@ -759,7 +742,6 @@ public class RALVENIXAdHelper : MonoBehaviour
     void VideoAvailabilityChangedEvent(bool available)
     {
         Debug.Log("VideoAvailabilityChangedEvent");
-        bool isVideoAvailable = available;
     }
 
     void VideoStartEvent()
@@ -886,7 +868,6 @@ public class RALVENIXAdHelper : MonoBehaviour
             // text shows twice that value.
             else if (GameOver._inst != null)
             {
-                GameManager.gameManager.totalCoinsEarned = GameManager.gameManager.totalCoinsEarned;
                 GameOver._inst.totalEarnedCoinTextAfterAd.text = (GameManager.gameManager.totalCoinsEarned * 2).ToString();
                 GameOver._inst.AlignUIAfterVideo();
                 Prime31.P31Prefs.setInt(RALVENIXGameConstants.KEY_COINBALANCE, ScoreManager.GetCoinBalance() + GameManager.gameManager.totalCoinsEarned);
