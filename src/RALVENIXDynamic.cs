@@ -55,9 +55,9 @@ public class RALVENIXDynamic : MonoBehaviour {
                 // MiniJSON returns nested Hashtables; a body that is not a JSON object makes this
                 // cast or the lookup below fail.
                 Hashtable data = (Hashtable) MiniJSON.jsonDecode (req.text);
-				Hashtable extras = data ["result"] as Hashtable;
+				Hashtable result = data ["result"] as Hashtable;
 
-				if (extras != null) {
+				if (result != null) {
 
                     // These locals are seeded with the current values only because TryParse needs
                     // an out variable; on a failed parse TryParse sets them to 0, but they are not
@@ -78,14 +78,12 @@ public class RALVENIXDynamic : MonoBehaviour {
 					int ts_mus_008Coins=RALVENIXGameConstants.ts_mus_008Coins;
 					int ts_mus_009Coins=RALVENIXGameConstants.ts_mus_009Coins;
 					int ts_mus_011Coins=RALVENIXGameConstants.ts_mus_011Coins;
-					int ts_spt_003Coins=RALVENIXGameConstants.ts_spt_003Coins;
 					int ts_suv_001Coins=RALVENIXGameConstants.ts_suv_001Coins;
 					int ua_spt_002Coins=RALVENIXGameConstants.ua_spt_002Coins;
 					int ts_suv_005Coins=RALVENIXGameConstants.ts_suv_005Coins;
 					float latest_version=RALVENIXGameConstants.latest_version;
 					int unlock_on_retries=RALVENIXGameConstants.UnlockOnRetries;
 					int is_also_play_on=RALVENIXGameConstants.isAlsoPlayOn;
-					int colorsliderunlock_coins=RALVENIXGameConstants.colorsliderunlock_coins;
 
 					int defaultCoinsBalance=RALVENIXGameConstants.DefaultCoinBalance;
 					int rewardVideo_Coins=RALVENIXGameConstants.RewardVideo_Coins;
@@ -105,7 +103,6 @@ public class RALVENIXDynamic : MonoBehaviour {
                     int chapter3UnlockReq = RALVENIXGameConstants.chapter_3_unlock_req;
                     int chapter4UnlockReq = RALVENIXGameConstants.chapter_4_unlock_req;
                     int chapter5UnlockReq = RALVENIXGameConstants.chapter_5_unlock_req;
-                    int rewareded_credits = RALVENIXGameConstants.Revive_credits_awarded;
                     int reward_fuel = RALVENIXGameConstants.RewardFuel;
                     int reward_health = RALVENIXGameConstants.RewardHealth;
 
@@ -113,12 +110,12 @@ public class RALVENIXDynamic : MonoBehaviour {
 
 					// Only interstitial_timer is read from the top level of result; the rest comes
 					// from result.extras.
-					if (extras["interstitial_timer"]!=null)
+					if (result["interstitial_timer"]!=null)
                     {
                         // Each setting has the same pattern: the current value is the fallback and
                         // is overwritten only when TryParse succeeds, so a bad value leaves the
                         // built-in setting unchanged.
-                        bool success = int.TryParse(extras["interstitial_timer"].ToString().Trim(), out timer);
+                        bool success = int.TryParse(result["interstitial_timer"].ToString().Trim(), out timer);
 						if (success)
                         {
                             RALVENIXGameConstants.InterstitialTimer = timer;
@@ -128,7 +125,7 @@ public class RALVENIXDynamic : MonoBehaviour {
 
 
 
-                    Hashtable extra = extras["extras"] as Hashtable;
+                    Hashtable extra = result["extras"] as Hashtable;
 
                     if (extra != null)
                     {
@@ -360,11 +357,11 @@ public class RALVENIXDynamic : MonoBehaviour {
 
                         // The null check after ToString has no effect, so an empty string from the
                         // server still replaces the chapter 1 data URL.
-                        string AcademyDynamicDataURL = extra["Chapter1_dynamic_data_url"].ToString();
-                        if(AcademyDynamicDataURL!=null)
+                        string chapter1DataURL = extra["Chapter1_dynamic_data_url"].ToString();
+                        if(chapter1DataURL!=null)
                         {
-                            Debug.Log("academyDynamicDataURL "+AcademyDynamicDataURL);
-                            RALVENIXGameConstants.Chapter1DynamicLevelDataURL = AcademyDynamicDataURL;
+                            Debug.Log("academyDynamicDataURL "+chapter1DataURL);
+                            RALVENIXGameConstants.Chapter1DynamicLevelDataURL = chapter1DataURL;
                         }
                       
 
@@ -443,22 +440,20 @@ public class RALVENIXDynamic : MonoBehaviour {
 
                         for(int i=0;i<RALVENIXGameConstants.intermScreenComboUpsellOrder.Length;i++)
                         {
-                            int innn=int.Parse(interScreenUpsellOrder["iap"+i].ToString());
-
-                            intScreenUpsell[i] = innn;
+                            intScreenUpsell[i] = int.Parse(interScreenUpsellOrder["iap"+i].ToString());
                         }
 
                         PlayerPrefsX.SetIntArray("GetintermScreenComboUpsellOrder", intScreenUpsell);
 
 					}
 
-                    Hashtable rewards = extras["prizes"] as Hashtable;
+                    Hashtable rewards = result["prizes"] as Hashtable;
 
                     
 
                     if (rewards != null)
                     {
-                        Hashtable rewards_hexa = rewards["dailyrewards"] as Hashtable ;
+                        Hashtable dailyRewardsByDay = rewards["dailyrewards"] as Hashtable ;
 
 
                         // The number of days saved follows the local dailyRewards length; the
@@ -467,7 +462,7 @@ public class RALVENIXDynamic : MonoBehaviour {
                         string[] dailiyrewards = new string[RALVENIXGameConstants.dailyRewards.Length];
                         for (int i=0;i<RALVENIXGameConstants.dailyRewards.Length; ++i)
                         {
-                            string rewardRes = rewards_hexa["day" + (i + 1)].ToString();
+                            string rewardRes = dailyRewardsByDay["day" + (i + 1)].ToString();
                             if(rewardRes!=null)
                             {
                                 dailiyrewards[i] = rewardRes ;
@@ -480,13 +475,13 @@ public class RALVENIXDynamic : MonoBehaviour {
                         PlayerPrefsX.SetStringArray("DailyRewards", dailiyrewards);
 
 
-                        Hashtable rewards_hexa_alternate = rewards["dailyrewards_alternate"] as Hashtable;
+                        Hashtable alternateRewardsByDay = rewards["dailyrewards_alternate"] as Hashtable;
                         // The alternate list is sized from its own local array, so it may have a
                         // different number of days than the main list.
                         string[] dailiyrewardsAlternate = new string[RALVENIXGameConstants.dailyRewards_alternate.Length];
                         for (int i = 0; i < RALVENIXGameConstants.dailyRewards_alternate.Length; ++i)
                         {
-                           string rewardRes = rewards_hexa_alternate["day" + (i + 1)].ToString();
+                           string rewardRes = alternateRewardsByDay["day" + (i + 1)].ToString();
                             if (rewardRes!=null)
                             {
                                 dailiyrewardsAlternate[i] = rewardRes;
