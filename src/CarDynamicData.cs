@@ -77,8 +77,7 @@ public class CarDynamicData : MonoBehaviour {
 	IEnumerator LoadValuesOnline ()
 	{
 		
-		string rooturl = RALVENIXGameConstants.dynamicDataLink;
-		WWW rootwww = new WWW(rooturl);
+		WWW rootwww = new WWW(RALVENIXGameConstants.dynamicDataLink);
 		yield return rootwww;
 		
 		if(rootwww.error == null)
@@ -220,16 +219,16 @@ public class CarDynamicData : MonoBehaviour {
 		
 		for(int i=1;i<carDynamic_Data.Count;i++)
 		{
-			CarName.Add((string)carDynamic_Data[i.ToString()]["CarName"]); 
-			CarNumbInGarage.Add((int)carDynamic_Data[i.ToString()]["CarNumbInGarage"].AsInt); 
-			Health.Add((int)carDynamic_Data[i.ToString()]["Health"].AsInt); 
+			CarName.Add(carDynamic_Data[i.ToString()]["CarName"]); 
+			CarNumbInGarage.Add(carDynamic_Data[i.ToString()]["CarNumbInGarage"].AsInt); 
+			Health.Add(carDynamic_Data[i.ToString()]["Health"].AsInt); 
 			Speed.Add(carDynamic_Data[i.ToString()]["Speed"].AsInt); 
-			CarType.Add((string)carDynamic_Data[i.ToString()]["CarType"]); 
-			ColorOption.Add((string)carDynamic_Data[i.ToString()]["ColorOption"]); 
-			PalleteColor_1.Add((string)carDynamic_Data[i.ToString()]["PalleteColor_1"]); 
-			PalleteColor_2.Add((string)carDynamic_Data[i.ToString()]["PalleteColor_2"]); 
-			PalleteColor_3.Add((string)carDynamic_Data[i.ToString()]["PalleteColor_3"]); 
-			PalleteColor_4.Add((string)carDynamic_Data[i.ToString()]["PalleteColor_4"]); 
+			CarType.Add(carDynamic_Data[i.ToString()]["CarType"]); 
+			ColorOption.Add(carDynamic_Data[i.ToString()]["ColorOption"]); 
+			PalleteColor_1.Add(carDynamic_Data[i.ToString()]["PalleteColor_1"]); 
+			PalleteColor_2.Add(carDynamic_Data[i.ToString()]["PalleteColor_2"]); 
+			PalleteColor_3.Add(carDynamic_Data[i.ToString()]["PalleteColor_3"]); 
+			PalleteColor_4.Add(carDynamic_Data[i.ToString()]["PalleteColor_4"]); 
 			SelectedColor.Add(carDynamic_Data[i.ToString()]["SelectedColor"].AsInt); 
 			IsCarUnlocked.Add(carDynamic_Data[i.ToString()]["IsCarUnlocked"].AsBool); 
 			UnlockByCoin.Add(carDynamic_Data[i.ToString()]["UnlockByCoin"].AsBool); 

@@ -51,8 +51,7 @@ public class LoadDynamicData : MonoBehaviour {
 	
 	IEnumerator LoadValuesOnline()
 	{
-		string rooturl = RALVENIXGameConstants.dynamicDataLink;
-		WWW rootwww = new WWW (rooturl);
+		WWW rootwww = new WWW (RALVENIXGameConstants.dynamicDataLink);
 
 		yield return rootwww;
 		if (rootwww.error == null) {
@@ -69,8 +68,7 @@ public class LoadDynamicData : MonoBehaviour {
 
 		//Chapter 1
 
-		string url_Chapter1 = RALVENIXGameConstants.Chapter1DynamicLevelDataURL;
-		WWW www_Ch1 = new WWW (url_Chapter1);
+		WWW www_Ch1 = new WWW (RALVENIXGameConstants.Chapter1DynamicLevelDataURL);
 		yield return www_Ch1;
 		if (www_Ch1.error == null) {
 			Debug.Log ("Loaded following JSON string ch1 " + www_Ch1.text);
