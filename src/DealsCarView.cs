@@ -96,10 +96,10 @@ public class DealsCarView : MonoBehaviour
 		}
 
 		CarSpeed.text					=		LocalGarageOrderView[CarNumbertobeViewed]._Speed.ToString() + "mph";
-		ColorButton_1.GetComponent<Image>().color	=	(Color)LocalGarageOrderView[CarNumbertobeViewed]._PalleteColor[0];
-		ColorButton_2.GetComponent<Image>().color	=	(Color)LocalGarageOrderView[CarNumbertobeViewed]._PalleteColor[1];
-		ColorButton_3.GetComponent<Image>().color	=	(Color)LocalGarageOrderView[CarNumbertobeViewed]._PalleteColor[2];
-		ColorButton_4.GetComponent<Image>().color	=	(Color)LocalGarageOrderView[CarNumbertobeViewed]._PalleteColor[3];
+		ColorButton_1.GetComponent<Image>().color	=	LocalGarageOrderView[CarNumbertobeViewed]._PalleteColor[0];
+		ColorButton_2.GetComponent<Image>().color	=	LocalGarageOrderView[CarNumbertobeViewed]._PalleteColor[1];
+		ColorButton_3.GetComponent<Image>().color	=	LocalGarageOrderView[CarNumbertobeViewed]._PalleteColor[2];
+		ColorButton_4.GetComponent<Image>().color	=	LocalGarageOrderView[CarNumbertobeViewed]._PalleteColor[3];
 
 		if (Deals.CarViewin3D == "Topsy_Turvy_Bus" || Deals.CarViewin3D == "Minibird_Bus" || Deals.CarViewin3D == "Monster_Bus") {
 			ColorButton_1.transform.parent.gameObject.SetActive (false);
@@ -143,41 +143,41 @@ public class DealsCarView : MonoBehaviour
 	{
 		if(DemoSlider.value >= 0 && DemoSlider.value <= 1)
 		{
-			DemoColorFromSlider.r = (float)1 - DemoSlider.value;
-			DemoColorFromSlider.g = (float)DemoSlider.value;
-			DemoColorFromSlider.b = (float)0;
+			DemoColorFromSlider.r = 1 - DemoSlider.value;
+			DemoColorFromSlider.g = DemoSlider.value;
+			DemoColorFromSlider.b = 0;
 			Demo_SliderColorApplication(DemoColorFromSlider);
 		}
 		else if(DemoSlider.value > 1 && DemoSlider.value <= 2)
 		{
 			float Temp = (DemoSlider.value - 1) / 1;
-			DemoColorFromSlider.g = (float)1 - Temp;
-			DemoColorFromSlider.b = (float)Temp;
-			DemoColorFromSlider.r = (float)0;
+			DemoColorFromSlider.g = 1 - Temp;
+			DemoColorFromSlider.b = Temp;
+			DemoColorFromSlider.r = 0;
 			Demo_SliderColorApplication(DemoColorFromSlider);
 		}
 		else if(DemoSlider.value > 2 && DemoSlider.value <= 3)
 		{
 			float Temp = (DemoSlider.value - 2) / 1;
-			DemoColorFromSlider.g = (float)0;
-			DemoColorFromSlider.b = (float)1 - Temp;
-			DemoColorFromSlider.r = (float)Temp;
+			DemoColorFromSlider.g = 0;
+			DemoColorFromSlider.b = 1 - Temp;
+			DemoColorFromSlider.r = Temp;
 			Demo_SliderColorApplication(DemoColorFromSlider);
 		}
 		else if(DemoSlider.value > 3 && DemoSlider.value <= 4)
 		{
 			float Temp = (DemoSlider.value - 3) / 1;
-			DemoColorFromSlider.g = (float)0;
-			DemoColorFromSlider.b = (float)0;
-			DemoColorFromSlider.r = (float)1 - Temp;
+			DemoColorFromSlider.g = 0;
+			DemoColorFromSlider.b = 0;
+			DemoColorFromSlider.r = 1 - Temp;
 			Demo_SliderColorApplication(DemoColorFromSlider);
 		}
 		else if(DemoSlider.value > 4)
 		{
 			float Temp = (DemoSlider.value - 4) / 1;
-			DemoColorFromSlider.g = (float)Temp;
-			DemoColorFromSlider.b = (float)Temp;
-			DemoColorFromSlider.r = (float)Temp;
+			DemoColorFromSlider.g = Temp;
+			DemoColorFromSlider.b = Temp;
+			DemoColorFromSlider.r = Temp;
 			Demo_SliderColorApplication(DemoColorFromSlider);
 		}
 	}
