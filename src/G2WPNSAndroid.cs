@@ -68,9 +68,6 @@ public class G2WPNSAndroid : MonoBehaviour
             Application.OpenURL(open_url);
         }
 
-        badge = 0;
-        open_url = string.Empty;
-
    
     }
 
