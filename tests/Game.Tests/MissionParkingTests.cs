@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Missions, parking and the driving world (issue 10), and GameManager's level rules (issue 5).</summary>
+/// <summary>Missions, parking and the driving world, and GameManager's level rules.</summary>
 public class MissionParkingTests
 {
 	const LevelManager.AllChallenges STUNT = LevelManager.AllChallenges.STUNT, TIME_TRIAL = LevelManager.AllChallenges.TIME_TRIAL;
@@ -590,7 +590,7 @@ public class MissionParkingTests
 			left.otherBlinker = right; right.otherBlinker = left;
 		});
 		var lights = car.GetComponent<VehicleControl>();
-		var ticking = (Func<bool>)(() => car.GetComponent<Cars>().IsInvoking("PlayBlinkerAudio"));
+		Func<bool> ticking = () => car.GetComponent<Cars>().IsInvoking("PlayBlinkerAudio");
 		left.StartBlinker();
 		Assert.True(left.myChild.activeSelf && lights.isLeftBlinkerOn && ticking());
 		EngineHost.Wait(3);

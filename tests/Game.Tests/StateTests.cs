@@ -2,7 +2,7 @@ using Prime31;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The saved state that the jobs rest on: coins, once-per-install flags, fuel, per-car upgrades and damage.</summary>
+/// <summary>The saved state that the game rests on: coins, once-per-install flags, fuel, per-car upgrades and damage.</summary>
 public class StateTests
 {
 	[Fact]
