@@ -931,10 +931,8 @@ public class BaseGarage : MonoBehaviour
 	public void IAPPurchaseButton()
 	{
 		GAHelper.LogEventST ("Unlock car - cumulative", "Tapped");
-		string carname=string.Empty;
-		carname = CarProperties._instance.Cars [RALVENIXGameConstants.Last_Current_Index]._CarName;
 		GAHelper.LogEventST ("Get Car IAP " + LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName +"-"+ RALVENIXGameConstants.Last_Current_Index, "Tapped");
-		GAHelper.LogEventST ("Get Car IAP " + LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName +"-"+ (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", carname+" "+RALVENIXGameConstants.Last_Current_Index, 1);
+		GAHelper.LogEventST ("Get Car IAP " + LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName +"-"+ (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", CarProperties._instance.Cars [RALVENIXGameConstants.Last_Current_Index]._CarName+" "+RALVENIXGameConstants.Last_Current_Index, 1);
 		GAHelper.LogEventST ("Get Car IAP " + LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName +"-"+ (RALVENIXGameConstants.Last_Current_Index + 1), "Source", "Garage", 1);
 		GAHelper.LogRichEvent ("Get Car IAP " + (RALVENIXGameConstants.Last_Current_Index + 1));
 		if (Application.internetReachability != NetworkReachability.NotReachable)
@@ -1149,10 +1147,10 @@ public class BaseGarage : MonoBehaviour
 		{
 			RALVENIXGameConstants.GarageFromLevelSelect = false;
 			RALVENIXGameConstants.gameState = GameStates.LEVEL_SELECT;
-			for(int lana = 0; lana<11;lana++)
+			for(int chapter = 0; chapter<11;chapter++)
 			{
-				if(RALVENIXGameConstants.GameMode == "Chapter"+lana)
-					SceneManager.LoadScene("LevelSelect_Chapter_" + lana);
+				if(RALVENIXGameConstants.GameMode == "Chapter"+chapter)
+					SceneManager.LoadScene("LevelSelect_Chapter_" + chapter);
 			}
 			if(RALVENIXGameConstants.GameMode == "FreeDrive")
 			{
@@ -1337,8 +1335,7 @@ public class BaseGarage : MonoBehaviour
 				GAHelper.LogEventST ("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Engine " + currentCarUpgrades.CurrentLevelSpeed, RALVENIXGameConstants.LastUnlockedLevelStunts.ToString(), 1);
 				GAHelper.LogEventST ("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Session - " + RALVENIXGameConstants.SessionCounter.ToString(), "Days - " + DateMaster.instance.returnDays().ToString(), 1);
 				GAHelper.LogEventST ("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Number of gameplays", RALVENIXGameConstants.GamePlayCounter.ToString(), 1);
-				string carName = LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName;
-				GAHelper.LogEventST ("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", carName+" "+ RALVENIXGameConstants.Last_Current_Index, 1);
+				GAHelper.LogEventST ("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName+" "+ RALVENIXGameConstants.Last_Current_Index, 1);
 
 				if ((currentCarUpgrades.speedUpgrades [currentCarUpgrades.CurrentLevelSpeed - 1].upgradeCost * 0.8f) <= P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, 0)) {
 					GAHelper.LogEventST ("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Coins Used", "Bought", 1);
@@ -1377,8 +1374,7 @@ public class BaseGarage : MonoBehaviour
 				GAHelper.LogEventST ("Upgrade Car" +  (RALVENIXGameConstants.Last_Current_Index + 1), " Brakes " + currentCarUpgrades.CurrentLevelBrakes, RALVENIXGameConstants.LastUnlockedLevelStunts.ToString(), 1);
 				GAHelper.LogEventST ("Upgrade Car" +  (RALVENIXGameConstants.Last_Current_Index + 1), "Session - " + RALVENIXGameConstants.SessionCounter.ToString(), "Days - " + DateMaster.instance.returnDays().ToString(), 1);
 				GAHelper.LogEventST ("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Number of gameplays", RALVENIXGameConstants.GamePlayCounter.ToString(), 1);
-				string carName = LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName;
-				GAHelper.LogEventST ("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", carName+" "+ RALVENIXGameConstants.Last_Current_Index, 1);
+				GAHelper.LogEventST ("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName+" "+ RALVENIXGameConstants.Last_Current_Index, 1);
 
 				if ((currentCarUpgrades.brakeUpgrades [currentCarUpgrades.CurrentLevelBrakes - 1].upgradeCost * 0.8f) <= P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, 0)) {
 					GAHelper.LogEventST ("Upgrade Car" +  (RALVENIXGameConstants.Last_Current_Index + 1), "Coins Used", "Bought", 1);
@@ -1415,8 +1411,7 @@ public class BaseGarage : MonoBehaviour
 				GAHelper.LogEventST ("Upgrade Car" +  (RALVENIXGameConstants.Last_Current_Index + 1), " Grip " + currentCarUpgrades.CurrentLevelHandling, RALVENIXGameConstants.LastUnlockedLevelStunts.ToString(), 1);
 				GAHelper.LogEventST ("Upgrade Car" +  (RALVENIXGameConstants.Last_Current_Index + 1), "Session - " + RALVENIXGameConstants.SessionCounter.ToString(), "Days - " + DateMaster.instance.returnDays().ToString(), 1);
 				GAHelper.LogEventST ("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Number of gameplays", RALVENIXGameConstants.GamePlayCounter.ToString(), 1);
-				string carName = LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName;
-				GAHelper.LogEventST ("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", carName+" "+ RALVENIXGameConstants.Last_Current_Index, 1);
+				GAHelper.LogEventST ("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", LocalGarageOrder[RALVENIXGameConstants.Last_Current_Index]._CarName+" "+ RALVENIXGameConstants.Last_Current_Index, 1);
 
 				if ((currentCarUpgrades.handlingUpgrades [currentCarUpgrades.CurrentLevelHandling - 1].upgradeCost * 0.8f) <= P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, 0)) {
 					GAHelper.LogEventST ("Upgrade Car" +  (RALVENIXGameConstants.Last_Current_Index + 1), "Coins Used", "Bought", 1);
@@ -1643,10 +1638,10 @@ public class BaseGarage : MonoBehaviour
 			}
 			else
 			{
-				for(int lana = 0; lana<11;lana++)
+				for(int chapter = 0; chapter<11;chapter++)
 				{
-					if(RALVENIXGameConstants.GameMode == "Chapter"+lana)
-						SceneManager.LoadScene("LevelSelect_Chapter_" + lana);
+					if(RALVENIXGameConstants.GameMode == "Chapter"+chapter)
+						SceneManager.LoadScene("LevelSelect_Chapter_" + chapter);
 				}
 			}
 		}
@@ -1667,11 +1662,11 @@ public class BaseGarage : MonoBehaviour
 				return;
 			}
 			else{
-				for(int lana = 0; lana<11 ;lana++)
+				for(int chapter = 0; chapter<11 ;chapter++)
 				{
-					if(RALVENIXGameConstants.GameMode == "Chapter"+lana)
+					if(RALVENIXGameConstants.GameMode == "Chapter"+chapter)
 					{
-						SceneManager.LoadScene("LevelSelect_Chapter_" + lana);
+						SceneManager.LoadScene("LevelSelect_Chapter_" + chapter);
 						return;
 					}
 				}
