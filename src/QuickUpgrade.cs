@@ -58,28 +58,16 @@ public class QuickUpgrade : MonoBehaviour {
 
 	public CarUpgrades currentCarUpgrades;
 	
-	bool engineUpgradeNeeded = false;
-	bool brakeUpgradeNeeded = false;
-	bool handlingUpgradedNeeded = false;
-	bool carChangeNeeded = false;
-
 	public GameObject upgradePanel;
 	public GameObject speedBlip;
 	public GameObject brakeBlip;
 	public GameObject handlingBlip;
 	public GameObject newCarPanel;
 
-	bool carUpgradesChecked = false;
-
 	public Transform carSpawnPoint;
 	public Text showCarText;
 
 	public GameObject notEnoughCoinsPanel;
-
-	int neededSpeed;
-	int neededTorque;
-	int neededBrakeTorque;
-	float neededSteeringAngle;
 
 	GameObject CarToDisplay;
 
@@ -396,8 +384,7 @@ public class QuickUpgrade : MonoBehaviour {
 				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), " Engine " + currentCarUpgrades.CurrentLevelSpeed, RALVENIXGameConstants.LastUnlockedLevelStunts.ToString(),1);
 				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Session - " + RALVENIXGameConstants.SessionCounter.ToString(), "Days - " + DateMaster.instance.returnDays().ToString(),1);
 				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Number of gameplays", RALVENIXGameConstants.GamePlayCounter.ToString(),1);
-				string CarName = CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName;
-				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", CarName + " " + RALVENIXGameConstants.Last_Current_Index.ToString(),1);
+				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName + " " + RALVENIXGameConstants.Last_Current_Index.ToString(),1);
 				
 				// The bought-versus-earned test, the deduction and the spend events below all use
 				// the cost at CurrentLevelSpeed - 1, the level just paid for. With a cost of 100
@@ -442,8 +429,7 @@ public class QuickUpgrade : MonoBehaviour {
 				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), " Brakes " + currentCarUpgrades.CurrentLevelBrakes, RALVENIXGameConstants.LastUnlockedLevelStunts.ToString(),1);
 				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Session - " + RALVENIXGameConstants.SessionCounter.ToString(), "Days - " + DateMaster.instance.returnDays().ToString(),1);
 				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Number of gameplays", RALVENIXGameConstants.GamePlayCounter.ToString(),1);
-				string CarName = CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName;
-				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", CarName + " " + RALVENIXGameConstants.Last_Current_Index.ToString(),1);
+				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName + " " + RALVENIXGameConstants.Last_Current_Index.ToString(),1);
 				
 				// Same rule as the engine upgrade: the test and the deduction use the cost at
 				// CurrentLevelBrakes - 1.
@@ -484,8 +470,7 @@ public class QuickUpgrade : MonoBehaviour {
 				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), " Grip " + currentCarUpgrades.CurrentLevelHandling, RALVENIXGameConstants.LastUnlockedLevelStunts.ToString(),1);
 				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Session - " + RALVENIXGameConstants.SessionCounter.ToString(), "Days - " + DateMaster.instance.returnDays().ToString(),1);
 				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Number of gameplays", RALVENIXGameConstants.GamePlayCounter.ToString(),1);
-				string CarName = CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName;
-				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", CarName + " " + RALVENIXGameConstants.Last_Current_Index.ToString(),1);
+				GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName + " " + RALVENIXGameConstants.Last_Current_Index.ToString(),1);
 				
 				// Same rule as the engine upgrade: the test and the deduction use the cost at
 				// CurrentLevelHandling - 1.

@@ -57,11 +57,6 @@ public class QuickUpgradeGlobal : MonoBehaviour
 
     public CarUpgrades currentCarUpgrades;
 
-    bool engineUpgradeNeeded;
-    bool brakeUpgradeNeeded;
-    bool handlingUpgradedNeeded;
-    bool carChangeNeeded;
-
     public GameObject upgradePanel;
     public GameObject speedBlip, brakeBlip, handlingBlip;
 
@@ -95,8 +90,6 @@ public class QuickUpgradeGlobal : MonoBehaviour
 
     bool carUnlocked;
 
-    bool logLater = true;
-
     private void Awake()
     {
         // Assigned in Awake rather than Start so it is ready before any other Start runs.
@@ -117,7 +110,6 @@ public class QuickUpgradeGlobal : MonoBehaviour
         // It is kept inactive so it is never drawn or simulated.
         currentCar = Instantiate(Resources.Load("CarsPrefab/" + PlayerPrefs.GetString("CurrentCar")), carSpawnPoint.position, carSpawnPoint.rotation) as GameObject;
         currentCar.SetActive(false);
-        CarUpgrades cu = currentCar.GetComponent<CarUpgrades>();
     }
 
     /// <summary>
@@ -356,7 +348,6 @@ public class QuickUpgradeGlobal : MonoBehaviour
                         
                         newCarPanel.SetActive(false);
 
-                        logLater = false;
                         TryAnyway();
                     }
                     else
@@ -380,8 +371,6 @@ public class QuickUpgradeGlobal : MonoBehaviour
                     newCarPanel.SetActive(false);
 
                     PlayerPrefs.Save();
-
-                    logLater = false;
 
                     TryAnyway();
                 }
@@ -659,7 +648,6 @@ public class QuickUpgradeGlobal : MonoBehaviour
                     handlingBlip.SetActive(false);
                 }
 
-                logLater = false;
                 TryAnyway();
 
                 coinBalance.text = ScoreManager.GetCoinBalance().ToString();
@@ -705,8 +693,7 @@ public class QuickUpgradeGlobal : MonoBehaviour
                 GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Session - " + RALVENIXGameConstants.SessionCounter.ToString(), "Days - " + DateMaster.instance.returnDays().ToString(), 1);
                 GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Number of gameplays", RALVENIXGameConstants.GamePlayCounter.ToString(), 1);
 
-                string str = CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName;
-                GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", str + " " + RALVENIXGameConstants.Last_Current_Index, 1);
+                GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName + " " + RALVENIXGameConstants.Last_Current_Index, 1);
                 GAHelper.LogEventST("Engine Upgrade Prompt", RALVENIXGameConstants.GameMode + " " + RALVENIXGameConstants.startLevelNo, "Let's upgrade", 1);
 
                 // The spend counts as "Bought" when 80% of the cost just paid fits in the
@@ -764,8 +751,7 @@ public class QuickUpgradeGlobal : MonoBehaviour
                 GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Session - " + RALVENIXGameConstants.SessionCounter.ToString(), "Days - " + DateMaster.instance.returnDays().ToString(), 1);
                 GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Number of gameplays", RALVENIXGameConstants.GamePlayCounter.ToString(), 1);
 
-                string str = CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName;
-                GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", str + " " + RALVENIXGameConstants.Last_Current_Index, 1);
+                GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName + " " + RALVENIXGameConstants.Last_Current_Index, 1);
                 GAHelper.LogEventST("Brake Upgrade Prompt", RALVENIXGameConstants.GameMode + " " + RALVENIXGameConstants.startLevelNo, "Let's upgrade", 1);
 
                 if ((currentCarUpgrades.brakeUpgrades[currentCarUpgrades.CurrentLevelBrakes - 1].upgradeCost) * 0.8f <= Prime31.P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, 0))
@@ -817,8 +803,7 @@ public class QuickUpgradeGlobal : MonoBehaviour
                 GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Session - " + RALVENIXGameConstants.SessionCounter.ToString(), "Days - " + DateMaster.instance.returnDays().ToString(), 1);
                 GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Number of gameplays", RALVENIXGameConstants.GamePlayCounter.ToString(), 1);
 
-                string str = CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName;
-                GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", str + " " + RALVENIXGameConstants.Last_Current_Index, 1);
+                GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName + " " + RALVENIXGameConstants.Last_Current_Index, 1);
                 GAHelper.LogEventST("Handling Upgrade Prompt", RALVENIXGameConstants.GameMode + " " + RALVENIXGameConstants.startLevelNo, "Let's upgrade", 1);
 
                 if ((currentCarUpgrades.handlingUpgrades[currentCarUpgrades.CurrentLevelHandling - 1].upgradeCost) * 0.8f <= Prime31.P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, 0))
