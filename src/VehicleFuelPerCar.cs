@@ -22,7 +22,6 @@ public class VehicleFuelPerCar : MonoBehaviour
 	public   string nextFuelInTime;
 	void Awake()
 	{
-		instance=null;
 		instance=this;
 		myCar=GetComponent<Cars>();//for car name while fetching max fuel
 		// Takes maxFuel from the "Fuel" entry at the same index as this car's name in "CarName".
@@ -62,9 +61,6 @@ public class VehicleFuelPerCar : MonoBehaviour
 		
 		// Get difference in time
 		TimeSpan diff = currentDate.Subtract(oldDate);
-
-		// Convert the time difference to seconds
-		int diffMin = Mathf.FloorToInt((float)diff.TotalSeconds);
 
 		// Get the number of whole refuel periods passed. 
 		double fuelGained = diff.TotalSeconds / RALVENIXGameConstants.RefuelTimeInSec;
@@ -115,7 +111,7 @@ public class VehicleFuelPerCar : MonoBehaviour
 		
 		
 		// Convert the time difference to seconds
-		int diffMin = Mathf.FloorToInt((float)diff.TotalSeconds);
+		int diffSeconds = Mathf.FloorToInt((float)diff.TotalSeconds);
 		
 		// Get the number of whole refuel periods passed. 
 		double fuelGained= diff.TotalSeconds/RALVENIXGameConstants.RefuelTimeInSec;
@@ -142,7 +138,7 @@ public class VehicleFuelPerCar : MonoBehaviour
 		print("refuel time in sec : "+RALVENIXGameConstants.RefuelTimeInSec);
 		// This is the time left in the current period. With a 600 s period and 1500 s elapsed, n
 		// is 2 and 1800 - 1500 = 300, shown as "00h:05m:00s". Whole days are not shown.
-		int totalSecs=RALVENIXGameConstants.RefuelTimeInSec * (fuelGainedRounded)+RALVENIXGameConstants.RefuelTimeInSec - diffMin;
+		int totalSecs=RALVENIXGameConstants.RefuelTimeInSec * (fuelGainedRounded)+RALVENIXGameConstants.RefuelTimeInSec - diffSeconds;
 		TimeSpan t = TimeSpan.FromSeconds(totalSecs);
 		
 		nextFuelInTime=string.Format("{0:D2}h:{1:D2}m:{2:D2}s",t.Hours,t.Minutes,t.Seconds);
