@@ -32,23 +32,23 @@ public class NotEnoughHealthPop : MonoBehaviour
 
         dynamicRewardText.text = "+" + RALVENIXGameConstants.RewardHealth + " units";
 
-        GameObject temp =null;
+        GameObject car;
         // In the garage the existing car controller supplies the damage data; elsewhere the
         // current car prefab is loaded from Resources and kept inactive under the pop-up only to
         // read its damage, so it goes with the pop-up.
         if(FindObjectOfType<BaseGarage>()!=null)
         {
-            temp = FindObjectOfType<RCC_CarControllerV3>().gameObject;
-            vehicleDamagePersistant = temp.GetComponent<VehicleDamagePersistant>();
+            car = FindObjectOfType<RCC_CarControllerV3>().gameObject;
+            vehicleDamagePersistant = car.GetComponent<VehicleDamagePersistant>();
         }
         else
         {
             // Prefab path is "CarsPrefab/" plus the saved CurrentCar name; an unknown name makes
             // Resources.Load return null and the cast fails.
-            temp = (GameObject)Instantiate(Resources.Load("CarsPrefab/" + PlayerPrefs.GetString("CurrentCar"))) ;
-            vehicleDamagePersistant = temp.GetComponent<VehicleDamagePersistant>();
-            temp.SetActive(false);
-            temp.transform.parent = transform;
+            car = (GameObject)Instantiate(Resources.Load("CarsPrefab/" + PlayerPrefs.GetString("CurrentCar"))) ;
+            vehicleDamagePersistant = car.GetComponent<VehicleDamagePersistant>();
+            car.SetActive(false);
+            car.transform.parent = transform;
         }
     }
 
