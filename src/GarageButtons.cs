@@ -14,7 +14,7 @@ public class GarageButtons : MonoBehaviour
     public Image carImage;
     [HideInInspector]
     public GameObject SpawnerBlip;
-    Texture2D NewCarSprite;
+    Texture2D NewCarTexture;
 
     void Start()
     {
@@ -40,8 +40,8 @@ public class GarageButtons : MonoBehaviour
             SpawnerBlip.transform.parent = this.transform;
             SpawnerBlip.GetComponent<RectTransform>().localScale = new Vector2(0.4125f, 0.4125f);
             SpawnerBlip.AddComponent<RawImage>();
-            GetSpriteFromResources();
-            SpawnerBlip.GetComponent<RawImage>().texture = NewCarSprite;
+            LoadNewCarTexture();
+            SpawnerBlip.GetComponent<RawImage>().texture = NewCarTexture;
         }
         else if (GameConstants.ShowNewxCarBlip == false)
         {
@@ -71,8 +71,8 @@ public class GarageButtons : MonoBehaviour
                 SpawnerBlip.transform.parent = this.transform;
                 SpawnerBlip.GetComponent<RectTransform>().localScale = new Vector2(0.4125f, 0.4125f);
                 SpawnerBlip.AddComponent<RawImage>();
-                GetSpriteFromResources();
-                SpawnerBlip.GetComponent<RawImage>().texture = NewCarSprite;
+                LoadNewCarTexture();
+                SpawnerBlip.GetComponent<RawImage>().texture = NewCarTexture;
             }
         }
         else if (GameConstants.ShowNewxCarBlip == false)
@@ -81,16 +81,15 @@ public class GarageButtons : MonoBehaviour
         }
     }
 
-    void GetSpriteFromResources()
+    void LoadNewCarTexture()
     {
-        NewCarSprite = Resources.Load("exclamationMark") as Texture2D;
+        NewCarTexture = Resources.Load("exclamationMark") as Texture2D;
     }
     Sprite GetSpriteFromResources(string name)
     {
         Texture2D tempSpr = Resources.Load(name) as Texture2D;
         // The pivot is normalised (0..1), so (0.5, 0.5) is the centre.
-        Sprite NewSprite = Sprite.Create(tempSpr, new Rect(0.0f, 0.0f, tempSpr.width, tempSpr.height), new Vector2(0.5f, 0.5f), 100.0f);
-        return NewSprite;
+        return Sprite.Create(tempSpr, new Rect(0.0f, 0.0f, tempSpr.width, tempSpr.height), new Vector2(0.5f, 0.5f), 100.0f);
     }
 
     void Update()
