@@ -27,9 +27,9 @@ public class GarageManager : MonoBehaviour
         }
 
         // counter starts at 0, so the first car is shown; an empty allCars throws here.
-        GameObject prefab = Instantiate(allCars[counter], transform.position, transform.rotation);
-        currentCar = prefab.GetComponent<Cars>();
-        prefab.SetActive(true);
+        GameObject car = Instantiate(allCars[counter], transform.position, transform.rotation);
+        currentCar = car.GetComponent<Cars>();
+        car.SetActive(true);
     }
 
     // Update is called once per frame
@@ -46,9 +46,9 @@ public class GarageManager : MonoBehaviour
             // The old car is destroyed before the next one is made, so only one car sits at the
             // spawn point.
             Destroy(currentCar.gameObject);
-            GameObject prefab = Instantiate(allCars[counter], transform.position, transform.rotation);
-            currentCar = prefab.GetComponent<Cars>();
-            prefab.SetActive(true);
+            GameObject car = Instantiate(allCars[counter], transform.position, transform.rotation);
+            currentCar = car.GetComponent<Cars>();
+            car.SetActive(true);
         }
     }
     public void PreviousCar()
@@ -57,9 +57,9 @@ public class GarageManager : MonoBehaviour
         {
             counter--;
             Destroy(currentCar.gameObject);
-            GameObject prefab = Instantiate(allCars[counter], transform.position, transform.rotation);
-            currentCar = prefab.GetComponent<Cars>();
-            prefab.SetActive(true);
+            GameObject car = Instantiate(allCars[counter], transform.position, transform.rotation);
+            currentCar = car.GetComponent<Cars>();
+            car.SetActive(true);
         }
     }
 }
