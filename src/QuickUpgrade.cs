@@ -58,16 +58,28 @@ public class QuickUpgrade : MonoBehaviour {
 
 	public CarUpgrades currentCarUpgrades;
 	
+	bool engineUpgradeNeeded = false;
+	bool brakeUpgradeNeeded = false;
+	bool handlingUpgradedNeeded = false;
+	bool carChangeNeeded = false;
+
 	public GameObject upgradePanel;
 	public GameObject speedBlip;
 	public GameObject brakeBlip;
 	public GameObject handlingBlip;
 	public GameObject newCarPanel;
 
+	bool carUpgradesChecked = false;
+
 	public Transform carSpawnPoint;
 	public Text showCarText;
 
 	public GameObject notEnoughCoinsPanel;
+
+	int neededSpeed;
+	int neededTorque;
+	int neededBrakeTorque;
+	float neededSteeringAngle;
 
 	GameObject CarToDisplay;
 

@@ -57,6 +57,11 @@ public class QuickUpgradeGlobal : MonoBehaviour
 
     public CarUpgrades currentCarUpgrades;
 
+    bool engineUpgradeNeeded;
+    bool brakeUpgradeNeeded;
+    bool handlingUpgradedNeeded;
+    bool carChangeNeeded;
+
     public GameObject upgradePanel;
     public GameObject speedBlip, brakeBlip, handlingBlip;
 
@@ -89,6 +94,8 @@ public class QuickUpgradeGlobal : MonoBehaviour
     bool recommendedPopUpShown;
 
     bool carUnlocked;
+
+    bool logLater = true;
 
     private void Awake()
     {
@@ -348,6 +355,7 @@ public class QuickUpgradeGlobal : MonoBehaviour
                         
                         newCarPanel.SetActive(false);
 
+                        logLater = false;
                         TryAnyway();
                     }
                     else
@@ -371,6 +379,8 @@ public class QuickUpgradeGlobal : MonoBehaviour
                     newCarPanel.SetActive(false);
 
                     PlayerPrefs.Save();
+
+                    logLater = false;
 
                     TryAnyway();
                 }
@@ -648,6 +658,7 @@ public class QuickUpgradeGlobal : MonoBehaviour
                     handlingBlip.SetActive(false);
                 }
 
+                logLater = false;
                 TryAnyway();
 
                 coinBalance.text = ScoreManager.GetCoinBalance().ToString();
