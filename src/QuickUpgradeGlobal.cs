@@ -117,7 +117,6 @@ public class QuickUpgradeGlobal : MonoBehaviour
         // It is kept inactive so it is never drawn or simulated.
         currentCar = Instantiate(Resources.Load("CarsPrefab/" + PlayerPrefs.GetString("CurrentCar")), carSpawnPoint.position, carSpawnPoint.rotation) as GameObject;
         currentCar.SetActive(false);
-        CarUpgrades cu = currentCar.GetComponent<CarUpgrades>();
     }
 
     /// <summary>
@@ -705,8 +704,7 @@ public class QuickUpgradeGlobal : MonoBehaviour
                 GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Session - " + RALVENIXGameConstants.SessionCounter.ToString(), "Days - " + DateMaster.instance.returnDays().ToString(), 1);
                 GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Number of gameplays", RALVENIXGameConstants.GamePlayCounter.ToString(), 1);
 
-                string str = CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName;
-                GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", str + " " + RALVENIXGameConstants.Last_Current_Index, 1);
+                GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName + " " + RALVENIXGameConstants.Last_Current_Index, 1);
                 GAHelper.LogEventST("Engine Upgrade Prompt", RALVENIXGameConstants.GameMode + " " + RALVENIXGameConstants.startLevelNo, "Let's upgrade", 1);
 
                 // The spend counts as "Bought" when 80% of the cost just paid fits in the
@@ -764,8 +762,7 @@ public class QuickUpgradeGlobal : MonoBehaviour
                 GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Session - " + RALVENIXGameConstants.SessionCounter.ToString(), "Days - " + DateMaster.instance.returnDays().ToString(), 1);
                 GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Number of gameplays", RALVENIXGameConstants.GamePlayCounter.ToString(), 1);
 
-                string str = CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName;
-                GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", str + " " + RALVENIXGameConstants.Last_Current_Index, 1);
+                GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName + " " + RALVENIXGameConstants.Last_Current_Index, 1);
                 GAHelper.LogEventST("Brake Upgrade Prompt", RALVENIXGameConstants.GameMode + " " + RALVENIXGameConstants.startLevelNo, "Let's upgrade", 1);
 
                 if ((currentCarUpgrades.brakeUpgrades[currentCarUpgrades.CurrentLevelBrakes - 1].upgradeCost) * 0.8f <= Prime31.P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, 0))
@@ -817,8 +814,7 @@ public class QuickUpgradeGlobal : MonoBehaviour
                 GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Session - " + RALVENIXGameConstants.SessionCounter.ToString(), "Days - " + DateMaster.instance.returnDays().ToString(), 1);
                 GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Number of gameplays", RALVENIXGameConstants.GamePlayCounter.ToString(), 1);
 
-                string str = CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName;
-                GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", str + " " + RALVENIXGameConstants.Last_Current_Index, 1);
+                GAHelper.LogEventST("Upgrade Car" + (RALVENIXGameConstants.Last_Current_Index + 1), "Car name and no", CarProperties._instance.Cars[RALVENIXGameConstants.Last_Current_Index]._CarName + " " + RALVENIXGameConstants.Last_Current_Index, 1);
                 GAHelper.LogEventST("Handling Upgrade Prompt", RALVENIXGameConstants.GameMode + " " + RALVENIXGameConstants.startLevelNo, "Let's upgrade", 1);
 
                 if ((currentCarUpgrades.handlingUpgrades[currentCarUpgrades.CurrentLevelHandling - 1].upgradeCost) * 0.8f <= Prime31.P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE_PURCHASE, 0))
