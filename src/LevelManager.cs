@@ -116,7 +116,7 @@ public class LevelManager : MonoBehaviour
 		playerCar.transform.rotation = startPos.rotation;
 		playerCar.transform.GetComponent<Rigidbody>().velocity = Vector3.zero;
 		playerCar.transform.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
-		if ((bool)UnityEngine.Object.FindObjectOfType<RCC_Camera>())
+		if (UnityEngine.Object.FindObjectOfType<RCC_Camera>())
 		{
 			UnityEngine.Object.FindObjectOfType<RCC_Camera>().SetPlayerCar(playerCar);
 		}
@@ -246,13 +246,13 @@ public class LevelManager : MonoBehaviour
 		}
 		if ((curChallenge == AllChallenges.COLLECTOR || curChallenge == AllChallenges.BREAK_OBJECTS) && !winBreakObjectsBool)
 		{
-			UIManager.ui.UpdateSecondaryTimer((float)levelTimer - curTime);
+			UIManager.ui.UpdateSecondaryTimer(levelTimer - curTime);
 		}
 		if ((curChallenge == AllChallenges.TIME_TRIAL && checkCounter == requiredCheckCounter) || curChallenge == AllChallenges.COLLECTOR)
 		{
-			UIManager.ui.UpdateTimer((float)levelTimer - curTime, "Time");
+			UIManager.ui.UpdateTimer(levelTimer - curTime, "Time");
 			// The time-out fails the mission once (timedOut) while the unload runs.
-			if ((float)levelTimer < curTime && !timedOut)
+			if (levelTimer < curTime && !timedOut)
 			{
 				timedOut = true;
 				UIManager.ui.ShowTimer(false);
@@ -298,7 +298,7 @@ public class LevelManager : MonoBehaviour
 			// out still loses. Once winBreakObjectsBool is set, the time-out branch and the win
 			// scheduling are skipped. The time-out fails the mission once (timedOut) and keeps the
 			// wins shut until Restart unloads it.
-			if ((float)levelTimer < curTime && !winBreakObjectsBool)
+			if (levelTimer < curTime && !winBreakObjectsBool)
 			{
 				if (!timedOut)
 				{
@@ -432,7 +432,7 @@ public class LevelManager : MonoBehaviour
 			UIManager.ui.ShowRestartButton(false);
 			// Speed is sampled only at the moment of contact, and DecideSpeedCapture shows the
 			// result 2 seconds later.
-			if (GameManager.gameManager.myCar.speed >= (float)speedTarget)
+			if (GameManager.gameManager.myCar.speed >= speedTarget)
 			{
 				Invoke("DecideSpeedCapture", 2f);
 				speedCaptureWon = true;
@@ -458,7 +458,7 @@ public class LevelManager : MonoBehaviour
 			UIManager.ui.ShowRestartButton(false);
 			UIManager.ui.SecondarTimerShow(false);
 			// The check is inclusive, so finishing with curTime equal to levelTimer wins.
-			if ((float)levelTimer >= curTime)
+			if (levelTimer >= curTime)
 			{
 				UIManager.ui.ShowRewardScreen();
 				UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync(base.gameObject.scene);
@@ -527,7 +527,7 @@ public class LevelManager : MonoBehaviour
 		{
 			UIManager.ui.ShowTimer(false);
 			UIManager.ui.ShowRestartButton(false);
-			if ((float)levelTimer >= curTime)
+			if (levelTimer >= curTime)
 			{
 				UIManager.ui.ShowRewardScreen();
 				UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync(base.gameObject.scene);
@@ -547,7 +547,7 @@ public class LevelManager : MonoBehaviour
 		{
 			UIManager.ui.ShowTimer(false);
 			UIManager.ui.ShowRestartButton(false);
-			if (GameManager.gameManager.myCar.speed >= (float)speedTarget)
+			if (GameManager.gameManager.myCar.speed >= speedTarget)
 			{
 				UIManager.ui.ShowRewardScreen();
 				UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync(base.gameObject.scene);
