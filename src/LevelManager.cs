@@ -142,10 +142,10 @@ public class LevelManager : MonoBehaviour
 		}
 		if (curChallenge == AllChallenges.BREAK_OBJECTS)
 		{
-			ActiveRigidbody[] array = UnityEngine.Object.FindObjectsOfType<ActiveRigidbody>();
-			for (int i = 0; i < array.Length; i++)
+			ActiveRigidbody[] props = UnityEngine.Object.FindObjectsOfType<ActiveRigidbody>();
+			for (int i = 0; i < props.Length; i++)
 			{
-				array[i].ResetTransform();
+				props[i].ResetTransform();
 			}
 		}
 		UIManager.ui.ShowRestartButton(true);
@@ -416,10 +416,10 @@ public class LevelManager : MonoBehaviour
 		if (col.tag == "Player" && curChallenge != AllChallenges.SPEED_CAPTURE)
 		{
 			RALVENIXGameConstants.levelWon = true;
-			EndLevel[] array = UnityEngine.Object.FindObjectsOfType<EndLevel>();
-			for (int i = 0; i < array.Length; i++)
+			EndLevel[] failZones = UnityEngine.Object.FindObjectsOfType<EndLevel>();
+			for (int i = 0; i < failZones.Length; i++)
 			{
-				array[i].gameObject.SetActive(false);
+				failZones[i].gameObject.SetActive(false);
 			}
 			GetComponent<MeshRenderer>().enabled = false;
 			GetComponent<BoxCollider>().enabled = false;
@@ -437,10 +437,10 @@ public class LevelManager : MonoBehaviour
 				Invoke("DecideSpeedCapture", 2f);
 				speedCaptureWon = true;
 				RALVENIXGameConstants.levelWon = true;
-				EndLevel[] array2 = UnityEngine.Object.FindObjectsOfType<EndLevel>();
-				for (int j = 0; j < array2.Length; j++)
+				EndLevel[] failZones = UnityEngine.Object.FindObjectsOfType<EndLevel>();
+				for (int j = 0; j < failZones.Length; j++)
 				{
-					array2[j].gameObject.SetActive(false);
+					failZones[j].gameObject.SetActive(false);
 				}
 				GetComponent<MeshRenderer>().enabled = false;
 				GetComponent<BoxCollider>().enabled = false;
