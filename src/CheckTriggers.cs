@@ -19,7 +19,6 @@ public class CheckTriggers : MonoBehaviour {
 	LoadingTips loading;
     [SerializeField]
     private Renderer[] childRenderers = null;
-    bool isActive = false;
 
 
     void OnEnable()
@@ -156,14 +155,13 @@ public class CheckTriggers : MonoBehaviour {
 			// The car must be at or above speedToCheck when it enters. A slower entry is ignored
 			// and the checkpoint stays.
 			if (col.gameObject.tag == "Player" && GameManager.gameManager.myCar.speed >= speedToCheck) {
-				LevelManager checkHolder = myLevelManager;
 				this.transform.parent.GetComponent<LevelManager>().checkCounter++;
 
-                if (checkHolder.AllCheckpoints.Length > checkHolder.checkCounter)
+                if (myLevelManager.AllCheckpoints.Length > myLevelManager.checkCounter)
                 {
                     // Speed checkpoints reveal the next one by activating it rather than restoring
                     // its tint.
-                    checkHolder.AllCheckpoints[checkHolder.checkCounter].SetActive(true);
+                    myLevelManager.AllCheckpoints[myLevelManager.checkCounter].SetActive(true);
                 }
 
                 myLevelManager.EnableFinishLine ();
