@@ -19,7 +19,6 @@ public class LevelSelect : MonoBehaviour
 	public GameObject levelCarUnlockedPanel;
 	public Image unlockedCarImage;
 	public Sprite[] carImages;
-	string  tempLevelNo;
 	public GameObject noInternetPopup;
 	public Text noInternetText;
 	public RectTransform levelSelectContainer;
@@ -67,9 +66,9 @@ public class LevelSelect : MonoBehaviour
 	Sprite GetSpriteFromResources(string name)
 	{
 		Texture2D texture = (Resources.Load (name) as Texture2D);
-		Sprite my2ndSprite = Sprite.Create (texture, new Rect (0.0f, 0.0f, texture.width, texture.height), new Vector2 (texture.width / 2, texture.height / 2), 100.0f);
+		Sprite sprite = Sprite.Create (texture, new Rect (0.0f, 0.0f, texture.width, texture.height), new Vector2 (texture.width / 2, texture.height / 2), 100.0f);
 
-		return my2ndSprite;
+		return sprite;
 	}
 
 	void Update ()
@@ -107,9 +106,6 @@ public class LevelSelect : MonoBehaviour
 		// Numeric_2 makes Convert.ToInt32 throw a FormatException.
 		Regex regex = new Regex("(?<Alpha_1>[a-zA-Z_]*)(?<Numeric_1>[0-9]*)(?<Alpha_2>[a-zA-Z_]*)(?<Numeric_2>[0-9]*)");
 		Match m = regex.Match(levelName);
-		string firstAlpha = m.Groups["Alpha_1"].Value;
-		string firstNumeric = m.Groups["Numeric_1"].Value;
-		string secondAlpha = m.Groups["Alpha_2"].Value;
 		string secondNumeric = m.Groups["Numeric_2"].Value;
 		if (RALVENIXGameConstants.GameMode == "License") {
 			RALVENIXGameConstants.startLevelNo = Convert.ToInt32 (secondNumeric);
@@ -202,8 +198,6 @@ public class LevelSelect : MonoBehaviour
 				GAHelper.LogEventST("Grace Play - Popup Shown", "Tapped"); 
 				RALVENIXGameConstants.gracePlayPopUpShown = true;
 			} else {
-				RALVENIXGameConstants.startLevelNo = Convert.ToInt32(secondNumeric);
-
 				if (DateMaster.instance.GetFuelByName(PlayerPrefs.GetString("CurrentCar"), false) <= 0)
 				{
 					print ("not enough fuel!!!!");
@@ -275,8 +269,6 @@ public class LevelSelect : MonoBehaviour
 
 	IEnumerator StartSceneCo(string levelName)
 	{
-		int tempRandomLevel = UnityEngine.Random.Range (0, 2);
-
 		yield return new WaitForSeconds(0.1f);
 		string levelCondition = String.Empty;
 		// A license test is laid on its own city; every other mode on the base scene.
@@ -329,10 +321,9 @@ public class LevelSelect : MonoBehaviour
 
 	public void LevelCarUnlockedPanelPopup()
 	{
-		tempLevelNo = RALVENIXGameConstants.DirectLevel_FromCarUnlock;
 		SceneManager.LoadScene ("Loading", LoadSceneMode.Additive);
 		RALVENIXGameConstants.gameState = GameStates.GAME_PLAY;
-		StartCoroutine ("StartSceneCo", tempLevelNo);
+		StartCoroutine ("StartSceneCo", RALVENIXGameConstants.DirectLevel_FromCarUnlock);
 	}
 
 	public void OpenStore(int num)
