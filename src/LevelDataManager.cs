@@ -50,7 +50,7 @@ public class LevelDataManager : MonoBehaviour
         RALVENIXGameConstants.DirectLevel_FromCarUnlock = "Level_" + RALVENIXGameConstants.ChapterName() + "_" + levelNum;
         RALVENIXGameConstants.gameState = GameStates.GAME_PLAY;
 
-        string licLevel = RALVENIXGameConstants.startLevelNo.ToString();
+        string levelNo = RALVENIXGameConstants.startLevelNo.ToString();
 
         #region Chapter Mode
         // Only Chapter1 loads a level; for other modes only the counters and flags change.
@@ -59,9 +59,9 @@ public class LevelDataManager : MonoBehaviour
             print("to Show " + LevelRequirements._inst.CheckIfPopUpToShow());
 
             RALVENIXGameConstants.levelStartSource = "Level select";
-            GAHelper.LogEvent("Start Level " + RALVENIXGameConstants.GameMode + " " + licLevel, "Source", "Level Select", 1);
-            GAHelper.LogEvent("Start Level " + RALVENIXGameConstants.GameMode + " " + licLevel, "Opening Coin Balance", ScoreManager.GetCoinBalance().ToString(), 1);
-            GAHelper.LogEvent("Start Level " + RALVENIXGameConstants.GameMode + " " + licLevel, "Opening Credit Balance", ScoreManager.CreditBalance.ToString(), 1);
+            GAHelper.LogEvent("Start Level " + RALVENIXGameConstants.GameMode + " " + levelNo, "Source", "Level Select", 1);
+            GAHelper.LogEvent("Start Level " + RALVENIXGameConstants.GameMode + " " + levelNo, "Opening Coin Balance", ScoreManager.GetCoinBalance().ToString(), 1);
+            GAHelper.LogEvent("Start Level " + RALVENIXGameConstants.GameMode + " " + levelNo, "Opening Credit Balance", ScoreManager.CreditBalance.ToString(), 1);
 
             SceneManager.LoadScene("Loading", LoadSceneMode.Additive);
 
@@ -81,7 +81,7 @@ public class LevelDataManager : MonoBehaviour
         RALVENIXGameConstants.DirectLevel_FromCarUnlock = "Level_" + RALVENIXGameConstants.ChapterName() + "_" + levelNum;
         RALVENIXGameConstants.gameState = GameStates.GAME_PLAY;
 
-        string licLevel = RALVENIXGameConstants.startLevelNo.ToString();
+        string levelNo = RALVENIXGameConstants.startLevelNo.ToString();
 
         #region Chapter Mode
         if (RALVENIXGameConstants.GameMode == "Chapter1")
@@ -97,9 +97,9 @@ public class LevelDataManager : MonoBehaviour
             print("to Show " + LevelRequirements._inst.CheckIfPopUpToShow());
 
             RALVENIXGameConstants.levelStartSource = "Level select";
-            GAHelper.LogEvent("Start Level " + RALVENIXGameConstants.GameMode + " " + licLevel, "Source", "Level Select", 1);
-            GAHelper.LogEvent("Start Level " + RALVENIXGameConstants.GameMode + " " + licLevel, "Opening Coin Balance", ScoreManager.GetCoinBalance().ToString(), 1);
-            GAHelper.LogEvent("Start Level " + RALVENIXGameConstants.GameMode + " " + licLevel, "Opening Credit Balance", ScoreManager.CreditBalance.ToString(), 1);
+            GAHelper.LogEvent("Start Level " + RALVENIXGameConstants.GameMode + " " + levelNo, "Source", "Level Select", 1);
+            GAHelper.LogEvent("Start Level " + RALVENIXGameConstants.GameMode + " " + levelNo, "Opening Coin Balance", ScoreManager.GetCoinBalance().ToString(), 1);
+            GAHelper.LogEvent("Start Level " + RALVENIXGameConstants.GameMode + " " + levelNo, "Opening Credit Balance", ScoreManager.CreditBalance.ToString(), 1);
 
             SceneManager.LoadScene("Loading", LoadSceneMode.Additive);
 
@@ -138,7 +138,6 @@ public class LevelDataManager : MonoBehaviour
     IEnumerator RestartFreedrive()
     {
         yield return new WaitForSeconds(0.1f);
-        int ran = Random.Range(0, 2);
         SceneManager.LoadScene("Stunt Island Free");
 
         SceneManager.LoadScene("Level_Free", LoadSceneMode.Additive);
@@ -155,11 +154,8 @@ public class LevelDataManager : MonoBehaviour
 
     IEnumerator StartSceneCo(int levelNum)
     {
-        int tempRandomLevel = Random.Range(0, 2);
-
         yield return new WaitForSeconds(.1f);
-        string condition = string.Empty;
-        condition = "_Day";
+        string condition = "_Day";
         if (levelNum != 0)
         {
             ChooseAcademyCityScene(levelNum, condition);
@@ -226,17 +222,16 @@ public class LevelDataManager : MonoBehaviour
         }
         else
         {
-            int RandomLevel = Random.Range(0, 2);
             StartCoroutine(StartLevelDelayed(level, "roadsigns"));
         }
     }
 
-    IEnumerator StartLevelDelayed(int level, string _scenarios)
+    IEnumerator StartLevelDelayed(int level, string baseScene)
     {
         yield return new WaitForSeconds(0.01f);
         // The non-async load on the next line makes this single-mode async load complete first,
         // so the level is added on top of it.
-        Application.LoadLevelAsync(_scenarios);
+        Application.LoadLevelAsync(baseScene);
         Application.LoadLevelAdditive(level);
     }
 }
