@@ -14,8 +14,6 @@ public class LoadingTips : MonoBehaviour
     public Sprite freeDriveSprite;
     private void Awake()
     {
-        // This first random pick is never used; the tip shown comes from loadingTip below.
-        int val = Random.Range(0, tips.Length);
         // Modes "Chapter1" to "Chapter10" map to chapterSprites[0] to [9], so the array needs at
         // least ten entries.
         for (int i = 1; i < 11; i++)
