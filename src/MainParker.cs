@@ -13,7 +13,6 @@ public class MainParker : MonoBehaviour
     /// checks counts the contact points the car currently touches; the normal modes need all 4,
     /// Academy needs at least 1.
     /// </summary>
-    private int checkpoints;
     public int checks;
     public int cargoChecks;
     public bool noVelo;
@@ -23,7 +22,6 @@ public class MainParker : MonoBehaviour
     public bool CheckDirection, checkDirection2, checkDirection3;
     public bool reverseDirection;
     public bool canToggleCam;
-    bool hasToggledCam;
     public int minAngle, maxAngle;
     public GameObject cameraBtn;
     public bool _checkpoint;
@@ -95,13 +93,6 @@ public class MainParker : MonoBehaviour
     /// </summary>
     public IEnumerator fullParked()
     {
-        float _tempangle = 0f;
-        // The car rigidbody can be null here, but the reverse branch below reads it without a
-        // check.
-        if (GameManager.gameManager.myCarRigidbody != null)
-        {
-            _tempangle = GameManager.gameManager.myCarRigidbody.gameObject.transform.eulerAngles.y;
-        }
         if (reverseDirection)
         {
             // A dot product below -0.8 means the car faces roughly opposite this spot, within
