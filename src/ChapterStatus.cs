@@ -15,7 +15,6 @@ public class ChapterStatus : MonoBehaviour
     public UnityEngine.UI.Text[] lockcondition;
     public GameObject blip;
     public GameObject lockStatus;
-    int _totalstars;
     // Set per card in the scene, like the fields above.
     public int stars_required;
     int Stars_achived;
@@ -79,27 +78,27 @@ public class ChapterStatus : MonoBehaviour
     {
         if (PlayerPrefs.GetInt(playerprefs_name) != 1)
         {
-            // endcoroutine blocks a second toast while one is still showing.
-            if (!endcoroutine)
+            // toastShowing blocks a second toast while one is still showing.
+            if (!toastShowing)
             {
                 StartCoroutine(showtoast(1f));
             }
                 print(playerprefs_name);
         }
     }
-    bool endcoroutine;
+    bool toastShowing;
     IEnumerator showtoast(float time)
     {
         toast.SetActive(true);
-        endcoroutine = true;
+        toastShowing = true;
         yield return new WaitForSeconds(time);
         toast.SetActive(false);
-        endcoroutine = false;
+        toastShowing = false;
         StopCoroutine("showtoast");
     }
     public void HideToast()
     {
-        endcoroutine = false;
+        toastShowing = false;
         toast.SetActive(false);
     }
 }
