@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class DisplayPointer : MonoBehaviour {
     public GameObject pointingArrows;
-    Transform _object;
+    Transform target;
     bool lookat;
 	// Use this for initialization
 	void Start () {
@@ -13,9 +13,9 @@ public class DisplayPointer : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        if (_object != null && lookat)
+        if (target != null && lookat)
         {
-            transform.LookAt(_object.transform.position);
+            transform.LookAt(target.transform.position);
         }
 	}
     /// <summary>
@@ -25,7 +25,7 @@ public class DisplayPointer : MonoBehaviour {
     public void EnablePointer(Transform obj)
     {
         pointingArrows.SetActive(true);
-        _object = obj;
+        target = obj;
         StopCoroutine("directToward");
         StartCoroutine("directToward");
     }
