@@ -32,7 +32,6 @@ public class WallDrive : MonoBehaviour {
 		{
 			if(stuntDonePerfectly)
 			{
-				stuntDonePerfectly=true;
 				print ("Stunt done perfectly!!!!!!!!");
 			}
 			isPlayerOnThisStunt=false;
