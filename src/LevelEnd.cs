@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -89,14 +88,6 @@ public class LevelEnd : MonoBehaviour
             PlayerPrefs.SetInt("DirectToChapter", 100);
         }
         GameConstants.homeFromLevelEnd = true;
-        Dictionary<string, string> dictParameters = new Dictionary<string, string>();
-        if (UIManager.ui.bGameWon)
-        {
-            dictParameters.Add("Property", "level win screen");
-        } else
-        {
-            dictParameters.Add("Property", "level lose screen");
-        }
         // Clears the "Home" value set above, so fromScreen only holds the area value chosen below.
         GameConstants.fromScreen = string.Empty;
         // Build index over 40 counts as the city; free mode overrides all of these.
@@ -129,15 +120,6 @@ public class LevelEnd : MonoBehaviour
 
     public void GotoChapterSelect()
     {
-        Dictionary<string, string> dictParameters = new Dictionary<string, string>();
-        if (UIManager.ui.bGameWon)
-        {
-            dictParameters.Add("Property", "level win screen");
-        }
-        else
-        {
-            dictParameters.Add("Property", "level lose screen");
-        }
         GameConstants.fromScreen = string.Empty;
         GAHelper.LogEvent("Home", "Tapped");
         if (Application.loadedLevel > 40)
