@@ -11,10 +11,9 @@ public class Caltime : MonoBehaviour {
         // 1.05) gives about 0.14.
         timeRemaining = maxTimeInSeconds - besttime;
         float starpoint = 0f;
-        float maxTime = maxTimeInSeconds;
         float timeTook = maxTimeInSeconds - timeRemaining;
         float damage = 3- currentDamage;
-        starpoint =  (1-Mathf.Sqrt(timeTook / maxTime)) / (1 + 0.35f * damage);
+        starpoint =  (1-Mathf.Sqrt(timeTook / maxTimeInSeconds)) / (1 + 0.35f * damage);
         
         Debug.Log("ideal time:"+ starpoint);
     }
