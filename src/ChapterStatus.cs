@@ -15,6 +15,7 @@ public class ChapterStatus : MonoBehaviour
     public UnityEngine.UI.Text[] lockcondition;
     public GameObject blip;
     public GameObject lockStatus;
+    int _totalstars;
     // Set per card in the scene, like the fields above.
     public int stars_required;
     int Stars_achived;

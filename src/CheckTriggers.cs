@@ -19,6 +19,7 @@ public class CheckTriggers : MonoBehaviour {
 	LoadingTips loading;
     [SerializeField]
     private Renderer[] childRenderers = null;
+    bool isActive = false;
 
 
     void OnEnable()

@@ -13,6 +13,7 @@ public class MainParker : MonoBehaviour
     /// checks counts the contact points the car currently touches; the normal modes need all 4,
     /// Academy needs at least 1.
     /// </summary>
+    private int checkpoints;
     public int checks;
     public int cargoChecks;
     public bool noVelo;
@@ -22,6 +23,7 @@ public class MainParker : MonoBehaviour
     public bool CheckDirection, checkDirection2, checkDirection3;
     public bool reverseDirection;
     public bool canToggleCam;
+    bool hasToggledCam;
     public int minAngle, maxAngle;
     public GameObject cameraBtn;
     public bool _checkpoint;
