@@ -95,13 +95,6 @@ public class MainParker : MonoBehaviour
     /// </summary>
     public IEnumerator fullParked()
     {
-        float _tempangle = 0f;
-        // The car rigidbody can be null here, but the reverse branch below reads it without a
-        // check.
-        if (GameManager.gameManager.myCarRigidbody != null)
-        {
-            _tempangle = GameManager.gameManager.myCarRigidbody.gameObject.transform.eulerAngles.y;
-        }
         if (reverseDirection)
         {
             // A dot product below -0.8 means the car faces roughly opposite this spot, within
